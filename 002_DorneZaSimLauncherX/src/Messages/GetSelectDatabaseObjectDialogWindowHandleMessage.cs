@@ -1,0 +1,24 @@
+using System;
+using GalaSoft.MvvmLight.Messaging;
+
+namespace DorneZa.SimLauncherX.Messages
+{
+    /// <summary>
+    /// The receiver owning the select database object dialog passes its window handle into Action.
+    /// </summary>
+    public class GetSelectDatabaseObjectDialogWindowHandleMessage : MessageBase
+    {
+        public GetSelectDatabaseObjectDialogWindowHandleMessage(
+            object source,
+            Action<IntPtr>
+                action)
+        {
+            this.Source = source;
+            this.Action = action;
+        }
+
+        public object Source { get; private set; }
+
+        public Action<IntPtr> Action { get; private set; }
+    }
+}

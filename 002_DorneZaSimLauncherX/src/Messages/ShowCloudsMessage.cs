@@ -1,0 +1,18 @@
+using GalaSoft.MvvmLight.Messaging;
+
+namespace DorneZa.SimLauncherX.Messages;
+
+public class ShowCloudsMessage : MessageBase
+{
+    /// <summary>
+    /// Constructor
+    /// </summary>
+    public ShowCloudsMessage(object source, bool show)
+    {
+        Source = source;
+        Show = show;
+    }
+
+    public object Source { get; private set; }
+    public bool Show { get; private set; }
+}

@@ -1,0 +1,11 @@
+namespace DorneZa.SimLauncherX.Model
+{
+    /// <summary>
+    /// Says whether fuel amounts are given by weight or by volume.
+    /// </summary>
+    public enum FuelUnits
+    {
+        Weight,
+        Volume
+    }
+}
