@@ -4,7 +4,7 @@ using System.Threading.Tasks;
 using System.Windows.Controls;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using DorneZa.SimLauncherX.Common;
 using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.ViewModel;

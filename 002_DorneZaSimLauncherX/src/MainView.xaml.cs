@@ -1,4 +1,3 @@
-using click2flylib.Simulator;
 using Microsoft.Win32;
 using DorneZa.SimLauncherX.Common;
 using DorneZa.SimLauncherX.KmlFileDownload;

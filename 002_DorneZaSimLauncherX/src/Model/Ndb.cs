@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using Telerik.Windows.Controls;
 using DorneZa.Utilities;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using System.ComponentModel;
 using System.IO;
 using System.ComponentModel.DataAnnotations;

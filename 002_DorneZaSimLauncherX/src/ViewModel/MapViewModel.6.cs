@@ -11,7 +11,7 @@ using DorneZa.SimLauncherX.Model.Services;
 using DorneZa.SimLauncherX.Model.Simmaps;
 using DorneZa.Utilities;
 using DorneZa.Utilities.IniParser;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using NLog;
 using System;
 using System.Collections.Generic;

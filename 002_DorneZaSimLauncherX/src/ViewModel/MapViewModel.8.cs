@@ -14,7 +14,7 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using DorneZa.SimLauncherX.Model;
 using NLog;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Map;
 using WeatherLayer = DorneZa.SimLauncherX.Model.WeatherLayer;

@@ -7,7 +7,7 @@ using System.Windows.Shapes;
 using System.Windows.Threading;
 using GalaSoft.MvvmLight.Messaging;
 using DorneZa.SimLauncherX.Common.UserControls;
-using Microsoft.Practices.ServiceLocation;
+using CommonServiceLocator;
 using NLog;
 using Telerik.Windows;
 using Telerik.Windows.Controls;

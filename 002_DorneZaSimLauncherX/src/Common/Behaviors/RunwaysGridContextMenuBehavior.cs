@@ -12,7 +12,6 @@ using DorneZa.SimLauncherX.Model;
 using DorneZa.SimLauncherX.Model.Common;
 using System.Windows.Controls.Primitives;
 using DorneZa.SimLauncherX.Model.Services;
-using CueSim.Common.Services;
 
 namespace DorneZa.SimLauncherX.Common.Behaviors
 {

@@ -6,7 +6,6 @@ using Telerik.Windows.Controls.Map;
 #region SimConnect dependencies
 
 using System.Windows.Forms;
-using Microsoft.FlightSimulator.SimConnect;
 
 #endregion
 

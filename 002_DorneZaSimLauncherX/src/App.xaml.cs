@@ -1,0 +1,8 @@
+using System.Windows;
+
+namespace DorneZa.SimLauncherX
+{
+    public partial class App : Application
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace DorneZa.Utilities
+{
+    public enum Daytimes
+    {
+        Dawn,
+        Day,
+        Dusk,
+        Night
+    }
+}

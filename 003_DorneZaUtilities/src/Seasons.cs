@@ -1,0 +1,10 @@
+namespace DorneZa.Utilities
+{
+    public enum Seasons
+    {
+        Spring,
+        Summer,
+        Fall,
+        Winter
+    }
+}
