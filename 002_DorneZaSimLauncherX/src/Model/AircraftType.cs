@@ -15,6 +15,7 @@ using DorneZa.SimLauncherX.Model.Common;
 using DorneZa.SimLauncherX.Model.Services;
 using DorneZa.Utilities;
 using DorneZa.Utilities.IniParser;
+using IniParser.Model;
 
 
 namespace DorneZa.SimLauncherX.Model

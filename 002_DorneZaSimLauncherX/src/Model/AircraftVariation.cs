@@ -82,7 +82,7 @@ public class AircraftVariation : ObservableINotifyDataErrorInfoObject , System.C
     /// Builds a variation from one fltsim section of the aircraft's cfg file. Paths found there are
     /// resolved against the cfg folder and then stored relative to the profile's SimPath.
     /// </summary>
-    public AircraftVariation(SimLauncherDatabase dbContext, DorneZa.SimLauncherX.Model.Common.Profile profile, SimIniData cfgData, DorneZa.Utilities.IniParser.SectionData section, AircraftType aircraftType) {
+    public AircraftVariation(SimLauncherDatabase dbContext, DorneZa.SimLauncherX.Model.Common.Profile profile, SimIniData cfgData, IniParser.Model.SectionData section, AircraftType aircraftType) {
         string tmp = string.Empty;
         string aircraftTypePath = System.IO.Path.GetDirectoryName(aircraftType.CfgFileProxy);
         this.CfgFileSection = section.SectionName;

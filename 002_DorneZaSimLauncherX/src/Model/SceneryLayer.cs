@@ -3,6 +3,7 @@ using GalaSoft.MvvmLight.Threading;
 using DorneZa.SimLauncherX.Model.Common;
 using DorneZa.Utilities;
 using DorneZa.Utilities.IniParser;
+using IniParser.Model;
 using NLog;
 using System;
 using System.IO;

@@ -43,6 +43,7 @@ namespace DorneZa.SimLauncherX.ViewModel {
   using DorneZa.SimLauncherX.Views;
   using DorneZa.Utilities;
   using DorneZa.Utilities.IniParser;
+  using IniParser.Model;
 
   using Telerik.Windows.Data;
   using System.Diagnostics;

@@ -20,6 +20,7 @@ using DorneZa.SimLauncherX.Service.Services;
 using DorneZa.SimLauncherX.Views;
 using DorneZa.Utilities;
 using DorneZa.Utilities.IniParser;
+using IniParser.Model;
 using NLog;
 using Telerik.Windows.Controls.Map;
 using Telerik.Windows.Data;

@@ -920,7 +920,7 @@ namespace DorneZa.SimLauncherX.Model.Services
                 try
                 {
                     SimIniData camData = new SimIniData(Path.Combine(profile.SimCfgPath, "Cameras.cfg"));
-                    foreach (DorneZa.Utilities.IniParser.SectionData section in camData.Sections)
+                    foreach (IniParser.Model.SectionData section in camData.Sections)
                     {
                         Camera camera = new Camera();
                         camera.IsDefault = true;
