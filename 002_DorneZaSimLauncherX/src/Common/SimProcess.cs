@@ -1,5 +1,4 @@
 using GalaSoft.MvvmLight;
-using DorneZa.SimLauncherX.Common.Performance;
 using DorneZa.Utilities;
 using OpenHardwareMonitor.Hardware;
 using System;
