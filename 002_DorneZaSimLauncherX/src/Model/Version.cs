@@ -18,18 +18,18 @@ namespace DorneZa.SimLauncherX.Model
         {
             get
             {
-                return this.OpenAccessEnhancedGetid(this);
+                return OpenAccessEnhancedGetid(this);
             }
             set
             {
                 // Writing the same value raises no events and never reaches the state manager, so
                 // the field is not marked as changed.
-                if (this.OpenAccessEnhancedGetid(this) != value)
+                if (OpenAccessEnhancedGetid(this) != value)
                 {
                     // Changing is raised before the store, so its handlers still see the old
                     // value. Changed is raised after it.
                     OnPropertyChanging("Id");
-                    this.OpenAccessEnhancedSetid(this, value);
+                    OpenAccessEnhancedSetid(this, value);
                     OnPropertyChanged("Id");
                 }
             }
@@ -44,16 +44,16 @@ namespace DorneZa.SimLauncherX.Model
         {
             get
             {
-                return this.OpenAccessEnhancedGetdate(this);
+                return OpenAccessEnhancedGetdate(this);
             }
             set
             {
                 // String inequality compares contents, so a new string with equal text counts as
                 // unchanged. Two nulls are equal; null and empty text are not.
-                if (this.OpenAccessEnhancedGetdate(this) != value)
+                if (OpenAccessEnhancedGetdate(this) != value)
                 {
                     OnPropertyChanging("Date");
-                    this.OpenAccessEnhancedSetdate(this, value);
+                    OpenAccessEnhancedSetdate(this, value);
                     OnPropertyChanged("Date");
                 }
             }
@@ -99,7 +99,6 @@ namespace DorneZa.SimLauncherX.Model
         /// the entries would swap the two columns.
         /// </summary>
         [global::System.ComponentModel.EditorBrowsable(global::System.ComponentModel.EditorBrowsableState.Never)]
-        [System.Reflection.Obfuscation(Exclude=true, ApplyToMembers=true)]
         static Version()
         {
             // The field names are looked up by reflection as plain strings. If a private field is

@@ -23,7 +23,7 @@ using Telerik.Windows.Controls.Map;
 using DorneZa.SimLauncherX.Model.Common;
 using DorneZa.SimLauncherX.Model.Mef;
 using ILocation = DorneZa.Utilities.ILocation;
-using TimeZone = DorneZa.SimLauncherX.Model.Common.TimeZone;
+using TimeZone = DorneZa.SimLauncherX.Model.TimeZone;
 using System.Configuration;
 
 namespace DorneZa.SimLauncherX.Model.Services
