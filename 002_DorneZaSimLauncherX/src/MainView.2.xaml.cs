@@ -17,7 +17,6 @@ using System.Windows.Shell;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Docking;
 using Telerik.Windows.Persistence.Services;
-using WindowsHelper = DorneZa.SimLauncherX.Utilities.WindowsHelper;
 
 namespace DorneZa.SimLauncherX
 {

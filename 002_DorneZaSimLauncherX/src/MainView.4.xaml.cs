@@ -43,6 +43,7 @@ namespace DorneZa.SimLauncherX
                 Settings.Default.MapOnly = mapOnly;
                 Settings.Default.InstrumentsOnly = instrumentsOnly;
                 Settings.Default.RadioStackOnly = radioStackOnly;
+                Settings.Default.G1000Only = g1000Only;
                 // Outside map-only mode the defaults (ribbon not minimized, minimap expanded) are
                 // stored. Loading reads these values back only when MapOnly is true.
                 Settings.Default.IsRibbonMinimized = mapOnly ? isRibbonMinimized : false;

@@ -52,9 +52,11 @@ namespace DorneZa.Utilities
         }
 
         /// <summary>
-        /// Clamps the value to the range from min to max.
+        /// Clamps the value to the range from min to max. Not an extension method, so that
+        /// "using static DorneZa.Utilities.MathExt;" brings it in as a plain name; the extension
+        /// form is NumberExtensions.Limit.
         /// </summary>
-        public static double Limit(this double value, double min, double max)
+        public static double Limit(double value, double min, double max)
         {
             return Math.Max(min, Math.Min(max, value));
         }

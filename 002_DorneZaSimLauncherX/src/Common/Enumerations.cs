@@ -114,14 +114,16 @@ namespace DorneZa.SimLauncherX.Common
 	}
 
 	/// <summary>
-	/// Connection status shown as a colour, with implicit values from Green at 0 to Red at 3.
+	/// Connection status shown as a colour, with implicit values from Green at 0 to Red at 3, and
+	/// Gray (4) while no SimConnect service exists.
 	/// </summary>
 	public enum SimConnectStatuses
 	{
 		Green,
 		Orange,
 		Yellow,
-		Red
+		Red,
+		Gray
 	}
 
 	/// <summary>

@@ -30,7 +30,7 @@ namespace DorneZa.SimLauncherX.Common
                 try
                 {
                     IEnumerable<Waypoint> collection =
-                        DatabaseService.GetContext().Waypoints.Where(x => x.Type == (int)WaypointTypes.Named && 
+                        DatabaseService.GetContext().Waypoints.Where(x => x.Type == WaypointTypes.Named && 
                                                                           x.Latitude >= currentRegion.South && 
                                                                           x.Latitude <= currentRegion.North && 
                                                                           x.Longitude >= currentRegion.West && 

@@ -48,7 +48,7 @@ namespace DorneZa.SimLauncherX.Common
                 {
                     // Every waypoint type except Named passes, within inclusive bounds.
                     var waypoints = from x in DatabaseService.GetContext().Waypoints
-                                where (x.Type != (int)WaypointTypes.Named) && (x.Latitude >= currentRegion.South) && (x.Latitude <= currentRegion.North) && (x.Longitude >= currentRegion.West) && (x.Longitude <= currentRegion.East)
+                                where (x.Type != WaypointTypes.Named) && (x.Latitude >= currentRegion.South) && (x.Latitude <= currentRegion.North) && (x.Longitude >= currentRegion.West) && (x.Longitude <= currentRegion.East)
                                 select x;
 
                     eventArgs.CompleteItemsRequest(waypoints);

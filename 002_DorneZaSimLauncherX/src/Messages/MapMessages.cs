@@ -2,6 +2,7 @@ using System.Collections.ObjectModel;
 using GalaSoft.MvvmLight.Messaging;
 using DorneZa.SimLauncherX.Common;
 using DorneZa.SimLauncherX.Model;
+using FlightPlanTypes = DorneZa.SimLauncherX.Common.FlightPlanTypes;
 using DorneZa.Utilities;
 
 namespace DorneZa.SimLauncherX.Messages

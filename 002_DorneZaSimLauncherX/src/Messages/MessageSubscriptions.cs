@@ -1,6 +1,7 @@
 using GalaSoft.MvvmLight.Messaging;
 using DorneZa.SimLauncherX.Common;
 using DorneZa.SimLauncherX.Model;
+using FlightPlanTypes = DorneZa.SimLauncherX.Common.FlightPlanTypes;
 using DorneZa.SimLauncherX.Model.Common;
 using DorneZa.Utilities;
 using Telerik.Windows.Controls;

@@ -49,9 +49,9 @@ namespace DorneZa.SimLauncherX.Model
 			this.MaximumAltitudeType = (AltitudeTypes) (altitudeByte & 0x0F);		// Low nibble: maximum altitude type, high nibble: minimum altitude type
 			// Reference codes that are undefined or above 3 fall back to Msl. The minimum below
 			// follows the same rule.
-			if ((this.MaximumAltitudeType == AltitudeTypes.Undefined) || ((int) this.MaximumAltitudeType > 3)) { this.MaximumAltitudeType = AltitudeTypes.Msl; }
+			if ((this.MaximumAltitudeType == 0) || ((int) this.MaximumAltitudeType > 3)) { this.MaximumAltitudeType = AltitudeTypes.Msl; }
 			this.MinimumAltitudeType = (AltitudeTypes) ((altitudeByte >> 4) & 0x0F);
-			if ((this.MinimumAltitudeType == AltitudeTypes.Undefined) || ((int) this.MinimumAltitudeType > 3)) { this.MinimumAltitudeType = AltitudeTypes.Msl; }
+			if ((this.MinimumAltitudeType == 0) || ((int) this.MinimumAltitudeType > 3)) { this.MinimumAltitudeType = AltitudeTypes.Msl; }
 			this.MinimumLongitude = BglFile.ReadLongitude(reader);
 			this.MinimumLatitude = BglFile.ReadLatitude(reader);
 			this.MinimumAltitude = BglFile.ReadAltitude(reader);

@@ -1,7 +1,6 @@
 using System.ComponentModel;
 using Telerik.OpenAccess;
 using Telerik.OpenAccess.RT.OID;
-using SimLauncherX.Utilities.Measurements;
 namespace DorneZa.SimLauncherX.Model {
   public class Engine: INotifyPropertyChanging, INotifyPropertyChanged
   {

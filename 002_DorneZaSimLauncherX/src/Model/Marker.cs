@@ -9,7 +9,7 @@ namespace DorneZa.SimLauncherX.Model
 	/// static accessors that consult an attached state manager, and the class also builds its own
 	/// map shape and tooltip.
 	/// </summary>
-	public class Marker : System.ComponentModel.INotifyPropertyChanging, System.ComponentModel.INotifyPropertyChanged, DorneZa.SimLauncherX.Common.ViewHelpers.IToolTip, Telerik.OpenAccess.SPI.dataobjects.PersistenceCapable
+	public class Marker : System.ComponentModel.INotifyPropertyChanging, System.ComponentModel.INotifyPropertyChanged, DorneZa.SimLauncherX.Model.IToolTip, Telerik.OpenAccess.SPI.dataobjects.PersistenceCapable
 	{
 		
 		private int id;

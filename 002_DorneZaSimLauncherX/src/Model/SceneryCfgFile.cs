@@ -13,7 +13,6 @@ using System.Threading.Tasks;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using DorneZa.SimLauncherX.Common;
-using DorneZa.SimLauncherX.Dao;
 using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.Model.Common;
 using DorneZa.SimLauncherX.Utilities;

@@ -5,7 +5,7 @@ namespace DorneZa.SimLauncherX.Model
   /// <summary>
   /// Class that defines the vspeeds of an aircraft
   /// </summary>
-  public class VSpeeds : Common.ObservableINotifyDataErrorInfoObject
+  public class VSpeeds : DorneZa.SimLauncherX.Common.ObservableINotifyDataErrorInfoObject
   {
     /// <summary>
     /// The <see cref="IsDirty" /> property's name.

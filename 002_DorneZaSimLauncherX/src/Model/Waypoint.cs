@@ -20,7 +20,6 @@ using NLog;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Map;
 using Location = DorneZa.Utilities.GeoLocation;
-using DorneZa.SimLauncherX.Controls;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
@@ -31,33 +30,6 @@ using System.Windows.Shapes;
 
 namespace DorneZa.SimLauncherX.Model
 {
-    #region WaypointTypes Enum
-    /// <summary>
-    /// Values are cast from a raw byte when reading binary records and are persisted as int. Member
-    /// names are written to plan files by Save through ToString. Reordering or renaming members
-    /// changes what existing data reads back as.
-    /// </summary>
-    public enum WaypointTypes
-    {
-        Named = 0,
-        UnNamed,
-        Vor,
-        Ndb,
-        OffRoute,
-        Iaf,
-        Faf,
-        A,
-        Adep,
-        Ades,
-        I,
-        V,
-        N,
-        U,
-        T,
-        Other
-    }
-    #endregion
-
     /// <summary>
     /// One flight-plan waypoint. It is built from plan text (FS9 or the newer comma layout), plan
     /// XML or binary scenery records, and it is also a persisted database entity. Equality is by

@@ -46,5 +46,104 @@ namespace DorneZa.SimLauncherX.Properties {
                 resourceCulture = value;
             }
         }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Active.
+        /// </summary>
+        internal static string RadioActive {
+            get {
+                return ResourceManager.GetString("RadioActive", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ADF active.
+        /// </summary>
+        internal static string RadioAdfActive {
+            get {
+                return ResourceManager.GetString("RadioAdfActive", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0} set to {1}.
+        /// </summary>
+        internal static string RadioAdfSet {
+            get {
+                return ResourceManager.GetString("RadioAdfSet", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to ADF standby.
+        /// </summary>
+        internal static string RadioAdfStandBy {
+            get {
+                return ResourceManager.GetString("RadioAdfStandBy", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to {0} set to {1}.
+        /// </summary>
+        internal static string RadioComSet {
+            get {
+                return ResourceManager.GetString("RadioComSet", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to NAV1 active.
+        /// </summary>
+        internal static string RadioNav1Active {
+            get {
+                return ResourceManager.GetString("RadioNav1Active", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to NAV1 standby.
+        /// </summary>
+        internal static string RadioNav1StandBy {
+            get {
+                return ResourceManager.GetString("RadioNav1StandBy", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to NAV2 active.
+        /// </summary>
+        internal static string RadioNav2Active {
+            get {
+                return ResourceManager.GetString("RadioNav2Active", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to NAV2 standby.
+        /// </summary>
+        internal static string RadioNav2StandBy {
+            get {
+                return ResourceManager.GetString("RadioNav2StandBy", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Standby.
+        /// </summary>
+        internal static string RadioStandBy {
+            get {
+                return ResourceManager.GetString("RadioStandBy", resourceCulture);
+            }
+        }
+        
+        /// <summary>
+        ///   Looks up a localized string similar to Transponder set to {0}.
+        /// </summary>
+        internal static string RadioTransponderSet {
+            get {
+                return ResourceManager.GetString("RadioTransponderSet", resourceCulture);
+            }
+        }
     }
 }

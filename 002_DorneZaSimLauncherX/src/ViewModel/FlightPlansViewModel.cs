@@ -11,7 +11,6 @@ using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using DorneZa.SimLauncherX.Common;
-using DorneZa.SimLauncherX.Common.IoC;
 using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.Model;
 using DorneZa.SimLauncherX.Model.Common;
@@ -787,7 +786,7 @@ namespace DorneZa.SimLauncherX.ViewModel
 					Color accentColor = Colors.Black;
 					Messenger.Default.Send<RequestThemeMessage>(new RequestThemeMessage(this, theme =>
 						{
-							if (theme.ThemeType == ThemeType.Windows8)
+							if (theme.ThemeType == ThemeTypes.Windows8)
 							{
 								accentColor =
 									(Color)ColorConverter.ConvertFromString(Settings.Default.Windows8AccentColor);

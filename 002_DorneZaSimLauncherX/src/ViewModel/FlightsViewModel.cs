@@ -740,7 +740,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                             this.simConnectService.Restart(true);
 
                             // if there is a user defined weather then use updated weather
-                            if (this.selectedFlight.Weather.WeatherType == WeatherTypes.Local || this.selectedFlight.Weather.WeatherType == WeatherTypes.UserDefined)
+                            if (this.selectedFlight.Weather.WeatherType == WeatherTypes.Theme || this.selectedFlight.Weather.WeatherType == WeatherTypes.UserDefined)
                             {
                                 this.weatherThemeTimer.Start();
                             }

@@ -218,7 +218,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                 fuelInVolume = value;
                 // The fuel unit message is sent before the change notification for this property
                 // is raised.
-                Messenger.Default.Send(new FuelUnitChangedMessage(this, this.fuelInVolume ? FuelUnits.Liters : FuelUnits.Gallons));
+                Messenger.Default.Send(new FuelUnitChangedMessage(this, this.fuelInVolume ? FuelUnits.Volume : FuelUnits.Weight));
                 RaisePropertyChanged(VolumeInLitersPropertyName);
             }
         }
@@ -339,7 +339,7 @@ namespace DorneZa.SimLauncherX.ViewModel
             {
                 // The fuel unit is answered the same way: Liters when the volume flag is set,
                 // Gallons otherwise.
-                message.Action(this.fuelInVolume ? FuelUnits.Liters : FuelUnits.Gallons);
+                message.Action(this.fuelInVolume ? FuelUnits.Volume : FuelUnits.Weight);
             });
 
             Messenger.Default.Register<UndoMessage>(this, (message) =>
@@ -372,7 +372,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                     // "img_fuelload_plane.bmp", and every other category selects
                     // "img_fuelload_chopper.bmp". Either file is looked up under "Uires" inside
                     // the profile's SimPath.
-                    bi3.UriSource = new Uri(Path.Combine(profileService.CurrentProfile.SimPath, string.Format(@"Uires\img_fuelload_{0}.bmp", this.selectedFlight.Aircraft.Variation.AircraftType.Category == AircraftCategory.Plane ? "plane" : "chopper")), UriKind.RelativeOrAbsolute);
+                    bi3.UriSource = new Uri(Path.Combine(profileService.CurrentProfile.SimPath, string.Format(@"Uires\img_fuelload_{0}.bmp", this.selectedFlight.Aircraft.Variation.AircraftType.Category == AircraftCategories.Airplane ? "plane" : "chopper")), UriKind.RelativeOrAbsolute);
                     bi3.EndInit();
                     // A frozen bitmap can no longer change and can be used from threads other than
                     // the one that created it. Freezing is only attempted when the image allows

@@ -9,7 +9,6 @@ namespace DorneZa.SimLauncherX.ViewModel
     using DorneZa.SimLauncherX.Model.Common;
     using DorneZa.SimLauncherX.Model.Services;
     using DorneZa.SimLauncherX.Properties;
-    using DorneZa.SimLauncherX.Resources;
     using DorneZa.SimLauncherX.Views;
     using DorneZa.Utilities;
     using NLog;

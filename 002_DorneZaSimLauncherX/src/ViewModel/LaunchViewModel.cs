@@ -18,7 +18,6 @@ using DorneZa.SimLauncherX.Model.Services;
 using DorneZa.SimLauncherX.Model.Common;
 using System.Windows.Media;
 using Telerik.Windows.Controls;
-using DorneZa.SimLauncherX.Services;
 using Microsoft.WindowsAPICodePack.Dialogs;
 
 namespace DorneZa.SimLauncherX.ViewModel
@@ -460,10 +459,10 @@ namespace DorneZa.SimLauncherX.ViewModel
             if (!IsInDesignMode)
             {
                 // The theme handler sets the default tile colour: the Windows8 accent colour for
-                // the Kiosk theme, otherwise the application's TileBackground brush resource.
+                // the Windows8 theme, otherwise the application's TileBackground brush resource.
                 Messenger.Default.Send<RequestThemeMessage>(new RequestThemeMessage(this, theme =>
                 {
-                    if (theme.ThemeType == ThemeTypes.Kiosk)
+                    if (theme.ThemeType == ThemeTypes.Windows8)
                     {
                         DefaultTileBackground = Windows8Palette.Palette.AccentColor;
                     }

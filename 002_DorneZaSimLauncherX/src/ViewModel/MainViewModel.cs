@@ -38,6 +38,7 @@ namespace DorneZa.SimLauncherX.ViewModel {
   using DorneZa.SimLauncherX.Messages;
   using DorneZa.SimLauncherX.Model;
   using DorneZa.SimLauncherX.Model.Common;
+  using Version = System.Version;
   using DorneZa.SimLauncherX.Model.Services;
   using DorneZa.SimLauncherX.Properties;
   using DorneZa.SimLauncherX.Views;

@@ -1,9 +1,9 @@
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
 using DorneZa.SimLauncherX.Common;
-using DorneZa.SimLauncherX.Controls;
 using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.Model;
+using FlightPlanTypes = DorneZa.SimLauncherX.Common.FlightPlanTypes;
 using DorneZa.SimLauncherX.Model.Common;
 using DorneZa.SimLauncherX.Model.Services;
 using DorneZa.SimLauncherX.Properties;

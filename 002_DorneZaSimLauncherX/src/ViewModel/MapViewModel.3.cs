@@ -12,6 +12,7 @@ using DorneZa.SimLauncherX.Views;
 using System.Collections.ObjectModel;
 using System.Linq;
 using DorneZa.SimLauncherX.Model;
+using FlightPlanTypes = DorneZa.SimLauncherX.Common.FlightPlanTypes;
 using DorneZa.SimLauncherX.Model.Common;
 using DorneZa.SimLauncherX.Utilities;
 using DorneZa.SimLauncherX.Properties;

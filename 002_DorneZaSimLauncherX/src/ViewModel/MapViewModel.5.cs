@@ -10,7 +10,6 @@ namespace DorneZa.SimLauncherX.ViewModel
    using Model.Databases;
    using Model.IO;
    using Model.Services;
-   using Resources;
    using System;
    using System.Collections.Generic;
    using System.IO;
@@ -22,7 +21,7 @@ namespace DorneZa.SimLauncherX.ViewModel
    using System.Windows.Threading;
    using Telerik.Windows.Controls;
    using Telerik.Windows.Controls.Map;
-   using Utilities;
+   using DorneZa.Utilities;
    using Model.ActiveSky;
    using System.Device.Location;
    using DorneZa.SimLauncherX.Common;

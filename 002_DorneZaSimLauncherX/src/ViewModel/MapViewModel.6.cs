@@ -2,13 +2,12 @@ using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Threading;
 using GalaSoft.MvvmLight.Messaging;
-using DorneZa.SimLauncherX.Amazon;
 using DorneZa.SimLauncherX.Common;
 using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.Model;
+using FlightPlanTypes = DorneZa.SimLauncherX.Common.FlightPlanTypes;
 using DorneZa.SimLauncherX.Model.Common;
 using DorneZa.SimLauncherX.Model.Services;
-using DorneZa.SimLauncherX.Model.Simmaps;
 using DorneZa.Utilities;
 using DorneZa.Utilities.IniParser;
 using CommonServiceLocator;
@@ -56,7 +55,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                     CenterFlightAircraftLargeImage = "/SimLauncherX;component/Resources/Images/Large/CenterFlightAircraftRotor.png";
                     CenterFlightAircraftSmallImage = "/SimLauncherX;component/Resources/Images/Small/CenterFlightAircraftRotor.png";
                 }
-                else if (variation.AircraftType.EngineType != EngineTypes.PistonFan)
+                else if (variation.AircraftType.EngineType != EngineTypes.Piston)
                 {
                     FlightAircraftImage = "/SimLauncherX;component/Resources/Images/Large/FlightAircraft.png";
                     FlightAircraftLargeImage = "/SimLauncherX;component/Resources/Images/Large/FlightAircraft.png";
@@ -83,7 +82,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                     CenterUserAircraftLargeImage = "/SimLauncherX;component/Resources/Images/Large/CenterUserAircraftRotor.png";
                     CenterUserAircraftSmallImage = "/SimLauncherX;component/Resources/Images/Small/CenterUserAircraftRotor.png";
                 }
-                else if (variation.AircraftType.EngineType != EngineTypes.PistonFan)
+                else if (variation.AircraftType.EngineType != EngineTypes.Piston)
                 {
                     UserAircraftImage = "/SimLauncherX;component/Resources/Images/Large/UserAircraft.png";
                     UserAircraftLargeImage = "/SimLauncherX;component/Resources/Images/Large/UserAircraft.png";

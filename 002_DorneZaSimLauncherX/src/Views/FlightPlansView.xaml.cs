@@ -239,13 +239,13 @@ namespace DorneZa.SimLauncherX.Views
                     // Don't allow first or last item to be removed
                     if (deletedWaypoints.Contains(waypoints.ElementAt(0)))
                     {
-                        Messenger.Default.Send(new NotifyMessage(this, "SimLauncherX", "Cannot delete departure airport", NotifyType.Warning));
+                        Messenger.Default.Send(new NotifyMessage(this, "SimLauncherX", "Cannot delete departure airport"));
                         e.Cancel = true;
                         return;
                     }
                     if (deletedWaypoints.Contains(waypoints.ElementAt(waypoints.Count - 1)))
                     {
-                        Messenger.Default.Send(new NotifyMessage(this, "SimLauncherX", "Cannot delete destination airport", NotifyType.Warning));
+                        Messenger.Default.Send(new NotifyMessage(this, "SimLauncherX", "Cannot delete destination airport"));
                         e.Cancel = true;
                         return;
                     }

@@ -123,7 +123,7 @@ namespace DorneZa.SimLauncherX.Views
             if (fuelUnit == FuelUnits.Volume)
             {
                 // gallon
-                if (weightUnit == WeightUnits.Pound)
+                if (weightUnit == WeightUnits.Pounds)
                 {
                     result *= 1;
                 }
@@ -136,7 +136,7 @@ namespace DorneZa.SimLauncherX.Views
             else
             {
                 // pound
-                if (weightUnit == WeightUnits.Pound)
+                if (weightUnit == WeightUnits.Pounds)
                 {
                     result *= t.FuelType == FuelTypes.AvGas ? 6.02 : 6.74;
                 }

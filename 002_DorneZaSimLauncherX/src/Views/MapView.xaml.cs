@@ -3,8 +3,6 @@ using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.Model;
 using DorneZa.SimLauncherX.Model.Common;
 using DorneZa.SimLauncherX.Properties;
-using DorneZa.SimLauncherX.Services.Interfaces;
-using DorneZa.SimLauncherX.ViewModels;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using DorneZa.Utilities;

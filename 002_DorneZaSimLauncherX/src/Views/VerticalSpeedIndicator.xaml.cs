@@ -45,15 +45,15 @@ namespace DorneZa.SimLauncherX.Views
                     // it scrolled.
                     if ((System.Windows.Input.Keyboard.Modifiers & System.Windows.Input.ModifierKeys.Control) == System.Windows.Input.ModifierKeys.Control)
                     {
-                        Vm.SelectedAircraft.FlightData.VerticalSpeed = Utilities.MathExt.Limit(Vm.SelectedAircraft.FlightData.VerticalSpeed + (e.Delta > 0 ? 100 : -100), -100 * Vm.MaxVerticalSpeedScale, 100 * Vm.MaxVerticalSpeedScale);
+                        Vm.SelectedAircraft.FlightData.VerticalSpeed = DorneZa.Utilities.MathExt.Limit(Vm.SelectedAircraft.FlightData.VerticalSpeed + (e.Delta > 0 ? 100 : -100), -100 * Vm.MaxVerticalSpeedScale, 100 * Vm.MaxVerticalSpeedScale);
                     }
                     else if ((System.Windows.Input.Keyboard.Modifiers & System.Windows.Input.ModifierKeys.Shift) == System.Windows.Input.ModifierKeys.Shift)
                     {
-                        Vm.SelectedAircraft.FlightData.VerticalSpeed = Utilities.MathExt.Limit(Vm.SelectedAircraft.FlightData.VerticalSpeed + (e.Delta > 0 ? 1000 : -1000), -100 * Vm.MaxVerticalSpeedScale, 100 * Vm.MaxVerticalSpeedScale);
+                        Vm.SelectedAircraft.FlightData.VerticalSpeed = DorneZa.Utilities.MathExt.Limit(Vm.SelectedAircraft.FlightData.VerticalSpeed + (e.Delta > 0 ? 1000 : -1000), -100 * Vm.MaxVerticalSpeedScale, 100 * Vm.MaxVerticalSpeedScale);
                     }
                     else
                     {
-                        Vm.SelectedAircraft.FlightData.VerticalSpeed = Utilities.MathExt.Limit(Vm.SelectedAircraft.FlightData.VerticalSpeed + (e.Delta > 0 ? 10 : -10), -100 * Vm.MaxVerticalSpeedScale, 100 * Vm.MaxVerticalSpeedScale);
+                        Vm.SelectedAircraft.FlightData.VerticalSpeed = DorneZa.Utilities.MathExt.Limit(Vm.SelectedAircraft.FlightData.VerticalSpeed + (e.Delta > 0 ? 10 : -10), -100 * Vm.MaxVerticalSpeedScale, 100 * Vm.MaxVerticalSpeedScale);
                     }
                 }
             }

@@ -14,6 +14,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
     using Telerik.Windows.DragDrop;
     using DragEventArgs = Telerik.Windows.DragDrop.DragEventArgs;
     using GiveFeedbackEventArgs = Telerik.Windows.DragDrop.GiveFeedbackEventArgs;
+    using FlightPlanTypes = DorneZa.SimLauncherX.Common.FlightPlanTypes;
 
     /// <summary>
     /// Attached behaviour for RadMap. Dropping the current flight plan asks for it to be shown on

@@ -6,7 +6,6 @@ using Telerik.Windows.Controls.GridView;
 using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
-using DorneZa.SimLauncherX.Common.Utilities;
 using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.Model;
 using DorneZa.SimLauncherX.Model.Common;

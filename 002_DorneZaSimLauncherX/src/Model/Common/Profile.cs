@@ -187,7 +187,7 @@ namespace DorneZa.SimLauncherX.Model.Common
             }
             // This replaces any DayTime value read by Load with the simulator's current day/night
             // state.
-            dayTime = (simSettings.IsDayTime ? FtxDayNightValues.DayTimeOn : FtxDayNightValues.DayTimeOff);
+            dayTime = (simSettings.IsDayTime ? FtxDayNightValues.Day : FtxDayNightValues.Night);
             SetCanSwitchDayNight();
 
             ezDokInstalled = IsEzDokInstalled();

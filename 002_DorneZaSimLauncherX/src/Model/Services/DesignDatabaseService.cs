@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using DorneZa.SimLauncherX.Model.Common;
-using DorneZa.SimLauncherX.Model.Logbook;
-using DorneZa.SimLauncherX.Model.Data;
 
 namespace DorneZa.SimLauncherX.Model.Services
 {

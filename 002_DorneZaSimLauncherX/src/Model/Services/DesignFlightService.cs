@@ -1,7 +1,6 @@
 using System.Linq;
 using System.Threading.Tasks;
 using DorneZa.SimLauncherX.Model.Common;
-using DorneZa.SimLauncherX.Model.Data;
 using GalaSoft.MvvmLight.Messaging;
 using DorneZa.SimLauncherX.Messages;
 using System.Collections.ObjectModel;
