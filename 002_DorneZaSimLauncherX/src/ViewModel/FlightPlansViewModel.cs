@@ -486,24 +486,21 @@ namespace DorneZa.SimLauncherX.ViewModel
 							 if (selectedWaypointIndex == 0)
 							 {
 								 Messenger.Default.Send<NotifyMessage>(new NotifyMessage(this, "SimLauncherX",
-																						 "Cannot move departure airport",
-																						 NotifyFilters.Warning));
+																						 "Cannot move departure airport"));
 								 return;
 							 }
 
 							 if (selectedWaypointIndex == 1)
 							 {
 								 Messenger.Default.Send<NotifyMessage>(new NotifyMessage(this, "SimLauncherX",
-																						 "Cannot move before departure airport",
-																						 NotifyFilters.Warning));
+																						 "Cannot move before departure airport"));
 								 return;
 							 }
 
 							 if (selectedWaypointIndex == waypoints.Count - 1)
 							 {
 								 Messenger.Default.Send<NotifyMessage>(
-									 new NotifyMessage(this, "SimLauncherX", "Cannot move destination airport",
-													   NotifyFilters.Warning));
+									 new NotifyMessage(this, "SimLauncherX", "Cannot move destination airport"));
 								 return;
 							 }
 
@@ -548,24 +545,21 @@ namespace DorneZa.SimLauncherX.ViewModel
 							 if (selectedWaypointIndex == 0)
 							 {
 								 Messenger.Default.Send<NotifyMessage>(new NotifyMessage(this, "SimLauncherX",
-																						 "Cannot move departure airport",
-																						 NotifyFilters.Warning));
+																						 "Cannot move departure airport"));
 								 return;
 							 }
 
 							 if (selectedWaypointIndex == waypoints.Count - 1)
 							 {
 								 Messenger.Default.Send<NotifyMessage>(
-									 new NotifyMessage(this, "SimLauncherX", "Cannot move destination airport",
-													   NotifyFilters.Warning));
+									 new NotifyMessage(this, "SimLauncherX", "Cannot move destination airport"));
 								 return;
 							 }
 
 							 if (selectedWaypointIndex == waypoints.Count - 2)
 							 {
 								 Messenger.Default.Send<NotifyMessage>(new NotifyMessage(this, "SimLauncherX",
-																						 "Cannot move after destination airport",
-																						 NotifyFilters.Warning));
+																						 "Cannot move after destination airport"));
 								 return;
 							 }
 
@@ -606,16 +600,14 @@ namespace DorneZa.SimLauncherX.ViewModel
 							 if (selectedWaypointIndex == 0)
 							 {
 								 Messenger.Default.Send<NotifyMessage>(new NotifyMessage(this, "SimLauncherX",
-																						 "Cannot delete departure airport",
-																						 NotifyFilters.Warning));
+																						 "Cannot delete departure airport"));
 								 return;
 							 }
 
 							 if (selectedWaypointIndex == waypoints.Count - 1)
 							 {
 								 Messenger.Default.Send<NotifyMessage>(new NotifyMessage(this, "SimLauncherX",
-																						 "Cannot delete destination airport",
-																						 NotifyFilters.Warning));
+																						 "Cannot delete destination airport"));
 								 return;
 							 }
 
