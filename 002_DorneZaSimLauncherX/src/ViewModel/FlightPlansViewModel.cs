@@ -11,7 +11,6 @@ using GalaSoft.MvvmLight.Ioc;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using DorneZa.SimLauncherX.Common;
-using DorneZa.SimLauncherX.Common.IoC;
 using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.Model;
 using DorneZa.SimLauncherX.Model.Common;
@@ -487,24 +486,21 @@ namespace DorneZa.SimLauncherX.ViewModel
 							 if (selectedWaypointIndex == 0)
 							 {
 								 Messenger.Default.Send<NotifyMessage>(new NotifyMessage(this, "SimLauncherX",
-																						 "Cannot move departure airport",
-																						 NotifyFilters.Warning));
+																						 "Cannot move departure airport"));
 								 return;
 							 }
 
 							 if (selectedWaypointIndex == 1)
 							 {
 								 Messenger.Default.Send<NotifyMessage>(new NotifyMessage(this, "SimLauncherX",
-																						 "Cannot move before departure airport",
-																						 NotifyFilters.Warning));
+																						 "Cannot move before departure airport"));
 								 return;
 							 }
 
 							 if (selectedWaypointIndex == waypoints.Count - 1)
 							 {
 								 Messenger.Default.Send<NotifyMessage>(
-									 new NotifyMessage(this, "SimLauncherX", "Cannot move destination airport",
-													   NotifyFilters.Warning));
+									 new NotifyMessage(this, "SimLauncherX", "Cannot move destination airport"));
 								 return;
 							 }
 
@@ -549,24 +545,21 @@ namespace DorneZa.SimLauncherX.ViewModel
 							 if (selectedWaypointIndex == 0)
 							 {
 								 Messenger.Default.Send<NotifyMessage>(new NotifyMessage(this, "SimLauncherX",
-																						 "Cannot move departure airport",
-																						 NotifyFilters.Warning));
+																						 "Cannot move departure airport"));
 								 return;
 							 }
 
 							 if (selectedWaypointIndex == waypoints.Count - 1)
 							 {
 								 Messenger.Default.Send<NotifyMessage>(
-									 new NotifyMessage(this, "SimLauncherX", "Cannot move destination airport",
-													   NotifyFilters.Warning));
+									 new NotifyMessage(this, "SimLauncherX", "Cannot move destination airport"));
 								 return;
 							 }
 
 							 if (selectedWaypointIndex == waypoints.Count - 2)
 							 {
 								 Messenger.Default.Send<NotifyMessage>(new NotifyMessage(this, "SimLauncherX",
-																						 "Cannot move after destination airport",
-																						 NotifyFilters.Warning));
+																						 "Cannot move after destination airport"));
 								 return;
 							 }
 
@@ -607,16 +600,14 @@ namespace DorneZa.SimLauncherX.ViewModel
 							 if (selectedWaypointIndex == 0)
 							 {
 								 Messenger.Default.Send<NotifyMessage>(new NotifyMessage(this, "SimLauncherX",
-																						 "Cannot delete departure airport",
-																						 NotifyFilters.Warning));
+																						 "Cannot delete departure airport"));
 								 return;
 							 }
 
 							 if (selectedWaypointIndex == waypoints.Count - 1)
 							 {
 								 Messenger.Default.Send<NotifyMessage>(new NotifyMessage(this, "SimLauncherX",
-																						 "Cannot delete destination airport",
-																						 NotifyFilters.Warning));
+																						 "Cannot delete destination airport"));
 								 return;
 							 }
 
@@ -787,7 +778,7 @@ namespace DorneZa.SimLauncherX.ViewModel
 					Color accentColor = Colors.Black;
 					Messenger.Default.Send<RequestThemeMessage>(new RequestThemeMessage(this, theme =>
 						{
-							if (theme.ThemeType == ThemeType.Windows8)
+							if (theme.ThemeType == ThemeTypes.Windows8)
 							{
 								accentColor =
 									(Color)ColorConverter.ConvertFromString(Settings.Default.Windows8AccentColor);
