@@ -92,13 +92,13 @@ namespace SimLauncherX.Tests
         public async Task SimProcessOfARunningProcessIsReadBySimLauncherX()
         {
             listener.StartListening();
-            var client = new slx::DorneZa.SimLauncherX.Common.AsynchronousSocketClient("127.0.0.1", listener.Port);
+            var client = new DorneZa.SimLauncherX.Common.AsynchronousSocketClient("127.0.0.1", listener.Port);
             var sleep = Process.Start("sleep", "30");
             try {
                 Assert.Equal("simprocess start,1", await client.SendString("simprocess start,sleep", 5));
                 Assert.True(Eventually(() => client.Connected));
 
-                var process = new slx::DorneZa.SimLauncherX.Common.SimProcess(client);
+                var process = new DorneZa.SimLauncherX.Common.SimProcess(client);
                 await process.Update();
                 Assert.True(process.WorkingSet > 0);
                 Assert.True(process.VirtualMemory >= process.WorkingSet);

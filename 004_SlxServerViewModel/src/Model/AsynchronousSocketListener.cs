@@ -1,4 +1,5 @@
 using DorneZa.SimLauncherX.Common;
+using DorneZa.Utilities;
 using GalaSoft.MvvmLight.Threading;
 using NLog;
 using SlxServer.Properties;
@@ -12,7 +13,6 @@ using System.Net.NetworkInformation;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading.Tasks;
-using System.Xml.Serialization;
 
 namespace SlxServer.Model
 {
@@ -317,10 +317,7 @@ namespace SlxServer.Model
                 return "simprocess get";
             }
             simProcess.Update().Wait();
-            using (StringWriter writer = new StringWriter()) {
-                new XmlSerializer(typeof(SimProcess)).Serialize(writer, simProcess);
-                return "simprocess get," + writer.ToString();
-            }
+            return "simprocess get," + simProcess.SerializeToString();
         }
 
         private void Append(bool received, string text)
