@@ -11,7 +11,6 @@ using Telerik.Windows.Controls.Docking;
 using NLog;
 using Telerik.Windows.Controls.Map;
 using System.Windows.Media.Animation;
-using Telerik.Windows.Controls.Navigation;
 using Telerik.Windows.Persistence.Storage;
 using System.Windows;
 

@@ -11,7 +11,6 @@ using DorneZa.SimLauncherX.ViewModel;
 using DorneZa.Utilities;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
-using Telerik.Windows.Controls.RichTextBoxUI;
 
 namespace DorneZa.SimLauncherX
 {

@@ -18,7 +18,7 @@ using System.Windows.Input;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Map;
 using Cursors = System.Windows.Input.Cursors;
-using LocationRectangle = Telerik.Windows.Controls.Map.LocationRectangle;
+using LocationRectangle = Telerik.Windows.Controls.Map.LocationRect;
 using MouseEventArgs = System.Windows.Input.MouseEventArgs;
 
 namespace DorneZa.SimLauncherX.ViewModel {

@@ -7,6 +7,7 @@ using GalaSoft.MvvmLight.Messaging;
 using System;
 using System.Windows;
 using System.Windows.Interactivity;
+using Telerik.Windows;
 using Telerik.Windows.Controls;
 
 namespace DorneZa.SimLauncherX.Common.Behaviors
