@@ -240,7 +240,7 @@ namespace DorneZa.SimLauncherX.Model
             return (Int32)(reader.ReadInt32()) * 3.2808399 / 1000;
         }
 
-        public static String IcaoDecode(uint u, Boolean shiftRight)
+        public static String IcaoDecode(uint u, Boolean shiftRight = true)
         {
             String result = String.Empty;
 
@@ -266,6 +266,24 @@ namespace DorneZa.SimLauncherX.Model
             }
 
             return result.Trim();
+        }
+
+        /// <summary>
+        /// Reads the sub-records of a record up to end: each one's id and size are handed on with
+        /// the reader after them, and the reader is then moved past the sub-record whatever the
+        /// handler consumed.
+        /// </summary>
+        public static void ReadSubRecords(BinaryReader reader, long end, Action<int, int> read)
+        {
+            while (reader.BaseStream.Position + 6 <= end)
+            {
+                long start = reader.BaseStream.Position;
+                int id = reader.ReadInt16();
+                int size = reader.ReadInt32();
+                if (size < 6) return;
+                read(id, size);
+                reader.BaseStream.Seek(start + size, SeekOrigin.Begin);
+            }
         }
 
         /// <summary>

@@ -17,7 +17,7 @@ namespace DorneZa.SimLauncherX.Model
         /// <summary>
         /// Stored as given; nothing in this class checks or combines the value.
         /// </summary>
-        public int DeleteFlags { get; set; }
+        public Airport.DeleteFlags DeleteFlags { get; set; }
 
         public List<Runway> RunwaysToDelete
         {

@@ -580,21 +580,21 @@ namespace DorneZa.SimLauncherX.Model
                             Airport c2 = airports[j];
                             if (c2 == c1)
                             {
-                                c2.Approaches.Concat(c1.Approaches);
-                                c2.RadioStations.Concat(c1.RadioStations);
-                                c2.Helipads.Concat(c1.Helipads);
-                                c2.Runways.Concat(c1.Runways);
-                                c2.StartPoints.Concat(c1.StartPoints);
-                                c2.TaxiWaypaths.Concat(c1.TaxiWaypaths);
-                                c2.TaxiWaypoints.Concat(c1.TaxiWaypoints);
-                                c2.Parkings.Concat(c1.Parkings);
+                                (c2.Approaches as List<Approach>).AddRange(c1.Approaches);
+                                (c2.RadioStations as List<RadioStation>).AddRange(c1.RadioStations);
+                                (c2.Helipads as List<Helipad>).AddRange(c1.Helipads);
+                                (c2.Runways as List<Runway>).AddRange(c1.Runways);
+                                c2.StartPoints.AddRange(c1.StartPoints);
+                                (c2.TaxiWaypaths as List<TaxiWaypath>).AddRange(c1.TaxiWaypaths);
+                                (c2.TaxiWaypoints as List<TaxiWaypoint>).AddRange(c1.TaxiWaypoints);
+                                (c2.Parkings as List<Parking>).AddRange(c1.Parkings);
                                 // The first airport keeps its own delete record and takes the
                                 // duplicate's only when it has none.
                                 if (c2.DeleteAirportRecord == null) c2.DeleteAirportRecord = c1.DeleteAirportRecord;
 
                                 // Removing c1 shifts later airports down by one, and i-- makes the
                                 // outer loop visit the same index again.
-                                airports.Remove(c1);
+                                airports.RemoveAt(i);
                                 i--;
                             }
                         }

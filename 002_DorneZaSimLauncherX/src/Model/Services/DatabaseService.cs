@@ -22,7 +22,7 @@ using Telerik.OpenAccess.Query;
 using Telerik.Windows.Controls.Map;
 using DorneZa.SimLauncherX.Model.Common;
 using DorneZa.SimLauncherX.Model.Mef;
-using ILocation = DorneZa.Utilities.ILocation;
+using ILocation = DorneZa.SimLauncherX.Model.ILocation;
 using TimeZone = DorneZa.SimLauncherX.Model.TimeZone;
 using System.Configuration;
 
