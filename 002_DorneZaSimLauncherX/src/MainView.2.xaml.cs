@@ -3,7 +3,6 @@ using GalaSoft.MvvmLight.Threading;
 using DorneZa.SimLauncherX.Common;
 using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.Properties;
-using DorneZa.SimLauncherX.Utilities;
 using DorneZa.SimLauncherX.ViewModel;
 using System;
 using System.Collections.Generic;
@@ -98,10 +97,7 @@ namespace DorneZa.SimLauncherX
                 xRadDocking.ActivePane = xPdfViewerPane;
             });
 
-            Messenger.Default.Register<ActivatePaneMessage>(this, async(message) => 
-            {
-                await ActivatePane(message.Pane);
-            });
+            Messenger.Default.Register<ActivatePaneMessage>(this, ActivatePaneReceived);
 
             Messenger.Default.Register<ApplicationSessionEndingMessage>(this, (message) => {
                 // On session end this runs the normal closing logic, passing null for the event
@@ -133,9 +129,9 @@ namespace DorneZa.SimLauncherX
 
             Messenger.Default.Register<MapOnlyModeChangedMessage>(this, (message) => 
             {
-                RadPane pane = xRadDocking.Panes.FirstOrDefault(p => p.Name == PaneTypes.FlightInformation.ToString());
+                RadPane pane = xMapPane;
 
-                // If no pane with this name exists, the message is ignored.
+                // Without the pane the message is ignored.
                 if(pane == null)
                 {
                     return;
@@ -155,7 +151,7 @@ namespace DorneZa.SimLauncherX
 
             Messenger.Default.Register<InstrumentsOnlyMessage>(this, (message) => 
             {
-                RadPane pane = xRadDocking.Panes.FirstOrDefault(p => p.Name == PaneTypes.FlightInformation.ToString());
+                RadPane pane = xInstrumentsPane;
 
                 if(pane == null)
                 {
@@ -181,7 +177,7 @@ namespace DorneZa.SimLauncherX
                     return;
                 }
 
-                RadPane pane = xRadDocking.Panes.FirstOrDefault(p => p.Name == PaneTypes.G1000.ToString());
+                RadPane pane = xG1000Pane;
 
                 if (pane == null)
                 {
@@ -200,7 +196,7 @@ namespace DorneZa.SimLauncherX
 
             Messenger.Default.Register<RadioStackOnlyMessage>(this, (message) => 
             {
-                RadPane pane = xRadDocking.Panes.FirstOrDefault(p => p.Name == PaneTypes.RadioStack.ToString());
+                RadPane pane = xRadioStackPane;
 
                 if (pane == null)
                 {
@@ -294,40 +290,10 @@ namespace DorneZa.SimLauncherX
             if(DesignerProperties.GetIsInDesignMode(this) == false)
             {
                 LoadSettings();
+                AttachMenuEvents();
             }
 
-            Closing += MainView_Closing;
-        }
-
-        private async Task ActivatePane(PaneTypes pane)
-        {
-            RadPane radPane = xRadDocking.Panes.FirstOrDefault(p => p.Name == pane.ToString());
-
-            if (radPane == null)
-            {
-                return;
-            }
-
-            if (radPane.IsFloating)
-            {
-                ToolWindow toolWindow = GetToolWindow(radPane);
-
-                if (toolWindow != null)
-                {
-                    await Task.Run(() => 
-                    { 
-                        Task.Delay(100);
-                    });
-
-                    toolWindow.Activate();
-                }
-            }
-            else
-            {
-                // A docked pane is brought forward by selecting its tab instead of activating a
-                // window.
-                radPane.IsSelected = true;
-            }
+            Closing += RadRibbonWindowClosing;
         }
 
         private void OpenOptions(NoSimulatorFoundMessage message)

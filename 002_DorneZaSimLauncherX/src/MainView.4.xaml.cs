@@ -1,9 +1,7 @@
 using DorneZa.SimLauncherX.Common;
-using DorneZa.SimLauncherX.Common.SimProvider;
 using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.Properties;
 using GalaSoft.MvvmLight.Messaging;
-using Microsoft.WindowsAPICodePack.Dialogs;
 using System;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
@@ -299,6 +297,7 @@ namespace DorneZa.SimLauncherX
         {
             // loadingLayout stays set until the first render has finished.
             loadingLayout = false;
+            SetupApplicationDeployment();
         }
 
         private void xExitBackstageItemClick(object sender, RoutedEventArgs e)

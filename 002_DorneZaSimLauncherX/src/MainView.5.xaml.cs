@@ -133,18 +133,8 @@ namespace DorneZa.SimLauncherX
                     item.IsChecked = false;
         }
 
-        /// <summary>
-        /// The delay of 500 ms pushes the side menu opening until after the ribbon has loaded;
-        /// DataContext must already be a MainViewModel by then.
-        /// </summary>
-        private async void rvMainLoaded(object sender, RoutedEventArgs e)
+        private void rvMainLoaded(object sender, RoutedEventArgs e)
         {
-            //Show the side menu
-            await Task.Delay(500);
-            SimLauncherX.ViewModel.MainViewModel vm = ((SimLauncherX.ViewModel.MainViewModel)DataContext);
-            vm.ToggleSideMenu(true, false);
-            vm.EditingSideMenu = new EditingContentControlViewModel(Telerik.Reporting.Caption.Route, vm.ActiveFlightPlan, Telerik.Reporting.LogoType.Colored);
-
         }
 
         private void HideRibbon()

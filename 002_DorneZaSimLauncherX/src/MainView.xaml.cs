@@ -1,14 +1,9 @@
 using Microsoft.Win32;
 using DorneZa.SimLauncherX.Common;
-using DorneZa.SimLauncherX.KmlFileDownload;
-using DorneZa.SimLauncherX.Launch;
 using DorneZa.SimLauncherX.Views;
 using DorneZa.SimLauncherX.ViewModel;
 using NLog;
-using SimLauncherX;
 using System.Windows;
-using TW = SimLauncherX.Profiles.Weather.Weather;
-using DorneZa.SimLauncherX.Profiles;
 using Telerik.Windows.Controls;
 using System.Windows.Controls;
 

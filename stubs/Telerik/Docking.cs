@@ -20,6 +20,10 @@ namespace Telerik.Windows.Controls
 
         public event RadRoutedEventHandler PaneStateChange;
 
+        public event EventHandler LayoutChangeStarted;
+
+        public event EventHandler LayoutChangeEnded;
+
         public RadPane ActivePane
         {
             get { return (RadPane)GetValue(ActivePaneProperty); }

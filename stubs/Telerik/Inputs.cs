@@ -118,6 +118,9 @@ namespace Telerik.Windows.Controls
 
     public class RadColorPicker : Control
     {
+        /// <summary>The picker's main button was clicked.</summary>
+        public event RoutedEventHandler Click;
+
         public static readonly DependencyProperty SelectedColorProperty =
             DependencyProperty.Register("SelectedColor", typeof(Color), typeof(RadColorPicker), new FrameworkPropertyMetadata(Colors.Black, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 

@@ -90,6 +90,16 @@ namespace Telerik.Windows.Controls
 
     public class RadMenuItem : MenuItem
     {
+        public static new readonly RoutedEvent ClickEvent =
+            EventManager.RegisterRoutedEvent("Click", RoutingStrategy.Bubble, typeof(RadRoutedEventHandler), typeof(RadMenuItem));
+
+        /// <summary>Raised with RadRoutedEventArgs, as the handlers of the code take them.</summary>
+        public new event RadRoutedEventHandler Click
+        {
+            add { AddHandler(ClickEvent, value); }
+            remove { RemoveHandler(ClickEvent, value); }
+        }
+
         public bool IsSeparator { get; set; }
 
         public bool IsSubmenuHeader
@@ -100,6 +110,7 @@ namespace Telerik.Windows.Controls
         protected override void OnClick()
         {
             base.OnClick();
+            RaiseEvent(new RadRoutedEventArgs(ClickEvent, this));
             ItemsControl owner = ItemsControlFromItemContainer(this);
             while (owner is MenuItem)
             {

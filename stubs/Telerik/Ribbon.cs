@@ -1,4 +1,5 @@
-// Stands in for Telerik UI for WPF: the ribbon window, view and buttons; they keep their state, nothing is drawn.
+// Stands in for Telerik UI for WPF: the ribbon window, view, tabs, groups, backstage and buttons; they keep their state, nothing is drawn.
+using System.Collections.ObjectModel;
 using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Controls.Primitives;
@@ -12,6 +13,8 @@ namespace Telerik.Windows.Controls
 
     public class RadRibbonView : ItemsControl
     {
+        private readonly ObservableCollection<RadRibbonContextualGroup> contextualGroups = new ObservableCollection<RadRibbonContextualGroup>();
+
         public static readonly DependencyProperty IsMinimizedProperty =
             DependencyProperty.Register("IsMinimized", typeof(bool), typeof(RadRibbonView), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
@@ -19,6 +22,15 @@ namespace Telerik.Windows.Controls
             DependencyProperty.Register("IsBackstageOpen", typeof(bool), typeof(RadRibbonView), new FrameworkPropertyMetadata(false, FrameworkPropertyMetadataOptions.BindsTwoWayByDefault));
 
         public event RadRoutedEventHandler HelpRequested;
+
+        public QuickAccessToolBar QuickAccessToolBar { get; set; }
+
+        public RadRibbonBackstage Backstage { get; set; }
+
+        public ObservableCollection<RadRibbonContextualGroup> ContextualGroups
+        {
+            get { return contextualGroups; }
+        }
 
         public bool IsMinimized
         {
@@ -41,6 +53,19 @@ namespace Telerik.Windows.Controls
                 HelpRequested(this, new RadRoutedEventArgs(KeyDownEvent, this));
             }
         }
+    }
+
+    public class RadRibbonTab : HeaderedItemsControl
+    {
+        public string ContextualGroupName { get; set; }
+    }
+
+    public class RadRibbonGroup : HeaderedItemsControl
+    {
+    }
+
+    public class RadRibbonBackstage : ItemsControl
+    {
     }
 
     public class RadRibbonButton : Button
@@ -88,6 +113,8 @@ namespace Telerik.Windows.Controls
 
     public class RadRibbonBackstageItem : HeaderedContentControl
     {
+        public event RoutedEventHandler Click;
+
         public static readonly DependencyProperty IsSelectedProperty =
             DependencyProperty.Register("IsSelected", typeof(bool), typeof(RadRibbonBackstageItem));
 

@@ -76,6 +76,7 @@ namespace DorneZa.SimLauncherX.ViewModel
             SimpleIoc.Default.Register<G1000ViewModel>();
             SimpleIoc.Default.Register<VSpeedsDialogViewModel>();
             SimpleIoc.Default.Register<UpdateDialogViewModel>();
+            SimpleIoc.Default.Register<TestDialogViewModel>();
         }
 
         public MainViewModel Main
@@ -268,7 +269,6 @@ namespace DorneZa.SimLauncherX.ViewModel
         {
             get
             {
-                // TestDialogViewModel is not among the types registered in the static constructor.
                 return ServiceLocator.Current.GetInstance<TestDialogViewModel>();
             }
         }
