@@ -673,7 +673,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                     // The flight file is rewritten to the selected variation's title before it is
                     // saved and reloaded.
                     flightToSend.Aircraft.ChangeSimVariation(selectedVariation.Title);
-                    flightToSend.Save(saveAircraft: true);
+                    flightToSend.Save();
 
                     await simConnectService.FlightLoadAsync(flightToSend);
                 }

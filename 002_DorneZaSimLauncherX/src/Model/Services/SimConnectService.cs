@@ -448,7 +448,7 @@ namespace DorneZa.SimLauncherX.Model.Services
 		public async Task FlightLoadAsync(Flight flight)
 		{
 			if (simConnect == null) { return; }
-			simConnect.FlightLoad(flight.Filename);
+			simConnect.FlightLoad(flight.FileName);
 		}
 		
 		public async Task FlightSaveAsync(string fileName)
@@ -482,7 +482,7 @@ namespace DorneZa.SimLauncherX.Model.Services
 		public async Task WeatherLoadAsync(Weather weather)
 		{
 			if (simConnect == null) { return; }
-			simConnect.WeatherLoadWeatherFile(weather.Title, weather.Path);
+			simConnect.WeatherLoadWeatherFile(weather.WeatherTheme.Title, weather.WeatherTheme.FileName);
 		}
 		
 		/// <summary>
