@@ -39,6 +39,8 @@ namespace DorneZa.SimLauncherX.Model
     {
       FileName = fileName;
       StartPoints = new List<StartPoint>();
+      // The name list of the file fills these when it holds the airport.
+      Country = State = City = string.Empty;
       BglFile.Skip(reader, 6);
       Longitude = BglFile.ReadLongitude(reader);
       Latitude = BglFile.ReadLatitude(reader);
