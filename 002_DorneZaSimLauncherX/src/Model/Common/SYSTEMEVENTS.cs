@@ -18,6 +18,8 @@ namespace DorneZa.SimLauncherX.Model.Common
         PAUSED,
         UNPAUSED,
         PAUSE_FRAME,
-        FRAME
+        FRAME,
+        FLIGHTLOADED,
+        FLIGHTSAVED
     }
 }

@@ -6,7 +6,6 @@ using MivoVik.SimConnect;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using DorneZa.SimLauncherX.Messages;
-using DorneZa.SimLauncherX.Model.Aircrafts;
 using DorneZa.SimLauncherX.Model.Common;
 using DorneZa.Utilities;
 using NLog;

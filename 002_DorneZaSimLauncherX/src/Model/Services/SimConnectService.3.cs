@@ -3,9 +3,6 @@ using System.Windows.Interop;
 using MivoVik.SimConnect;
 using NLog;
 using GalaSoft.MvvmLight.Messaging;
-using DorneZa.SimLauncherX.Messaging.DataFeed;
-using DorneZa.SimLauncherX.Model.Persistence.DataFeed;
-using DorneZa.SimLauncherX.Model.Services.DataFeed;
 
 namespace DorneZa.SimLauncherX.Model.Services
 {

@@ -8,7 +8,6 @@ using DorneZa.SimLauncherX.Common;
 using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.Model.Common;
 using NLog;
-using Sim = DorneZa.SimLauncherX.Model.Common.Sim;
 using Profile = DorneZa.SimLauncherX.Model.Common.Profile;
 
 namespace DorneZa.SimLauncherX.Model.Services

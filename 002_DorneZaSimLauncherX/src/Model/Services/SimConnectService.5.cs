@@ -10,7 +10,6 @@ using System.Windows.Forms;
 #endregion
 
 using DorneZa.Utilities;
-using DorneZa.SimLauncherX.Model.Utilities;
 using System.Windows.Controls;
 using GalaSoft.MvvmLight.Threading;
 using System.Diagnostics;
@@ -20,14 +19,14 @@ namespace DorneZa.SimLauncherX.Model.Services
 {
     public partial class SimConnectService : ServiceBase, ISimConnectService, IDisposable
     {
-        private async Task SetWeatherAsync(Weather weather)
+        public async Task WeatherLoadAsync(Weather weather)
         {
             // Awaiting InvokeAsync with an async lambda completes once the lambda returns its
             // task, at its first await. Callers may resume before the weather mode has been sent.
             await DispatcherHelper.UIDispatcher.InvokeAsync(async () =>
             {
                 // Weather, heading, Kollsman and GPS coupling need isConnected and no open dialog.
-                // Location, position and altitude check status == SimConnectStatus.Connected
+                // Location, position and altitude check status != SimConnectStatuses.Red
                 // instead, so they are still sent while a dialog is shown.
                 if (this.simConnect != null && this.isConnected && !this.isInDialogMode)
                 {
@@ -64,7 +63,7 @@ namespace DorneZa.SimLauncherX.Model.Services
         /// Sends only latitude and longitude of the given map location to the user aircraft. A null
         /// location is dropped before any dispatcher work.
         /// </summary>
-        private async Task SetLocationAsync(Telerik.Windows.Controls.Map.Location location)
+        public async Task SetPositionAsync(Telerik.Windows.Controls.Map.Location location)
         {
             if (!location.IsNull())
             {
@@ -76,7 +75,7 @@ namespace DorneZa.SimLauncherX.Model.Services
                     simObjectLocation.Latitude = location.Latitude;
                     simObjectLocation.Longitude = location.Longitude;
 
-                    if (this.simConnect != null && this.status == SimConnectStatus.Connected)
+                    if (this.simConnect != null && this.status != SimConnectStatuses.Red)
                     {
                         try
                         {
@@ -95,13 +94,13 @@ namespace DorneZa.SimLauncherX.Model.Services
         /// Sends the full recorded attitude and position of a flight. A null flightData is ignored
         /// without logging.
         /// </summary>
-        private async Task SetPositionAsync(Model.SimulatorData.FlightData flightData)
+        public async Task SetPositionAsync(FlightData flightData)
         {
             if (flightData != null)
             {
                 await DispatcherHelper.UIDispatcher.InvokeAsync(() =>
                 {
-                    if (this.simConnect != null && this.status == SimConnectStatus.Connected)
+                    if (this.simConnect != null && this.status != SimConnectStatuses.Red)
                     {
                         Position position = new Position();
                         position.Latitude = flightData.DateTimeLocation.Latitude;
@@ -129,7 +128,7 @@ namespace DorneZa.SimLauncherX.Model.Services
         /// <summary>
         /// Places the aircraft at a saved location with its altitude and heading.
         /// </summary>
-        private async Task SetLocationAsync(ILocation location)
+        public async Task SetPositionAsync(ILocation location)
         {
             // The location is converted to the Telerik type so that the same IsNull rule as the
             // other overload decides whether it is usable.
@@ -147,7 +146,7 @@ namespace DorneZa.SimLauncherX.Model.Services
                     position.Bank = 0;
                     position.Heading = location.Heading;
 
-                    if (this.simConnect != null && this.status == SimConnectStatus.Connected)
+                    if (this.simConnect != null && this.status != SimConnectStatuses.Red)
                     {
                         try
                         {
@@ -166,14 +165,14 @@ namespace DorneZa.SimLauncherX.Model.Services
         /// Changes only the altitude field and leaves the rest of the aircraft position to the
         /// simulator.
         /// </summary>
-        private async Task SetAltitudeAsync(double altitude)
+        public async Task SetAltitudeAsync(double altitude)
         {
             await DispatcherHelper.UIDispatcher.InvokeAsync(() =>
             {
                 Altitude alt_data = new Altitude();
                 alt_data.Alt = altitude;
 
-                if (this.simConnect != null && this.status == SimConnectStatus.Connected)
+                if (this.simConnect != null && this.status != SimConnectStatuses.Red)
                 {
                     try
                     {
@@ -187,7 +186,7 @@ namespace DorneZa.SimLauncherX.Model.Services
             });
         }
 
-        private async Task SetHeadingAsync(double heading)
+        public async Task SetHeadingAsync(double heading)
         {
             await DispatcherHelper.UIDispatcher.InvokeAsync(() =>
             {
@@ -212,7 +211,7 @@ namespace DorneZa.SimLauncherX.Model.Services
         /// The value is passed through unchanged, so it must already be in the unit the Kollsman
         /// data definition expects.
         /// </summary>
-        private async Task SetKollsmanSettingAsync(double kollsmansetting)
+        public async Task SetKollsmanSettingAsync(double kollsmansetting)
         {
             await DispatcherHelper.UIDispatcher.InvokeAsync(() =>
             {
@@ -235,7 +234,7 @@ namespace DorneZa.SimLauncherX.Model.Services
         /// <summary>
         /// A true value couples NAV1 to the GPS, and a false value uncouples it.
         /// </summary>
-        private async Task SetGpsDrivesNav1Async(bool gpsDrivesNav1)
+        public async Task SetGpsDrivesNav1Async(bool gpsDrivesNav1)
         {
             await DispatcherHelper.UIDispatcher.InvokeAsync(() =>
             {

@@ -18,7 +18,7 @@ namespace DorneZa.SimLauncherX.Model.Services
         /// the switch to the wrong state. engineSettings needs at least eight entries (indexes 0 to
         /// 7), and userAircraft.EngineSettings needs at least four.
         /// </summary>
-        public async Task SetInitialAircraftSystemsAsync(IList<EngineParameters> engineSettings, AircraftSystemsStatus systems)
+        public async Task SetSystemsAsync(AircraftSystemsStatus systems, IList<EngineParameters> engineSettings)
         {
             // Runs on the UI dispatcher, so the simConnect calls and the timer stop and start all
             // happen on that one thread. Awaiting .Task waits until the delegate has run.
@@ -26,7 +26,7 @@ namespace DorneZa.SimLauncherX.Model.Services
             {
                 // When not connected the call does nothing and returns normally, and the timer is
                 // left as it is.
-                if (simConnect != null && status == SimConnectServiceState.Connected)
+                if (simConnect != null && status != SimConnectStatuses.Red)
                 {
                     // A null input returns before the timer is stopped, so polling keeps running
                     // undisturbed.
@@ -213,10 +213,10 @@ namespace DorneZa.SimLauncherX.Model.Services
         #region Event methods
         /// <summary>
         /// Sends a single event to the user aircraft, optionally showing a message first. Unlike
-        /// SetInitialAircraftSystemsAsync, there is no connection check here before simConnect is
+        /// SetSystemsAsync, there is no connection check here before simConnect is
         /// used.
         /// </summary>
-        public async Task TransmitClientEventAsync(bool showMessage, string message, EVENTS e, uint data)
+        public async Task TransmitEventAsync(EVENTS e, uint data, string message = "", bool showMessage = false)
         {
             // The delegate is async, so InvokeAsync yields an operation whose result is the
             // delegate's inner Task. Awaiting .Task finishes once the delegate reaches its first

@@ -2,9 +2,7 @@ using MivoVik.SimConnect;
 using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Threading;
 using DorneZa.SimLauncherX.Common;
-using DorneZa.SimLauncherX.Interfaces;
 using DorneZa.SimLauncherX.Model.Common;
-using DorneZa.SimLauncherX.Model.DataObjects;
 using NLog;
 using System;
 using System.Diagnostics;
@@ -49,7 +47,7 @@ namespace DorneZa.SimLauncherX.Model.Services
         /// <param name="radio">Radio to set</param>
         /// <param name="showMessage">Indicates whether a message must be shown in Flightsim</param>
         /// <returns>Task for use with async</returns>
-        public async Task SetFrequencyAsync(Double frequency, RadioType radio, Boolean showMessage)
+        public async Task TuneRadioAsync(RadioType radio, Double frequency, Boolean showMessage = true)
         {
             // All SimConnect calls run on the UI dispatcher. InvokeAsync with an async lambda
             // completes once the lambda reaches its first await, so the outer await does not wait
@@ -164,7 +162,7 @@ namespace DorneZa.SimLauncherX.Model.Services
         /// Handle the response when SimConnect connects
         /// </summary>
         /// <param name="data">Response parameters</param>
-        private async void SimConnectOnRecvOpen(SIMCONNECT_RECV_OPEN data)
+        private async void SimConnectOnRecvOpen(SimConnect sender, SIMCONNECT_RECV_OPEN data)
         {
             try
             {
@@ -172,7 +170,7 @@ namespace DorneZa.SimLauncherX.Model.Services
                 this.IsConnected = true;
 
                 // Check we are connected to the right sim
-                Simulator sim = (data.szApplicationName.Contains("Lockheed")) ? Simulator.P3Dv2 : Simulator.FSX;
+                Simulator sim = (data.szApplicationName.Contains("Lockheed")) ? Simulator.Prepar3D : Simulator.FSX;
                 if (sim != this.profile.Sim)
                 {
                     logger.Trace(String.Format("Connected to {0} with an {1} profile", sim.ToString(), this.profile.Sim.ToString()));
