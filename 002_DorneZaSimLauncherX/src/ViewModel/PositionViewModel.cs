@@ -46,35 +46,6 @@ namespace DorneZa.SimLauncherX.ViewModel
             }
         }
 
-        /// <summary>
-        /// The <see cref="IsConnected" /> property's name.
-        /// </summary>
-        public const string IsConnectedPropertyName = "IsConnected";
-
-        private bool isConnected;
-
-        /// <summary>
-        /// Sets and gets the IsConnected property.
-        /// </summary>
-        public bool IsConnected
-        {
-            get
-            {
-                return isConnected;
-            }
-            set
-            {
-                if (isConnected == value)
-                {
-                    return;
-                }
-
-                RaisePropertyChanging(IsConnectedPropertyName);
-                isConnected = value;
-                RaisePropertyChanged(IsConnectedPropertyName);
-            }
-        }
-
         private ISimConnectService simConnectService;
 
         /// <summary>
@@ -84,16 +55,10 @@ namespace DorneZa.SimLauncherX.ViewModel
         {
             this.simConnectService = simConnectService;
             SelectedAircraft = simConnectService?.UserAircraft;
-            IsConnected = simConnectService != null && simConnectService.Status == SimConnectStatuses.Green;
 
             Messenger.Default.Register<UserAircraftChangedMessage>(this, message =>
             {
                 SelectedAircraft = message.Aircraft;
-            });
-
-            Messenger.Default.Register<SimConnectStatusChangedMessage>(this, message =>
-            {
-                IsConnected = this.simConnectService != null && this.simConnectService.Status == SimConnectStatuses.Green;
             });
         }
 
@@ -103,7 +68,7 @@ namespace DorneZa.SimLauncherX.ViewModel
         /// </summary>
         public async Task SendSimulatorData()
         {
-            if (isConnected && selectedAircraft != null)
+            if (simConnectService != null && simConnectService.Status == SimConnectStatuses.Green && selectedAircraft != null)
             {
                 logger.Trace("Sending position to the simulator");
                 await simConnectService.SetPositionAsync(selectedAircraft.FlightData);
