@@ -142,7 +142,7 @@ namespace DorneZa.SimLauncherX.Common
     /// Clears the errors.
     /// </summary>
     /// <param name="propertyName">Name of the property.</param>
-    protected void ClearErrors(string propertyName)
+    protected void ClearErrors(string propertyName = null)
     {
       try
       {

@@ -205,9 +205,9 @@ namespace DorneZa.SimLauncherX.Model.Common
             // sceneryCfg and every other reference field with this profile. Only the fields
             // reassigned below become its own.
             Profile profile = (Profile)this.MemberwiseClone();
-            // The clone gets its own dictionary. Otherwise MemberwiseClone would leave both
+            // The clone gets its own error dictionary. Otherwise MemberwiseClone would leave both
             // profiles filling the same one.
-            profile.improvements = new Dictionary<string, List<string>>();
+            profile.emb = new Dictionary<string, List<string>>();
             // A blank or whitespace name keeps the source profile's name, so the clone compares
             // equal to its source under Equals and ==.
             profile.name = string.IsNullOrWhiteSpace(name) ? this.name:name;

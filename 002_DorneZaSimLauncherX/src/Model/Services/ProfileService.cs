@@ -29,9 +29,9 @@ namespace DorneZa.SimLauncherX.Model.Services
 
         private static Logger logger = LogManager.GetCurrentClassLogger();
 
-        public static readonly string FsxRegistrySubKey = @"HKEY_CURRENT_USER\Software\Microsoft\Microsoft Games\Flight Simulator\10.0";
-        public static readonly string Prepar3DRegistrySubKey = @"HKEY_CURRENT_USER\Software\LockheedMartin\Prepar3D";
-        public static readonly string Prepar3DV2RegistrySubKey = @"HKEY_CURRENT_USER\Software\Lockheed Martin\Prepar3D v2";
+        public const string FsxRegistrySubKey = @"HKEY_CURRENT_USER\Software\Microsoft\Microsoft Games\Flight Simulator\10.0";
+        public const string Prepar3DRegistrySubKey = @"HKEY_CURRENT_USER\Software\LockheedMartin\Prepar3D";
+        public const string Prepar3DV2RegistrySubKey = @"HKEY_CURRENT_USER\Software\Lockheed Martin\Prepar3D v2";
 
         private Profile currentProfile;
 
@@ -979,7 +979,7 @@ namespace DorneZa.SimLauncherX.Model.Services
 
             // The dialog edits a clone; only the fields copied below go back to the live profile,
             // so Name and Sim are never changed here.
-            profileSettingsDialog.Vm.CurrentProfile = await currentProfile.CloneAsync();
+            profileSettingsDialog.Vm.CurrentProfile = await currentProfile.CloneAsync(string.Empty);
             profileSettingsDialog.Vm.ProfileSettingsDialog = profileSettingsDialog;
 
             profileSettingsDialog.Owner = owner;
