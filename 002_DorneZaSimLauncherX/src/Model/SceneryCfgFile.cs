@@ -935,7 +935,8 @@ namespace DorneZa.SimLauncherX.Model
             suppressValidation = true;
             foreach (var sceneryLayer in sceneryLayers.Duplicates(x => x.SectionNumber).Skip(1))
             {
-                sceneryLayer.SectionName = string.Format("Area.{0:000}", sceneryLayers.Max(y => y.SectionNumber) + 1);
+                sceneryLayer.SectionNumber = sceneryLayers.Max(y => y.SectionNumber) + 1;
+                sceneryLayer.SectionName = string.Format("Area.{0:000}", sceneryLayer.SectionNumber);
             }
             foreach (var sceneryLayer in sceneryLayers.Duplicates(x => x.Layer).Skip(1))
             {
