@@ -119,7 +119,7 @@ namespace DorneZa.SimLauncherX.Model
                 var pos = this.weatherTheme != null ? this.weatherTheme.FileName.IndexOf("weather") : -1;
 
                 // weatherTheme.FileName requires a lower case b in the filename
-                if (pos >= 0 && File.Exists(this.weatherTheme.FileName + "b"))
+                if (pos >= 0 && File.Exists(Path.Combine(profile.SimPath, this.weatherTheme.FileName.TrimStart('\\')) + "b"))
                 {
                     f.Write("Weather", "ThemeName", this.weatherTheme.FileName.Substring(pos) + "b");
                 }
