@@ -10,6 +10,10 @@ namespace System.Device.Location
         private double latitude;
         private double longitude;
 
+        public GeoCoordinate()
+        {
+        }
+
         public GeoCoordinate(double latitude, double longitude)
             : this(latitude, longitude, 0.0)
         {

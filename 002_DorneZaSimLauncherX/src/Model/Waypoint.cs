@@ -298,7 +298,7 @@ namespace DorneZa.SimLauncherX.Model
             {
                 this.MagneticVariation += 360;
             }
-            this.ident = this.IcaoId = BglFile.IcaoDecode(reader.ReadUInt32());
+            this.ident = this.IcaoId = BglFile.IcaoDecode(reader.ReadUInt32(), true);
             var airportRegion = reader.ReadUInt32();
             // The low 11 bits hold the region. The bits above them, shifted down by 11, hold the
             // airport ident.
@@ -1512,7 +1512,7 @@ namespace DorneZa.SimLauncherX.Model
             // instance.
             this.CleanUp();
 
-            this.ClearErrors();
+            this.ClearErrors(null);
 
 
             // This runs after CleanUp, so a waypoint that was not found in the database has

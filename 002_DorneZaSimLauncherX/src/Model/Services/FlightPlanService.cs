@@ -50,6 +50,23 @@ namespace DorneZa.SimLauncherX.Model.Services
                 Messenger.Default.Send(new FlightPlansLoadedMessage(this, false));
             });
 
+            // Waypoints, VORs and NDBs from the map and its menus go into the current plan.
+            Messenger.Default.Register<AddToFlightPlanMessage>(this, (message) =>
+            {
+                if (this.currentFlightPlan != null)
+                {
+                    this.currentFlightPlan.AddWaypoint(message.ObjectToAdd);
+                }
+            });
+
+            // A waypoint clicked on the map or in the altitude chart becomes its plan's selection.
+            Messenger.Default.Register<SetSelectedWaypointMessage>(this, (message) =>
+            {
+                if (message.Waypoint != null && message.Waypoint.ParentFlightPlan != null)
+                {
+                    message.Waypoint.ParentFlightPlan.SelectedWaypoint = message.Waypoint;
+                }
+            });
         }
 
         public FlightPlan CurrentFlightPlan
