@@ -410,11 +410,19 @@ namespace DorneZa.SimLauncherX.Model
         public const string MapElementsPropertyName = "MapElements";
 
         /// <summary>
-        /// The route line and the waypoint markers, for the map's flight plan layer.
+        /// The route line and the waypoint markers, for the map's flight plan layer (built on the
+        /// first read, on the UI thread).
         /// </summary>
         public ObservableCollection<object> MapElements
         {
-            get { return this.mapElements; }
+            get
+            {
+                if (this.mapElements.Count == 0 && this.waypoints.Count > 0)
+                {
+                    this.SetMapElements();
+                }
+                return this.mapElements;
+            }
         }
 
         private string FullPath
@@ -539,7 +547,6 @@ namespace DorneZa.SimLauncherX.Model
             }
             waypoint.ParentFlightPlan = this;
             this.waypoints.Insert(string.IsNullOrEmpty(this.destinationId) ? this.waypoints.Count : Math.Max(this.waypoints.Count - 1, 0), waypoint);
-            this.SetMapElements();
         }
 
         /// <summary>
@@ -687,6 +694,10 @@ namespace DorneZa.SimLauncherX.Model
             this.IsDirty = true;
             this.RefreshElevationPointsNeeded = true;
             this.CalculateRoute();
+            if (this.mapElements.Count > 0)
+            {
+                this.SetMapElements();
+            }
         }
 
         /// <summary>
