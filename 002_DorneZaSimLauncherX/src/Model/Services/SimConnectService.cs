@@ -472,8 +472,8 @@ namespace DorneZa.SimLauncherX.Model.Services
 		public async Task FlightPlanLoadAsync(FlightPlan flightPlan)
 		{
 			if (simConnect == null) { return; }
-			if (System.IO.File.Exists(flightPlan.FileName)) {
-				simConnect.FlightPlanLoad(flightPlan.FileName);
+			if (System.IO.File.Exists(flightPlan.Filename)) {
+				simConnect.FlightPlanLoad(flightPlan.Filename);
 			} else {
 				logger.Trace("Flight plan file can't be loaded because it doesn't exist");
 			}
