@@ -93,9 +93,14 @@ namespace SimLauncherX.Tests
         {
             listener.StartListening();
             var client = new DorneZa.SimLauncherX.Common.AsynchronousSocketClient("127.0.0.1", listener.Port);
-            var sleep = Process.Start("sleep", "30");
+            // A copy of sleep under a name of its own, so that no other sleep on this machine answers.
+            string name = "slx" + Guid.NewGuid().ToString("N").Substring(0, 8);
+            Directory.CreateDirectory(folder);
+            File.Copy("/bin/sleep", Path.Combine(folder, name));
+            Process.Start("chmod", "+x \"" + Path.Combine(folder, name) + "\"").WaitForExit();
+            var sleep = Process.Start(Path.Combine(folder, name), "30");
             try {
-                Assert.Equal("simprocess start,1", await client.SendString("simprocess start,sleep", 5));
+                Assert.Equal("simprocess start,1", await client.SendString("simprocess start," + name, 5));
                 Assert.True(Eventually(() => client.Connected));
 
                 var process = new DorneZa.SimLauncherX.Common.SimProcess(client);
