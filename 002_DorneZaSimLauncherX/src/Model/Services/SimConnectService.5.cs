@@ -10,6 +10,7 @@ using System.Windows.Forms;
 #endregion
 
 using DorneZa.Utilities;
+using DorneZa.SimLauncherX.Common;
 using System.Windows.Controls;
 using GalaSoft.MvvmLight.Threading;
 using System.Diagnostics;

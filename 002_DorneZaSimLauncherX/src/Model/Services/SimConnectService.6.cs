@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using MivoVik.SimConnect;
 using GalaSoft.MvvmLight.Threading;
+using DorneZa.SimLauncherX.Common;
 using DorneZa.SimLauncherX.Model.Common;
 
 namespace DorneZa.SimLauncherX.Model.Services
