@@ -256,8 +256,8 @@ namespace MivoVik.SimConnect
             { "HEADING_BUG_SET", new[] { "Autopilot Heading Lock Dir", "degrees" } },
             { "AP_ALT_VAR_SET_ENGLISH", new[] { "Autopilot Altitude Lock Var", "feet" } },
             { "AP_VS_VAR_SET_ENGLISH", new[] { "Autopilot Vertical Hold Var", "feet/minute" } },
-            { "SET_DME_TO_NAV1", new[] { "Selected Dme", "one" } },
-            { "SET_DME_TO_NAV2", new[] { "Selected Dme", "two" } }
+            { "DME1_TOGGLE", new[] { "Selected Dme", "one" } },
+            { "DME2_TOGGLE", new[] { "Selected Dme", "two" } }
         };
 
         private static readonly Dictionary<string, string[]> ToggleEvents = new Dictionary<string, string[]>

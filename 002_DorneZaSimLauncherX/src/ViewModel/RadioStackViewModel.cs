@@ -806,7 +806,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                     }
                     else
                     {
-                        TransmitEventAsync(dmeNav1 ? EVENTS.SET_DME_TO_NAV1 : EVENTS.SET_DME_TO_NAV2, 0);
+                        TransmitEventAsync(dmeNav1 ? EVENTS.DME1_TOGGLE : EVENTS.DME2_TOGGLE, 0);
                     }
                 }
 
