@@ -32,7 +32,7 @@ namespace DorneZa.SimLauncherX.Common
     /// </summary>
     /// <param name="propertyName">Name of the property.</param>
     /// <returns>Returns a collection of messages for a specific property</returns>
-    public IEnumerable GetErrors(string propertyName)
+    public IEnumerable GetErrors(string propertyName = null)
     {
       List<string> propertyErrors = new List<string>();
 
