@@ -99,7 +99,7 @@ namespace DorneZa.Utilities
         {
         }
 
-        public GeoLocation(double latitude, double longitude, double altitude)
+        public GeoLocation(double latitude, double longitude, double altitude = 0)
             : base(CorrectLatitude(latitude), CorrectLongitude(longitude), altitude)
         {
         }
