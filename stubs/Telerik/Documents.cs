@@ -1,4 +1,5 @@
 // Stands in for Telerik UI for WPF: the rich text document model and its format providers (plain text is read and written for real; DOCX, RTF, HTML and PDF give empty documents and write nothing) and RadRichTextBox.
+using System;
 using System.IO;
 using System.Text;
 using System.Windows;
@@ -116,5 +117,8 @@ namespace Telerik.Windows.Controls
             get { return (RadDocument)GetValue(DocumentProperty); }
             set { SetValue(DocumentProperty, value); }
         }
+
+        /// <summary>Raised when the user edits the document (never here: nothing edits it).</summary>
+        public event EventHandler DocumentContentChanged;
     }
 }
