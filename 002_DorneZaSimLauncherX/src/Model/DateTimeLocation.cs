@@ -6,9 +6,9 @@ using NLog;
 namespace DorneZa.SimLauncherX.Model
 {
     /// <summary>
-    /// The date, time and position of a flight. The time is kept in UTC; the simulator's local time
-    /// is the UTC time in the time zone nearest to the position, so moving the flight keeps the UTC
-    /// time and changes the local time. All times have an Unspecified kind.
+    /// The date, time and position of a flight. The time is kept as the simulator's local time, as
+    /// a flight file holds it, so moving the flight keeps the local time; UTC is the local time in
+    /// the time zone nearest to the position. All times have an Unspecified kind.
     /// </summary>
     public class DateTimeLocation : ObservableObject
     {
@@ -22,19 +22,19 @@ namespace DorneZa.SimLauncherX.Model
 
         private Flight parentFlight;
         private GeoLocation location;
-        private DateTime utcDateTime;
+        private DateTime localDateTime;
         private TimeZoneInfo timeZoneInfo;
         private double magneticVariation;
         private double indicatedAltitudeFlight;
 
         /// <summary>
-        /// A flight at 0° 0' at the current UTC time.
+        /// A flight at 0° 0' at the current time.
         /// </summary>
         public DateTimeLocation(Flight parentFlight)
         {
             this.parentFlight = parentFlight;
             this.location = new GeoLocation();
-            this.utcDateTime = DateTime.SpecifyKind(DateTime.UtcNow, DateTimeKind.Unspecified);
+            this.localDateTime = DateTime.SpecifyKind(DateTime.Now, DateTimeKind.Unspecified);
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace DorneZa.SimLauncherX.Model
         {
             this.parentFlight = parentFlight;
             this.location = location;
-            this.utcDateTime = this.ToUtc(simLocal);
+            this.localDateTime = DateTime.SpecifyKind(simLocal, DateTimeKind.Unspecified);
         }
 
         public GeoLocation Location
@@ -69,7 +69,7 @@ namespace DorneZa.SimLauncherX.Model
                     this.parentFlight.IsPositionDirty = true;
                 }
                 RaisePropertyChanged(LocationPropertyName);
-                RaisePropertyChanged(LocalDateTimePropertyName);
+                RaisePropertyChanged(UtcDateTimePropertyName);
             }
         }
 
@@ -115,12 +115,12 @@ namespace DorneZa.SimLauncherX.Model
         {
             get
             {
-                return this.utcDateTime;
+                return DateTime.SpecifyKind(this.localDateTime - this.GetTimeZoneInfo().GetUtcOffset(this.localDateTime), DateTimeKind.Unspecified);
             }
 
             set
             {
-                this.SetUtc(DateTime.SpecifyKind(value, DateTimeKind.Unspecified));
+                this.SetLocal(TimeZoneInfo.ConvertTimeFromUtc(DateTime.SpecifyKind(value, DateTimeKind.Unspecified), this.GetTimeZoneInfo()));
             }
         }
 
@@ -131,12 +131,12 @@ namespace DorneZa.SimLauncherX.Model
         {
             get
             {
-                return this.ConvertToSimLocal();
+                return this.localDateTime;
             }
 
             set
             {
-                this.SetUtc(this.ToUtc(value));
+                this.SetLocal(value);
             }
         }
 
@@ -169,9 +169,12 @@ namespace DorneZa.SimLauncherX.Model
             this.MagneticVariation = airport == null ? 0 : airport.MagneticVariation;
         }
 
+        /// <summary>
+        /// The time as the simulator's flight file holds it.
+        /// </summary>
         public DateTime ConvertToSimLocal()
         {
-            return DateTime.SpecifyKind(TimeZoneInfo.ConvertTimeFromUtc(this.utcDateTime, this.GetTimeZoneInfo()), DateTimeKind.Unspecified);
+            return this.localDateTime;
         }
 
         /// <summary>
@@ -184,27 +187,22 @@ namespace DorneZa.SimLauncherX.Model
             return clone;
         }
 
-        private void SetUtc(DateTime value)
+        private void SetLocal(DateTime value)
         {
-            if (this.utcDateTime == value)
+            value = DateTime.SpecifyKind(value, DateTimeKind.Unspecified);
+            if (this.localDateTime == value)
             {
                 return;
             }
 
-            RaisePropertyChanging(UtcDateTimePropertyName);
-            this.utcDateTime = value;
+            RaisePropertyChanging(LocalDateTimePropertyName);
+            this.localDateTime = value;
             if (this.parentFlight != null)
             {
                 this.parentFlight.IsTimeDirty = true;
             }
             RaisePropertyChanged(UtcDateTimePropertyName);
             RaisePropertyChanged(LocalDateTimePropertyName);
-        }
-
-        private DateTime ToUtc(DateTime simLocal)
-        {
-            simLocal = DateTime.SpecifyKind(simLocal, DateTimeKind.Unspecified);
-            return DateTime.SpecifyKind(simLocal - this.GetTimeZoneInfo().GetUtcOffset(simLocal), DateTimeKind.Unspecified);
         }
 
         /// <summary>

@@ -1052,9 +1052,9 @@ namespace DorneZa.SimLauncherX.Model {
 				this.loaded = this.Load(this.profile, this.fileName);
 				if (!this.loaded)
 				{
-					if (this.HasErrors)
+					if (this.errors.Any())
 					{
-						foreach (var error in this.GetErrors(null))
+						foreach (var error in this.errors)
 						{
 							logger.Trace(error);
 						}

@@ -117,8 +117,8 @@ namespace DorneZa.SimLauncherX.Model
 
         public void Save( SimIniData f )
         {
-            f.Write("SimVars.0", "Latitude", this.dateTimeLocation.Location.LatitudeToString("F0"));
-            f.Write("SimVars.0", "Longitude", this.dateTimeLocation.Location.LongitudeToString("F0"));
+            f.Write("SimVars.0", "Latitude", this.dateTimeLocation.Location.LatitudeToString("F2"));
+            f.Write("SimVars.0", "Longitude", this.dateTimeLocation.Location.LongitudeToString("F2"));
             f.Write("SimVars.0", "Altitude", Math.Round(this.dateTimeLocation.AltitudeInFeet, 2).ToString());
             f.Write("SimVars.0", FlightData.PitchPropertyName, this.Pitch);
             f.Write("SimVars.0", FlightData.BankPropertyName, this.Bank);
