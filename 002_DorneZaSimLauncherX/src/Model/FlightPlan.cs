@@ -57,6 +57,7 @@ namespace DorneZa.SimLauncherX.Model
         private Waypoint activeLegPoint2;
         private System.Drawing.Color navigationLogAccentColor = System.Drawing.Color.Black;
         private bool refreshElevationPointsNeeded = true;
+        private bool calculateFuel;
         private List<ElevationPoint> elevationPoints = new List<ElevationPoint>();
         private ObservableCollection<object> mapElements = new ObservableCollection<object>();
         #endregion
@@ -557,6 +558,14 @@ namespace DorneZa.SimLauncherX.Model
         {
             Waypoint previous = null;
             double total = 0;
+            double totalTime = 0;
+            double totalFuel = 0;
+            AircraftVariation variation = null;
+            if (this.calculateFuel)
+            {
+                Messenger.Default.Send(new RequestAircraftVariationMessage(this, v => variation = v));
+            }
+            var speed = variation != null && variation.AircraftType != null ? variation.AircraftType.CruiseSpeed : 0;
             foreach (var waypoint in this.waypoints.ToList())
             {
                 waypoint.ParentFlightPlan = this;
@@ -573,6 +582,13 @@ namespace DorneZa.SimLauncherX.Model
                 }
                 total += waypoint.DistanceFromPrevious;
                 waypoint.TotalDistance = total;
+                // Hours and pounds; without an estimate both stay 0.
+                waypoint.LegTime = speed > 0 ? waypoint.DistanceFromPrevious / speed : 0;
+                waypoint.LegFuel = speed > 0 ? variation.FuelFlow(speed, this.cruisingAltitude) * waypoint.LegTime : 0;
+                totalTime += waypoint.LegTime;
+                totalFuel += waypoint.LegFuel;
+                waypoint.TotalTime = totalTime;
+                waypoint.TotalFuel = totalFuel;
                 previous = waypoint;
             }
             if (this.refreshElevationPointsNeeded && this.loaded)
@@ -583,6 +599,34 @@ namespace DorneZa.SimLauncherX.Model
             {
                 Messenger.Default.Send(new FlightPlanModifiedMessage(this));
             }
+        }
+
+        /// <summary>
+        /// The flight plans pane's Calculate Fuel switch: while on, CalculateRoute also estimates
+        /// each leg's time and fuel at the current flight's aircraft cruise speed.
+        /// </summary>
+        public bool CalculateFuel
+        {
+            get { return this.calculateFuel; }
+            set
+            {
+                this.calculateFuel = value;
+                foreach (var waypoint in this.waypoints)
+                {
+                    waypoint.CalculateFuel = value;
+                }
+                this.CalculateRoute();
+            }
+        }
+
+        /// <summary>
+        /// A runway or parking becomes the plan's departure position.
+        /// </summary>
+        public void SetDepartureLocation(ILocation location)
+        {
+            this.departureLocation = location.Location;
+            this.departurePosition = location.ToString();
+            this.IsDirty = true;
         }
 
         public Task CalculateRouteAsync()

@@ -59,6 +59,23 @@ namespace DorneZa.SimLauncherX.Model.Services
                 }
             });
 
+            // The flight plans pane's Calculate Fuel switch and its "Set as departure location" menus act on the current plan.
+            Messenger.Default.Register<CalculateFuelMessage>(this, (message) =>
+            {
+                if (this.currentFlightPlan != null)
+                {
+                    this.currentFlightPlan.CalculateFuel = message.CalculateFuel;
+                }
+            });
+
+            Messenger.Default.Register<SetAsDepartureLocationMessage>(this, (message) =>
+            {
+                if (this.currentFlightPlan != null && message.Location != null)
+                {
+                    this.currentFlightPlan.SetDepartureLocation(message.Location);
+                }
+            });
+
             // A waypoint clicked on the map or in the altitude chart becomes its plan's selection.
             Messenger.Default.Register<SetSelectedWaypointMessage>(this, (message) =>
             {
@@ -97,6 +114,7 @@ namespace DorneZa.SimLauncherX.Model.Services
                     this.currentFlightPlan.IsCurrent = true;
                     // A newly selected plan always starts clean, even if it held edits earlier.
                     this.currentFlightPlan.IsDirty = false;
+                    Messenger.Default.Send(new RequestCalculateFuelMessage(this, calculate => this.currentFlightPlan.CalculateFuel = calculate));
                     logger.Trace(string.Format("Current flight plan set to {0}", this.currentFlightPlan.Title));
                 }
                 Messenger.Default.Send(new FlightPlanChangedMessage(this, this.currentFlightPlan));
