@@ -735,7 +735,7 @@ namespace DorneZa.SimLauncherX.Model
             this.title = (string)plan.Element("Title") ?? string.Empty;
             this.type = ((string)plan.Element("FPType")).ToEnum(FlightPlanTypes.Ifr);
             this.routeType = ((string)plan.Element("RouteType")).ToEnum(RouteTypes.Direct);
-            this.cruisingAltitude = ((string)plan.Element("CruisingAlt")).ToInt();
+            this.cruisingAltitude = (int)((string)plan.Element("CruisingAlt") ?? "0").ToDouble();
             this.departureId = (string)plan.Element("DepartureID") ?? string.Empty;
             this.departureLocation = new GeoLocation((string)plan.Element("DepartureLLA") ?? string.Empty);
             this.destinationId = (string)plan.Element("DestinationID") ?? string.Empty;
