@@ -1659,6 +1659,30 @@ namespace DorneZa.SimLauncherX.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://onedrive.live.com/download?resid=RESOURCE_ID_PLACEHOLDER&authkey=AUTH_KEY_PLACEHOLDER&ithint=file%2c.txt")]
+        public string UpdateChangeLogUrl {
+            get {
+                return ((string)(this["UpdateChangeLogUrl"]));
+            }
+            set {
+                this["UpdateChangeLogUrl"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://onedrive.live.com/download?resid=RESOURCE_ID_PLACEHOLDER&authkey=AUTH_KEY_PLACEHOLDER&ithint=file%2c.zip")]
+        public string UpdateDownloadUrl {
+            get {
+                return ((string)(this["UpdateDownloadUrl"]));
+            }
+            set {
+                this["UpdateDownloadUrl"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("True")]
         public bool UpdateSettings {
             get {
@@ -1666,6 +1690,18 @@ namespace DorneZa.SimLauncherX.Properties {
             }
             set {
                 this["UpdateSettings"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("https://onedrive.live.com/download?resid=RESOURCE_ID_PLACEHOLDER&authkey=AUTH_KEY_PLACEHOLDER")]
+        public string UpdateVersionUrl {
+            get {
+                return ((string)(this["UpdateVersionUrl"]));
+            }
+            set {
+                this["UpdateVersionUrl"] = value;
             }
         }
         

@@ -1995,25 +1995,20 @@ namespace DorneZa.SimLauncherX.ViewModel {
     private async Task CheckForUpdateAsync(bool reportNoNewerVersion = false) {
       logger.Trace("Checking for update");
 
-      string url = @"https://onedrive.live.com/download?resid=RESOURCE_ID_PLACEHOLDER&authkey=AUTH_KEY_PLACEHOLDER";
-
       HttpClient client = new HttpClient();
       client.Timeout = new TimeSpan(0, 0, 10);
 
       try {
-        string result = await client.GetStringAsync(url);
+        this.latestVersion = await UpdateCheck.GetLatestVersionAsync(client, Settings.Default.UpdateVersionUrl);
 
-        if (String.IsNullOrWhiteSpace(result)) {
+        if (this.latestVersion == null) {
           logger.Trace("Check for update failed.");
           AlertDialog.Alert("Check for update failed.");
         } else {
-          this.latestVersion = new Version(result);
+          if (UpdateCheck.IsNewer(this.currentVersion, this.latestVersion)) {
+            logger.Trace("Update found: {0}", this.latestVersion.ToString());
 
-          if (this.currentVersion.CompareTo(this.latestVersion) < 0) {
-            logger.Trace("Update found: ", this.latestVersion.ToString());
-
-            url = "https://onedrive.live.com/download?resid=RESOURCE_ID_PLACEHOLDER&authkey=AUTH_KEY_PLACEHOLDER&ithint=file%2c.txt";
-            result = await client.GetStringAsync(url);
+            string result = await client.GetStringAsync(Settings.Default.UpdateChangeLogUrl);
 
             if (String.IsNullOrWhiteSpace(result)) {
               result = "Change log not available";
@@ -2086,7 +2081,7 @@ namespace DorneZa.SimLauncherX.ViewModel {
           this.newVersionFile = String.Format("{0}_{1}", this.newVersionFile, ++i);
         }
 
-        webClient.DownloadFileAsync(new Uri(@"https://onedrive.live.com/download?resid=RESOURCE_ID_PLACEHOLDER&authkey=AUTH_KEY_PLACEHOLDER&ithint=file%2c.zip"), this.newVersionFile);
+        webClient.DownloadFileAsync(new Uri(Settings.Default.UpdateDownloadUrl), this.newVersionFile);
       }
     }
 

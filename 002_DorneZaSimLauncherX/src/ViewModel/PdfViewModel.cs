@@ -1,4 +1,7 @@
 using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Command;
+using GalaSoft.MvvmLight.Messaging;
+using DorneZa.SimLauncherX.Messages;
 
 namespace DorneZa.SimLauncherX.ViewModel
 {
@@ -63,6 +66,38 @@ namespace DorneZa.SimLauncherX.ViewModel
                 RaisePropertyChanging(PdfDocumentLoadedPropertyName);
                 pdfDocumentLoaded = value;
                 RaisePropertyChanged(PdfDocumentLoadedPropertyName);
+            }
+        }
+
+        private RelayCommand reloadCommand;
+
+        /// <summary>
+        /// Reopens the file PdfView shows (it keeps the name here).
+        /// </summary>
+        public RelayCommand ReloadCommand
+        {
+            get
+            {
+                return reloadCommand
+                    ?? (reloadCommand = new RelayCommand(
+                        () => Messenger.Default.Send(new ReloadPdfMessage(this)),
+                        () => !string.IsNullOrWhiteSpace(fileName)));
+            }
+        }
+
+        private RelayCommand findCommand;
+
+        /// <summary>
+        /// Opens the viewer's find dialog on the loaded document.
+        /// </summary>
+        public RelayCommand FindCommand
+        {
+            get
+            {
+                return findCommand
+                    ?? (findCommand = new RelayCommand(
+                        () => Messenger.Default.Send(new FindInPdfMessage(this)),
+                        () => pdfDocumentLoaded));
             }
         }
     }
