@@ -109,6 +109,12 @@ namespace Telerik.Windows.Controls
 {
     public class RadRichTextBox : Control
     {
+        /// <summary>Starts with an empty document.</summary>
+        public RadRichTextBox()
+        {
+            Document = new RadDocument();
+        }
+
         public static readonly DependencyProperty DocumentProperty =
             DependencyProperty.Register("Document", typeof(RadDocument), typeof(RadRichTextBox));
 
