@@ -72,6 +72,83 @@ namespace DorneZa.SimLauncherX.Model
         }
         #endregion
 
+
+        #region Id
+
+        /// <summary>
+        /// The layer's index among the weather layer altitudes ("0" is the surface layer), as the
+        /// map's layer commands name it.
+        /// </summary>
+        public String Id
+        {
+            get
+            {
+                return WeatherStation.WeatherLayerAltitudes.IndexOf(altitude).ToString();
+            }
+        }
+
+        #endregion
+
+
+        #region SelectedTime
+
+        public const String SelectedTimePropertyName = "SelectedTime";
+
+        private DateTime selectedTime;
+        public DateTime SelectedTime
+        {
+            get
+            {
+                return selectedTime;
+            }
+
+            set
+            {
+                if (selectedTime == value)
+                {
+                    return;
+                }
+
+                RaisePropertyChanging(SelectedTimePropertyName);
+
+                selectedTime = value;
+
+                RaisePropertyChanged(SelectedTimePropertyName);
+            }
+        }
+
+        #endregion
+
+
+        #region FileLocation
+
+        public const String FileLocationPropertyName = "FileLocation";
+
+        private String fileLocation = String.Empty;
+        public String FileLocation
+        {
+            get
+            {
+                return fileLocation;
+            }
+
+            set
+            {
+                if (fileLocation == value)
+                {
+                    return;
+                }
+
+                RaisePropertyChanging(FileLocationPropertyName);
+
+                fileLocation = value;
+
+                RaisePropertyChanged(FileLocationPropertyName);
+            }
+        }
+
+        #endregion
+
         #endregion
     }
 }

@@ -582,7 +582,7 @@ namespace DorneZa.SimLauncherX.ViewModel
         /// Each METAR must be at least four characters long, and ToDictionary throws if two METARs
         /// share the same first four characters.
         /// </summary>
-        private void AddNoaaWeatherStations()
+        private void CreateAirportWeatherList()
         {
             SimLauncherDatabase context = DatabaseService.GetContext();
             Dictionary<string, string> metars = noaaMetars.ToDictionary(x => x.Substring(0, 4));
@@ -602,7 +602,7 @@ namespace DorneZa.SimLauncherX.ViewModel
             }
         }
 
-        private void ParseNoaaMetars()
+        private void UpdateAirportWeatherList()
         {
             string windPart;
             string temperaturePart;

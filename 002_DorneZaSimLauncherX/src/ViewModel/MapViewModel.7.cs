@@ -146,7 +146,7 @@ namespace DorneZa.SimLauncherX.ViewModel
 			}
 
 
-        private async Task initializeWeatherStations()
+        private async Task LoadActiveSkyWeatherStations()
             {
             // Stations are loaded only once, and only when the add-on is installed. A non-empty
             // list skips the reload.
@@ -204,7 +204,7 @@ namespace DorneZa.SimLauncherX.ViewModel
             }
 
         
-        private async Task updateWeather()
+        private async Task UpdateActiveSkyWeather()
             {
             if (WeatherStations.Any() && !loadingWeather)
                 {
@@ -364,17 +364,17 @@ namespace DorneZa.SimLauncherX.ViewModel
             }
         
         
-        private async Task updateMetarWeather()
+        private async Task GetNoaaMetarsAsync(bool forceRefresh)
             {
-            // Public METARs are fetched at most every 15 minutes, and never while a previous
-            // request is still running.
-            if (!metarRequestRunning && DateTime.Now.Subtract(lastMetarUpdateTime).TotalMinutes >= 15)
+            // Public METARs are fetched at most every 15 minutes unless a refresh is forced, and never
+            // while a previous request is still running.
+            if (!metarRequestRunning && (forceRefresh || DateTime.Now.Subtract(lastMetarUpdateTime).TotalMinutes >= 15))
                 {
                 metarRequestRunning = true;
 
                 await Task.Run(async () =>
                 {
-                    await NoaaApi.GetMetarsAsXDocument();
+                    await DownloadNoaaMetars();
                 });
 
                 Messenger.Default.Send(new WeatherUpdatedMessage(this));
