@@ -4,20 +4,31 @@ using System.Reflection;
 using System.Xml;
 using DorneZa.SimLauncherX.Model;
 using DorneZa.SimLauncherX.Model.Common;
+using DorneZa.SimLauncherX.Model.Services;
 using GalaSoft.MvvmLight.Messaging;
+using GalaSoft.MvvmLight.Threading;
 using Xunit;
 
 namespace SimLauncherX.Tests
 {
+    // The database contexts share a static connection string.
+    [CollectionDefinition("Flights", DisableParallelization = true)]
+    public class FlightsCollection
+    {
+    }
+
     /// <summary>
-    /// Flights (J06–J08) on .FLT files made in a temporary folder. AircraftVariation (a Color and a
-    /// BitmapImage field) and Airport (a Color field) cannot be loaded under Mono, and with them
-    /// neither the database mapping nor an aircraft (it looks its variation up); so the tests take
-    /// the parts of a flight that the program saves into the file without them.
+    /// Flights (J06–J09) on .FLT files made in a temporary folder. An AircraftVariation cannot be
+    /// made in a test (its applicationDirectory field reads Assembly.GetEntryAssembly(), which is
+    /// null in the test runner's AppDomain), and with it neither a flight whose aircraft is found
+    /// in the database nor aircraft.cfg written back; so the tests take the parts of a flight that
+    /// the program saves into the file without a variation.
     /// </summary>
+    [Collection("Flights")]
     public class FlightTests : IDisposable
     {
         private readonly string folder = DatabaseTests.NewFolder();
+        private readonly Profile profile;
 
         static FlightTests()
         {
@@ -25,8 +36,20 @@ namespace SimLauncherX.Tests
             typeof(Messenger).GetField("_isCleanupRegistered", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Messenger.Default, true);
         }
 
+        public FlightTests()
+        {
+            SimLauncherDatabase.SetConnectionString("Data Source=" + Path.Combine(folder, "SimLauncherX.FSX.sdf"));
+            DatabaseService.RecreateThreadContext();
+            using (var reader = XmlReader.Create(new StringReader("<Profile><Name>Test</Name><Sim>FSX</Sim></Profile>")))
+            {
+                reader.Read();
+                profile = new Profile(reader) { SimSettings = new SimSettings(Simulator.FSX) { SimPath = folder } };
+            }
+        }
+
         public void Dispose()
         {
+            DatabaseService.RecreateThreadContext();
             Directory.Delete(folder, true);
         }
 
@@ -49,12 +72,6 @@ namespace SimLauncherX.Tests
         public void FlightsSavedByFs9OrEarlierAreRefused()
         {
             string file = WriteFlight("9.1.40901");
-            Profile profile;
-            using (var reader = XmlReader.Create(new StringReader("<Profile><Name>Test</Name><Sim>FSX</Sim></Profile>")))
-            {
-                reader.Read();
-                profile = new Profile(reader) { SimSettings = new SimSettings(Simulator.FSX) { SimPath = folder } };
-            }
 
             var flight = new Flight(profile, file);
 
@@ -109,6 +126,31 @@ namespace SimLauncherX.Tests
             Assert.Equal(40, fuel.Fuel[FuelTankTypes.Leftmain], 6);
             Assert.Equal(25, fuel.Fuel[FuelTankTypes.Center1], 6);
             Assert.Equal(0, fuel.Fuel[FuelTankTypes.Rightmain]);
+        }
+
+        // J09: the presets go down to cold and dark, which the engines' sections then hold.
+        [Fact]
+        public void ColdAndDarkWritesTheSwitchesOff()
+        {
+            string file = WriteFlight("10.0.61472");
+            // An engine started or stopped is told on the UI thread: here that is the test's thread.
+            DispatcherHelper.Reset();
+            DispatcherHelper.Initialize();
+            var aircraft = new Aircraft(profile, "Cessna Skyhawk 172SP Paint1");
+            var data = new SimIniData(file);
+            aircraft.SetEnginesRunning();
+            aircraft.EngineSettings[0].Save(data, 1);
+            Assert.True(data.Read<bool>("Engine Parameters.1.0", "LeftMagneto"));
+
+            aircraft.SetColdAndDark();
+            aircraft.EngineSettings[0].Save(data, 1);
+            data.Save(false, "");
+
+            var engine = new EngineParameters(new SimIniData(file), 1, new Flight());
+            Assert.False(engine.LeftMagneto || engine.RightMagneto || engine.Generator || engine.FuelPump);
+            Assert.Equal(0, engine.MixtureLeverPercentage);
+            Assert.False(aircraft.Systems.BatterySwitch || aircraft.Systems.AvionicsSwitch || aircraft.Systems.NavLights);
+            Assert.True(aircraft.Systems.ParkingBrakeSet);
         }
     }
 }
