@@ -76,6 +76,7 @@ namespace Telerik.Windows.Controls
     {
         private readonly ObservableCollection<CartesianSeries> series = new ObservableCollection<CartesianSeries>();
         private readonly ObservableCollection<CartesianChartAnnotation> annotations = new ObservableCollection<CartesianChartAnnotation>();
+        private readonly ObservableCollection<ChartBehavior> behaviors = new ObservableCollection<ChartBehavior>();
 
         public RadCartesianChart()
         {
@@ -91,6 +92,11 @@ namespace Telerik.Windows.Controls
         public ObservableCollection<CartesianChartAnnotation> Annotations
         {
             get { return annotations; }
+        }
+
+        public ObservableCollection<ChartBehavior> Behaviors
+        {
+            get { return behaviors; }
         }
 
         public Size Zoom { get; set; }
@@ -129,11 +135,49 @@ namespace Telerik.Windows.Controls.ChartView
 
     public class ScatterLineSeries : CartesianSeries
     {
+        public static readonly DependencyProperty ItemsSourceProperty =
+            DependencyProperty.Register("ItemsSource", typeof(System.Collections.IEnumerable), typeof(ScatterLineSeries), new PropertyMetadata(null, (d, e) => ((ScatterLineSeries)d).CreateDataPoints()));
+
         private readonly ObservableCollection<ScatterDataPoint> dataPoints = new ObservableCollection<ScatterDataPoint>();
 
         public ObservableCollection<ScatterDataPoint> DataPoints
         {
             get { return dataPoints; }
+        }
+
+        /// <summary>The items; each becomes a data point whose values are the items' XValueBinding and YValueBinding properties.</summary>
+        public System.Collections.IEnumerable ItemsSource
+        {
+            get { return (System.Collections.IEnumerable)GetValue(ItemsSourceProperty); }
+            set { SetValue(ItemsSourceProperty, value); }
+        }
+
+        /// <summary>The name of the items' property that gives a point's X value.</summary>
+        public string XValueBinding { get; set; }
+
+        /// <summary>The name of the items' property that gives a point's Y value.</summary>
+        public string YValueBinding { get; set; }
+
+        public DataTemplate PointTemplate { get; set; }
+
+        private void CreateDataPoints()
+        {
+            dataPoints.Clear();
+            if (ItemsSource == null)
+            {
+                return;
+            }
+
+            foreach (object item in ItemsSource)
+            {
+                dataPoints.Add(new ScatterDataPoint { DataItem = item, XValue = Value(item, XValueBinding), YValue = Value(item, YValueBinding) });
+            }
+        }
+
+        private static double Value(object item, string property)
+        {
+            var info = property == null ? null : item.GetType().GetProperty(property);
+            return info == null ? 0 : Convert.ToDouble(info.GetValue(item, null));
         }
 
         public ChartRenderOptions RenderOptions { get; set; }
@@ -151,6 +195,18 @@ namespace Telerik.Windows.Controls.ChartView
 
     public abstract class CartesianChartAnnotation : Control
     {
+    }
+
+    public abstract class ChartBehavior : DependencyObject
+    {
+    }
+
+    /// <summary>Reports the data points selected on the chart; without layout no point is hit, so it reports none.</summary>
+    public class ChartSelectionBehavior : ChartBehavior
+    {
+#pragma warning disable 67
+        public event EventHandler<ChartSelectionChangedEventArgs> SelectionChanged;
+#pragma warning restore 67
     }
 
     public class CartesianCustomAnnotation : CartesianChartAnnotation

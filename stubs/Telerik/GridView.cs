@@ -32,6 +32,9 @@ namespace Telerik.Windows.Controls
 
         public SortingState SortingState { get; set; }
 
+        /// <summary>The editor of the column's cells; kept, nothing is drawn.</summary>
+        public DataTemplate CellEditTemplate { get; set; }
+
         public virtual string UniqueName
         {
             get { return uniqueName; }
@@ -124,6 +127,9 @@ namespace Telerik.Windows.Controls
 
         /// <summary>Gives the commands the grid runs for a key pressed on it.</summary>
         public IKeyboardCommandProvider KeyboardCommandProvider { get; set; }
+
+        /// <summary>The content of a row's details; kept, nothing is drawn.</summary>
+        public DataTemplate RowDetailsTemplate { get; set; }
 
         /// <summary>Starts editing the current row unless a BeginningEdit handler cancels.</summary>
         public bool BeginEdit()

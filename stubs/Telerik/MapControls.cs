@@ -160,9 +160,9 @@ namespace Telerik.Windows.Controls.Map
     /// <summary>A layer of shapes; its items come from VirtualizationSource when the map asks it for a region.</summary>
     public class VisualizationLayer : ItemsControl
     {
-        public event EventHandler MapShapeVisualizationCreated;
+        public event EventHandler<MapShapeOperationEventArgs> MapShapeVisualizationCreated;
 
-        public event EventHandler MapShapeVisualizationRemoved;
+        public event EventHandler<MapShapeOperationEventArgs> MapShapeVisualizationRemoved;
 
         public IMapItemsVirtualizationSource VirtualizationSource { get; set; }
 
@@ -171,14 +171,33 @@ namespace Telerik.Windows.Controls.Map
             base.OnItemsChanged(e);
             if (e.NewItems != null && MapShapeVisualizationCreated != null)
             {
-                MapShapeVisualizationCreated(this, EventArgs.Empty);
+                foreach (object item in e.NewItems)
+                {
+                    MapShapeVisualizationCreated(this, new MapShapeOperationEventArgs(item as MapShapeData));
+                }
             }
 
-            if ((e.OldItems != null || e.Action == NotifyCollectionChangedAction.Reset) && MapShapeVisualizationRemoved != null)
+            if (e.OldItems != null && MapShapeVisualizationRemoved != null)
             {
-                MapShapeVisualizationRemoved(this, EventArgs.Empty);
+                foreach (object item in e.OldItems)
+                {
+                    MapShapeVisualizationRemoved(this, new MapShapeOperationEventArgs(item as MapShapeData));
+                }
             }
         }
+    }
+
+    /// <summary>A shape data item of a layer; nothing is drawn, so it has no visualization.</summary>
+    public class MapShapeOperationEventArgs : EventArgs
+    {
+        public MapShapeOperationEventArgs(MapShapeData shapeData)
+        {
+            ShapeData = shapeData;
+        }
+
+        public MapShapeData ShapeData { get; private set; }
+
+        public FrameworkElement Visualization { get; set; }
     }
 
     public interface IMapItemsVirtualizationSource
@@ -208,9 +227,16 @@ namespace Telerik.Windows.Controls.Map
 
         public int MaxZoom { get; private set; }
 
+        /// <summary>The items the source completed the request with; the layer shows them.</summary>
+        public IList<object> Items { get; private set; }
+
         public void CompleteItemsRequest(IEnumerable<object> items)
         {
-            layer.ItemsSource = items.ToList();
+            Items = items.ToList();
+            if (layer != null)
+            {
+                layer.ItemsSource = Items;
+            }
         }
     }
 
@@ -246,6 +272,21 @@ namespace Telerik.Windows.Controls.Map
 
     public class MapPath : MapShape
     {
+        public MapGeometry Data { get; set; }
+    }
+
+    public abstract class MapGeometry
+    {
+    }
+
+    /// <summary>An ellipse around a location; the radii are in the map's distance unit (kilometres).</summary>
+    public class MapEllipseGeometry : MapGeometry
+    {
+        public Location Center { get; set; }
+
+        public double RadiusX { get; set; }
+
+        public double RadiusY { get; set; }
     }
 
     public class ExtendedPropertySet

@@ -63,6 +63,18 @@ namespace DorneZa.SimLauncherX.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://dev.virtualearth.net/REST/v1/Elevation/List?points={0},{1}&key=YOUR_BING_MAPS_KEY")]
+        public string BingMapsElevationAddress {
+            get {
+                return ((string)(this["BingMapsElevationAddress"]));
+            }
+            set {
+                this["BingMapsElevationAddress"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("False")]
         public bool BeepOnWaypointPassed {
             get {

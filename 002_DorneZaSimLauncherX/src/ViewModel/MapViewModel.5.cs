@@ -7,8 +7,6 @@ namespace DorneZa.SimLauncherX.ViewModel
    using Messages;
    using Model;
    using Model.Common;
-   using Model.Databases;
-   using Model.IO;
    using Model.Services;
    using System;
    using System.Collections.Generic;
@@ -211,7 +209,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                // first point is always taken. At 120 kt the threshold is about 61.7 m. A
                // stationary aircraft (ground speed 0) never adds points after the first.
                var count = trailPolygon.Points.Count;
-               if (count == 0 || (groundSpeed > 0 && GeoLocation.Distance(newLocation, trailPolygon.Points[count - 1]) > groundSpeed * 1852 / 3600 && newLocation != trailPolygon.Points.Last()))
+               if (count == 0 || (groundSpeed > 0 && GeoLocation.Distance(newLocation, trailPolygon.Points[count - 1]) > groundSpeed * 1852 / 3600 && (Location)newLocation != trailPolygon.Points.Last()))
                {
                   trailPolygon.Points.Add(newLocation);
                   // A new collection is assigned rather than modifying the existing one, so the
@@ -354,6 +352,22 @@ namespace DorneZa.SimLauncherX.ViewModel
          Messenger.Default.Register<RequestPlacemarksMessage>(this, message =>
          {
             message.Action.Invoke(placemarks);
+         });
+
+         // Called when a placemark was moved on the map
+         Messenger.Default.Register<SavePlacemarksMessage>(this, _ => pms.Save());
+
+         // Called when a placemark's delete is chosen on the map
+         Messenger.Default.Register<DeletePlacemarkMessage>(this, message =>
+         {
+            ConfirmDialog.Confirm("Are you sure you want to delete this placemark?", (s, e) =>
+            {
+               if (e.DialogResult == true)
+               {
+                  placemarks.Remove(message.Placemark);
+                  pms.Save();
+               }
+            });
          });
 
          // Called when the trash can is dragged over a world camera

@@ -21,7 +21,7 @@ namespace DorneZa.SimLauncherX.ViewModel
 	{
 	public partial class MapViewModel : GalaSoft.MvvmLight.ViewModelBase
 		{
-        private async void select()
+        private async void SelectDatabaseObject(object sender, EventArgs e)
             {
             // Stop the debounce timer first so it cannot fire select again while the database
             // search below is awaited.

@@ -109,6 +109,44 @@ namespace DorneZa.SimLauncherX.Views
         }
 
         /// <summary>
+        /// Shows the empty, fuel, payload, gross and maximum gross weights in the chosen units
+        /// (fuel as Capacity gives it), puts the too-high tooltips on fuel above the tanks'
+        /// capacity and on a gross weight above the maximum, and moves the centre of gravity
+        /// indicator.
+        /// </summary>
+        private void UpdateData()
+        {
+            if (Vm == null || Vm.SelectedFlight == null || Vm.SelectedFlight.Aircraft == null || Vm.SelectedFlight.Aircraft.Variation == null || Vm.SelectedFlight.Aircraft.Variation.AircraftType == null)
+            {
+                return;
+            }
+            var aircraft = Vm.SelectedFlight.Aircraft;
+            var t = aircraft.Variation.AircraftType;
+            var factor = weightUnit == WeightUnits.Pounds ? 1 : 0.453592;
+            var weightText = weightUnit == WeightUnits.Pounds ? "lb" : "kg";
+            var fuelPounds = aircraft.FuelTanks.Sum(tk => tk.UsableCapacity * tk.PercentageFull / 100) * (t.FuelType == FuelTypes.AvGas ? 6.02 : 6.74);
+            var fuel = aircraft.FuelTanks.Sum(tk => Capacity(tk) * tk.PercentageFull / 100);
+            var capacity = aircraft.FuelTanks.Sum(tk => Capacity(tk));
+            var payload = aircraft.PayloadStations.Sum(x => x.LoadInPounds);
+            var gross = t.EmptyWeight + fuelPounds + payload;
+
+            xEmptyWeight.Text = (t.EmptyWeight * factor).ToString("F0");
+            xFuel.Text = fuel.ToString("F0");
+            xPayload.Text = (payload * factor).ToString("F0");
+            xGrossWeight.Text = (gross * factor).ToString("F0");
+            xMaxGrossWeight.Text = (t.MaximumGrossWeight * factor).ToString("F0");
+            xEmptyWeightUnit.Text = weightText;
+            xFuelUnit.Text = fuelUnit == FuelUnits.Volume ? (weightUnit == WeightUnits.Pounds ? "gal" : "l") : weightText;
+            xPayloadUnit.Text = weightText;
+            xGrossWeightUnit.Text = weightText;
+            xMaxGrossWeightUnit.Text = weightText;
+            xFuel.ToolTip = fuel > capacity ? fuelToHighTooltip : null;
+            xGrossWeight.ToolTip = t.MaximumGrossWeight > 0 && gross > t.MaximumGrossWeight ? grossweightToHighTooltip : null;
+
+            UpdateCenterOfGravity();
+        }
+
+        /// <summary>
         /// Calculates the fuel capacity in the required units
         /// </summary>
         /// <param name="t"></param>

@@ -155,6 +155,9 @@ namespace DorneZa.SimLauncherX.Views
                 xDayNightLayer.Items.Add(DayNightExtensions.DayNightPoints(message.DateTimeLocation.UtcDateTime));
             });
             Messenger.Default.Register<MapBringIntoViewMessage>(this, BringIntoView);
+            Messenger.Default.Register<OpenKmlFileMessage>(this, OpenKmlFile);
+            Messenger.Default.Register<MapCenterOnFlightPlanMessage>(this, CenterOnFlightPlan);
+            Messenger.Default.Register<MapCenterOnFpsTrailMessage>(this, CenterOnFpsTrail);
             Messenger.Default.Register<ZoomMapInOutMessage>(this, message => { zoomInOut = message.ZoomInOut; });
             Messenger.Default.Register<SpringAnimationsMessage>(this, message => { Map.UseSpringAnimations = message.SpringAnimations; });
             Messenger.Default.Register<NavChangedMessage>(this,

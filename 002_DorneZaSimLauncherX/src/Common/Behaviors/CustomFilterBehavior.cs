@@ -1,3 +1,4 @@
+using GalaSoft.MvvmLight;
 using GalaSoft.MvvmLight.Messaging;
 using DorneZa.SimLauncherX.Messages;
 using System;

@@ -98,7 +98,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
         // Connection state only matters when availability is taken from the simulator aircraft.
         if (this.radioStackControlsFlight)
           return;
-        if (message.SimStatus == SimStatus.Opened)
+        if (message.SimStatus == SimConnectStatuses.Green)
           ((IMessenger) Messenger.Default).Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage((object) this, new Action<AircraftVariation>(this.SetRadioAvailability)));
         else
           this.SetRadioAvailability((AircraftVariation) null);

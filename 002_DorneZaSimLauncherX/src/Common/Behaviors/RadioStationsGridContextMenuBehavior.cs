@@ -111,7 +111,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
             {
                 if (!radioStackControlsFlight)
                 {
-                    if (message.SimStatus == SimConnectStatus.Connected)
+                    if (message.SimStatus == SimConnectStatuses.Green)
                     {
                         Messenger.Default.Send(new RequestUserAircraftVariationMessage(this, (variation) => SetRadioAvailability(variation)));
                     }

@@ -96,7 +96,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
         // Ignored while availability follows the flight's aircraft.
         if (this.radioStackControlsFlight)
           return;
-        if (message.SimStatus == SimStatus.Opened)
+        if (message.SimStatus == SimConnectStatuses.Green)
           ((IMessenger) Messenger.Default).Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage((object) this, new Action<AircraftVariation>(this.SetRadioAvailability)));
         else
           this.SetRadioAvailability((AircraftVariation) null);
