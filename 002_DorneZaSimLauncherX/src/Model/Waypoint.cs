@@ -526,6 +526,32 @@ namespace DorneZa.SimLauncherX.Model
             }
         }
 
+        public const string HasBeenVisitedPropertyName = "HasBeenVisited";
+
+        private bool hasBeenVisited;
+
+        /// <summary>
+        /// Set for the waypoints of a plan up to the start of the leg the user aircraft flies.
+        /// </summary>
+        public bool HasBeenVisited
+        {
+            get
+            {
+                return this.hasBeenVisited;
+            }
+            set
+            {
+                if (this.hasBeenVisited == value)
+                {
+                    return;
+                }
+
+                RaisePropertyChanging(HasBeenVisitedPropertyName);
+                this.hasBeenVisited = value;
+                RaisePropertyChanged(HasBeenVisitedPropertyName);
+            }
+        }
+
         public const string CalculateFuelPropertyName = "CalculateFuel";
 
         private bool calculateFuel = false;

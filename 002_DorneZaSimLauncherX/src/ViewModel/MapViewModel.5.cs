@@ -104,18 +104,18 @@ namespace DorneZa.SimLauncherX.ViewModel
          Messenger.Default.Register<FlightPlansLoadedMessage>(this, async _ =>
          {
             // A waypoint counts as visited if it is the current waypoint or lies before it in the
-            // plan. If GetCurrentWaypoint returns a waypoint not in the list, IndexOf gives -1 and
+            // plan. If ActiveLegPoint1 is a waypoint not in the list, IndexOf gives -1 and
             // no waypoint is marked.
-            foreach (var plan in FlightPlanCollection.GetAllFlightPlans())
+            foreach (var plan in CommonServiceLocator.ServiceLocator.Current.GetInstance<IFlightPlanService>().FlightPlans)
                foreach (var waypoint in plan.Waypoints)
-                  waypoint.HasBeenVisited = waypoint == plan.GetCurrentWaypoint() || plan.Waypoints.IndexOf(waypoint) < plan.Waypoints.IndexOf(plan.GetCurrentWaypoint());
+                  waypoint.HasBeenVisited = waypoint == plan.ActiveLegPoint1 || plan.Waypoints.IndexOf(waypoint) < plan.Waypoints.IndexOf(plan.ActiveLegPoint1);
 
             if (simConnectService.AiFlightPlans != null)
                simConnectService.ProcessFlightPlans();
             // Time zones load one second after the flight plans are processed, not during message
             // handling.
             await Task.Delay(1000);
-            MapsDatabase.LoadTimeZones();
+            GeoLocation.LoadTimeZones();
 
          });
 

@@ -469,7 +469,7 @@ namespace DorneZa.SimLauncherX.ViewModel
             activeSkyTimer = null;
         }
 
-        private void LoadFtxKmlMenuItems()
+        private async System.Threading.Tasks.Task SetFtxKmlMenuItems()
         {
             // Runs on the UI thread because it creates RadMenuItem controls and adds them to the
             // menu collection.

@@ -670,6 +670,15 @@ namespace DorneZa.Utilities
             return closestAirport;
         }
 
+        /// <summary>
+        /// Reads the time zones of the current database again, e.g. after another profile's
+        /// database was loaded.
+        /// </summary>
+        public static void LoadTimeZones()
+        {
+            timeZones = DatabaseService.GetContext().TimeZones.ToList();
+        }
+
         public DorneZa.SimLauncherX.Model.TimeZone GetTimeZone()
         {
             if (timeZones == null)
