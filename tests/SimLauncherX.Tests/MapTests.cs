@@ -1,0 +1,110 @@
+using System;
+using System.Collections.Generic;
+using System.Collections.ObjectModel;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.Serialization;
+using DorneZa.SimLauncherX.Common;
+using DorneZa.SimLauncherX.Model;
+using DorneZa.SimLauncherX.Model.Common;
+using DorneZa.SimLauncherX.Model.Services;
+using DorneZa.SimLauncherX.Properties;
+using DorneZa.SimLauncherX.ViewModel;
+using DorneZa.Utilities;
+using Telerik.Windows.Controls.Map;
+using Xunit;
+
+namespace SimLauncherX.Tests
+{
+    // The database contexts share a static connection string.
+    [CollectionDefinition("Map", DisableParallelization = true)]
+    public class MapCollection
+    {
+    }
+
+    /// <summary>
+    /// The map's jobs that run without a window: the layer sources' region queries (J14) and the
+    /// placemarks file (J16).
+    /// </summary>
+    [Collection("Map")]
+    public class MapTests
+    {
+        // A database with a VOR and a runway inside the box 51–53 N, 4–6 E and a VOR outside it.
+        [Fact]
+        public void LayerSourcesGiveTheItemsOfTheRegionAtTheirZoomLevelOnly()
+        {
+            SimLauncherDatabase.SetConnectionString("Data Source=" + Path.Combine(DatabaseTests.NewFolder(), "SimLauncherX.FSX.sdf"));
+            using (var db = new SimLauncherDatabase())
+            {
+                db.GetSchemaHandler().CreateDatabase();
+                db.Add(new Vor { IcaoId = "INS", Latitude = 52.1, Longitude = 5.1 });
+                db.Add(new Vor { IcaoId = "OUT", Latitude = 48.7, Longitude = 2.3 });
+                db.Add(new Runway { AirportId = "TEST", RunwayId = "9", Latitude = 52.2, Longitude = 5.2 });
+                db.SaveChanges();
+                db.GetObjectScope().Database.Dispose();
+            }
+            DatabaseService.RecreateThreadContext();
+
+            var vors = Request(new VorLayerVirtualizationSource(), Settings.Default.MinZoomLevelVors);
+            Assert.Equal(new[] { "INS" }, vors.Cast<Vor>().Select(x => x.IcaoId));
+            var runways = Request(new RunwayLayerVirtualizationSource(), Settings.Default.MinZoomLevelRunways);
+            Assert.Equal(new[] { "9" }, runways.Cast<Runway>().Select(x => x.RunwayId));
+
+            // Another zoom band of the layer is not served.
+            Assert.Null(Request(new VorLayerVirtualizationSource(), Settings.Default.MinZoomLevelVors - 1));
+            Assert.Null(Request(new RunwayLayerVirtualizationSource(), Settings.Default.MinZoomLevelRunways + 1));
+        }
+
+        // Placemarks saved as the placemark dialog and the map's drag and drop save them are what the map loads; an
+        // unreadable file gives no placemarks.
+        [Fact]
+        public void SavedPlacemarksAreLoadedByTheMap()
+        {
+            var file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"SimLauncherX\SimLauncherX.Placemarks.xml");
+            var backup = File.Exists(file) ? File.ReadAllBytes(file) : null;
+            try
+            {
+                var placemarks = new Placemarks();
+                placemarks.PlacemarksCollection.Add(new Placemark(new GeoLocation(52.3, 4.76), "Home", "Home field"));
+                placemarks.PlacemarksCollection.Add(new Placemark(new GeoLocation(-33.9, 151.2), "Far", string.Empty));
+                placemarks.Save();
+
+                var loaded = LoadPlacemarks();
+                Assert.Equal(new[] { "HOME", "FAR" }, loaded.Select(x => x.Id));
+                Assert.Equal("Home field", loaded[0].Description);
+                Assert.Equal(52.3, loaded[0].Location.Latitude, 6);
+                Assert.Equal(151.2, loaded[1].Location.Longitude, 6);
+
+                File.WriteAllText(file, "<Placemarks><PlacemarksCollection>");
+                Assert.Empty(LoadPlacemarks());
+            }
+            finally
+            {
+                if (backup != null)
+                {
+                    File.WriteAllBytes(file, backup);
+                }
+                else
+                {
+                    File.Delete(file);
+                }
+            }
+        }
+
+        private static IList<object> Request(IMapItemsVirtualizationSource source, uint minZoom)
+        {
+            var args = new MapItemsRequestEventArgs(null, new Location(53, 4), new Location(51, 6), (int)minZoom, 20);
+            source.MapItemsRequest(null, args);
+            return args.Items;
+        }
+
+        // MapViewModel's constructor needs the running program (application resources, dialogs), so its placemark
+        // loader is called on an instance made without it.
+        private static ObservableCollection<Placemark> LoadPlacemarks()
+        {
+            var viewModel = FormatterServices.GetUninitializedObject(typeof(MapViewModel));
+            return (ObservableCollection<Placemark>)typeof(MapViewModel).GetMethod("LoadPlacemarks", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewModel, null);
+        }
+    }
+}
