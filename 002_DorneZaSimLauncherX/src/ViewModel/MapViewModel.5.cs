@@ -457,6 +457,17 @@ namespace DorneZa.SimLauncherX.ViewModel
             FpsTrailVisible = message.Show;
          });
 
+         // Called when the simulator connection stopped: its aircraft leave the map
+         Messenger.Default.Register<ClearMapMessage>(this, _ =>
+         {
+            UserAircraft = null;
+            if (AiAircraft != null)
+               AiAircraft.RemoveAll();
+         });
+
+         // Called when another profile is current: its FTX .kml/.kmz files make the KML menu
+         Messenger.Default.Register<ProfileChangedMessage>(this, _ => KmlFilesChanged());
+
          // Called when the theme changes
          Messenger.Default.Register<ThemeChangingMessage>(this, _ =>
          {
