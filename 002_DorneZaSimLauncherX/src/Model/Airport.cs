@@ -744,7 +744,7 @@ namespace DorneZa.SimLauncherX.Model
       string result = string.Empty;
       try
       {
-        uri = string.Format("http://weather.noaa.gov/pub/data/observations/metar/stations/{0}.TXT", IcaoId.ToUpper());
+        uri = string.Format(Properties.Settings.Default.WeatherMetarAddress, IcaoId.ToUpper());
         // A new client per call, with a 15 second timeout. A timeout surfaces as an exception and
         // lands in the catch below.
         System.Net.Http.HttpClient httpClient = new System.Net.Http.HttpClient { Timeout = new TimeSpan(0, 0, 15) };
@@ -807,7 +807,7 @@ namespace DorneZa.SimLauncherX.Model
       string uri = string.Empty;
       try
       {
-        uri = string.Format("http://weather.noaa.gov/pub/data/observations/metar/decoded/{0}.TXT", IcaoId.ToUpper());
+        uri = string.Format(Properties.Settings.Default.WeatherMetarDecodedAddress, IcaoId.ToUpper());
         System.Net.Http.HttpClient httpClient = new System.Net.Http.HttpClient { Timeout = new TimeSpan(0, 0, 15) };
         string result = await httpClient.GetStringAsync(new Uri(uri));
         // An empty body becomes "No data available". Otherwise the trailing newlines are cut so
@@ -843,7 +843,7 @@ namespace DorneZa.SimLauncherX.Model
       string uri = string.Empty;
       try
       {
-        uri = string.Format("http://aviationweather.gov/adds/tafs/?station_ids={0}&std_trans=standard&submit_taf=Get+TAFs", IcaoId.ToUpper());
+        uri = string.Format(Properties.Settings.Default.WeatherTafAddress, IcaoId.ToUpper());
         System.Net.Http.HttpClient httpClient = new System.Net.Http.HttpClient { Timeout = new TimeSpan(0, 0, 15) };
         string result = await httpClient.GetStringAsync(new Uri(uri));
         // A page containing "Sorry" is treated like an empty page. The placeholder text it gets

@@ -1695,6 +1695,54 @@ namespace DorneZa.SimLauncherX.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://localhost:8421/pub/data/observations/metar/stations/{0}.TXT")]
+        public string WeatherMetarAddress {
+            get {
+                return ((string)(this["WeatherMetarAddress"]));
+            }
+            set {
+                this["WeatherMetarAddress"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://localhost:8421/pub/data/observations/metar/cycles/00Z.TXT")]
+        public string WeatherMetarCyclesAddress {
+            get {
+                return ((string)(this["WeatherMetarCyclesAddress"]));
+            }
+            set {
+                this["WeatherMetarCyclesAddress"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://localhost:8421/pub/data/observations/metar/decoded/{0}.TXT")]
+        public string WeatherMetarDecodedAddress {
+            get {
+                return ((string)(this["WeatherMetarDecodedAddress"]));
+            }
+            set {
+                this["WeatherMetarDecodedAddress"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://localhost:8421/adds/tafs/{0}.TXT")]
+        public string WeatherTafAddress {
+            get {
+                return ((string)(this["WeatherTafAddress"]));
+            }
+            set {
+                this["WeatherTafAddress"] = value;
+            }
+        }
+        
+        [global::System.Configuration.UserScopedSettingAttribute()]
+        [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
         [global::System.Configuration.DefaultSettingValueAttribute("")]
         public string WindowBounds {
             get {

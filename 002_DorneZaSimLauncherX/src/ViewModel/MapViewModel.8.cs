@@ -31,7 +31,7 @@ namespace DorneZa.SimLauncherX.ViewModel
         public async Task DownloadNoaaMetars()
         {
             var result = "";
-            var url = "http://weather.noaa.gov/pub/data/observations/metar/cycles/00Z.TXT";
+            var url = Properties.Settings.Default.WeatherMetarCyclesAddress;
             // Any failure, timeout (15 seconds), blank body or 404 page leaves the result empty,
             // so parsing is skipped but the station load still runs.
             using (var client = new HttpClient { Timeout = new TimeSpan(0, 0, 15) }) { try { result = await client.GetStringAsync(url); if (string.IsNullOrWhiteSpace(result) || Regex.IsMatch(result, "<title>404 Not Found</title>", RegexOptions.IgnoreCase | RegexOptions.ExplicitCapture)) result = string.Empty; } catch { result = string.Empty; } }

@@ -596,6 +596,18 @@ namespace DorneZa.SimLauncherX.ViewModel
           metarTimer.Start();
         });
 
+      // Called when the selected flight's weather theme changes, e.g. to the first theme of a newly
+      // chosen weather type: the selection follows it, matched by Title like on a flight change.
+      Messenger.Default.Register<WeatherThemeChangedMessage>(
+        this,
+        (message) =>
+        {
+          if (selectedFlight != null && message.Source == selectedFlight.Weather && weatherThemes != null && message.NewWeatherTheme != null)
+          {
+            SelectedWeatherTheme = weatherThemes.FirstOrDefault(x => x.Title == message.NewWeatherTheme.Title);
+          }
+        });
+
       Messenger.Default.Register<MetarChangedMessage>(
         this,
         (message) =>

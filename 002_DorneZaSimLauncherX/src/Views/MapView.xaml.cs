@@ -247,6 +247,8 @@ namespace DorneZa.SimLauncherX.Views
             // A fresh source replaces the old one so airports are queried again with the new
             // publisher set.
             Messenger.Default.Register<PublishersChangedMessage>(this, _ => xAirportsLayer.VirtualizationSource = new AirportLayerVirtualizationSource());
+            // Fresh weather (ActiveSky snapshot or NOAA reports) asks the stations layer again.
+            Messenger.Default.Register<WeatherUpdatedMessage>(this, _ => xWeatherStationsLayer.VirtualizationSource = new WeatherStationLayerVirtualizationSource());
             Messenger.Default.Register<WindVisibilityChangedMessage>(this, message => xActiveSkyWindLayer.VirtualizationSource = new ActiveSkyWindLayerVirtualizationSource(message.VisibleLayer));
             Messenger.Default.Register<TemperatureVisibilityChangedMessage>(this,
                 message => xActiveSkyTemperatureLayer.VirtualizationSource = new ActiveSkyTemperatureLayerVirtualizationSource(message.VisibleLayer));
