@@ -1,0 +1,141 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Collections.Concurrent;
+using System.Reflection;
+using System.Runtime.Serialization;
+using System.Threading;
+using System.Threading.Tasks;
+using DorneZa.SimLauncherX.Model;
+using DorneZa.SimLauncherX.Properties;
+using GalaSoft.MvvmLight.Messaging;
+using GalaSoft.MvvmLight.Threading;
+using Xunit;
+
+namespace SimLauncherX.Tests
+{
+    /// <summary>
+    /// Weather (J19): an airport's METAR, decoded METAR and TAF fetched through the addresses of the settings from the
+    /// stand-in weather server, started on a free loopback port over files made in a temporary folder.
+    /// </summary>
+    public class WeatherTests : IDisposable
+    {
+        private readonly string folder = Path.Combine(Path.GetTempPath(), "weathertests" + Guid.NewGuid().ToString("N"));
+        private readonly WeatherServer.WeatherServer server;
+
+        static WeatherTests()
+        {
+            // Mono's Dispatcher lacks the idle BeginInvoke the Messenger's clean-up asks for.
+            typeof(Messenger).GetField("_isCleanupRegistered", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Messenger.Default, true);
+        }
+
+        public WeatherTests()
+        {
+            var probe = new TcpListener(IPAddress.Loopback, 0);
+            probe.Start();
+            int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+            probe.Stop();
+            server = new WeatherServer.WeatherServer(folder, port);
+            string root = string.Format("http://localhost:{0}/", port);
+            Settings.Default.WeatherMetarAddress = root + "metar/{0}.TXT";
+            Settings.Default.WeatherMetarDecodedAddress = root + "decoded/{0}.TXT";
+            Settings.Default.WeatherTafAddress = root + "taf/{0}.TXT";
+            Settings.Default.WeatherMetarCyclesAddress = root + "cycles/00Z.TXT";
+        }
+
+        public void Dispose()
+        {
+            server.Dispose();
+            Directory.Delete(folder, true);
+        }
+
+        private void Write(string name, string text)
+        {
+            string file = Path.Combine(folder, name);
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, text);
+        }
+
+        // Airport's field initializers build a WPF Color, which Mono cannot: the airport is made without them.
+        private static Airport NewAirport(string icaoId)
+        {
+            var airport = (Airport)FormatterServices.GetUninitializedObject(typeof(Airport));
+            airport.IcaoId = icaoId;
+            return airport;
+        }
+
+        /// <summary>
+        /// The airport hands its report messages to the UI dispatcher (DispatcherHelper), which Mono can only run
+        /// inline: the work runs on a thread of its own made the UI thread, its awaits resuming on that thread.
+        /// </summary>
+        private static void OnUiThread(Func<Task> work)
+        {
+            var queue = new BlockingCollection<Action>();
+            Exception error = null;
+            var thread = new Thread(() =>
+            {
+                DispatcherHelper.Initialize();
+                SynchronizationContext.SetSynchronizationContext(new QueueContext(queue));
+                work().ContinueWith(t => { error = t.Exception; queue.CompleteAdding(); }, TaskScheduler.Default);
+                foreach (Action action in queue.GetConsumingEnumerable())
+                    action();
+            });
+            thread.Start();
+            thread.Join();
+            if (error != null)
+                throw error;
+        }
+
+        private class QueueContext : SynchronizationContext
+        {
+            private readonly BlockingCollection<Action> queue;
+
+            public QueueContext(BlockingCollection<Action> queue)
+            {
+                this.queue = queue;
+            }
+
+            public override void Post(SendOrPostCallback d, object state)
+            {
+                queue.Add(() => d(state));
+            }
+        }
+
+        [Fact]
+        public void AirportReportsComeFromTheWeatherServer()
+        {
+            Write("metar/EGLL.TXT", "2014/06/01 12:20\nEGLL 011220Z 27012KT 9999 FEW030 18/09 Q1016\n");
+            Write("decoded/EGLL.TXT", "London / Heathrow Airport\nTemperature: 64 F (18 C)\n\n");
+            Write("taf/EGLL.TXT", "<html><body><pre>TAF EGLL 011100Z 0112/0218 27012KT 9999 FEW030</pre></body></html>");
+            var airport = NewAirport("egll");
+
+            OnUiThread(() => airport.SetMetarTaf(true));
+
+            Assert.Equal("2014/06/01 12:20\nEGLL 011220Z 27012KT 9999 FEW030 18/09 Q1016\n", airport.Metar);
+            Assert.Equal("London / Heathrow Airport\nTemperature: 64 F (18 C)", airport.MetarDecoded);
+            Assert.Equal("TAF EGLL 011100Z 0112/0218 27012KT 9999 FEW030", airport.Taf);
+        }
+
+        // A station the server has no decoded report or forecast for gets the no-response texts, which are fetched
+        // again at once; a forecast page without a TAF reads as no data.
+        [Fact]
+        public void MissingReportsGiveTheNoResponseTexts()
+        {
+            Write("taf/LFPG.TXT", "<html><body>Sorry, no TAF found</body></html>");
+            var airport = NewAirport("KSEA");
+
+            OnUiThread(async () => { await airport.GetMetarDecodedAsync(); await airport.GetTafAsync(); });
+            Assert.Equal("No response from http://weather.noaa.gov/", airport.MetarDecoded);
+            Assert.Equal("No response from http://aviationweather.gov/", airport.Taf);
+
+            Write("decoded/KSEA.TXT", "Seattle-Tacoma\n");
+            OnUiThread(() => airport.GetMetarDecodedAsync());
+            Assert.Equal("Seattle-Tacoma", airport.MetarDecoded);
+
+            var paris = NewAirport("LFPG");
+            OnUiThread(() => paris.GetTafAsync());
+            Assert.Equal("No data available", paris.Taf);
+        }
+    }
+}
