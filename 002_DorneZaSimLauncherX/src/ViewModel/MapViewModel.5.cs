@@ -7,8 +7,6 @@ namespace DorneZa.SimLauncherX.ViewModel
    using Messages;
    using Model;
    using Model.Common;
-   using Model.Databases;
-   using Model.IO;
    using Model.Services;
    using System;
    using System.Collections.Generic;
@@ -106,18 +104,18 @@ namespace DorneZa.SimLauncherX.ViewModel
          Messenger.Default.Register<FlightPlansLoadedMessage>(this, async _ =>
          {
             // A waypoint counts as visited if it is the current waypoint or lies before it in the
-            // plan. If GetCurrentWaypoint returns a waypoint not in the list, IndexOf gives -1 and
+            // plan. If ActiveLegPoint1 is a waypoint not in the list, IndexOf gives -1 and
             // no waypoint is marked.
-            foreach (var plan in FlightPlanCollection.GetAllFlightPlans())
+            foreach (var plan in CommonServiceLocator.ServiceLocator.Current.GetInstance<IFlightPlanService>().FlightPlans)
                foreach (var waypoint in plan.Waypoints)
-                  waypoint.HasBeenVisited = waypoint == plan.GetCurrentWaypoint() || plan.Waypoints.IndexOf(waypoint) < plan.Waypoints.IndexOf(plan.GetCurrentWaypoint());
+                  waypoint.HasBeenVisited = waypoint == plan.ActiveLegPoint1 || plan.Waypoints.IndexOf(waypoint) < plan.Waypoints.IndexOf(plan.ActiveLegPoint1);
 
             if (simConnectService.AiFlightPlans != null)
                simConnectService.ProcessFlightPlans();
             // Time zones load one second after the flight plans are processed, not during message
             // handling.
             await Task.Delay(1000);
-            MapsDatabase.LoadTimeZones();
+            GeoLocation.LoadTimeZones();
 
          });
 
@@ -211,7 +209,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                // first point is always taken. At 120 kt the threshold is about 61.7 m. A
                // stationary aircraft (ground speed 0) never adds points after the first.
                var count = trailPolygon.Points.Count;
-               if (count == 0 || (groundSpeed > 0 && GeoLocation.Distance(newLocation, trailPolygon.Points[count - 1]) > groundSpeed * 1852 / 3600 && newLocation != trailPolygon.Points.Last()))
+               if (count == 0 || (groundSpeed > 0 && GeoLocation.Distance(newLocation, trailPolygon.Points[count - 1]) > groundSpeed * 1852 / 3600 && (Location)newLocation != trailPolygon.Points.Last()))
                {
                   trailPolygon.Points.Add(newLocation);
                   // A new collection is assigned rather than modifying the existing one, so the
@@ -356,6 +354,22 @@ namespace DorneZa.SimLauncherX.ViewModel
             message.Action.Invoke(placemarks);
          });
 
+         // Called when a placemark was moved on the map
+         Messenger.Default.Register<SavePlacemarksMessage>(this, _ => pms.Save());
+
+         // Called when a placemark's delete is chosen on the map
+         Messenger.Default.Register<DeletePlacemarkMessage>(this, message =>
+         {
+            ConfirmDialog.Confirm("Are you sure you want to delete this placemark?", (s, e) =>
+            {
+               if (e.DialogResult == true)
+               {
+                  placemarks.Remove(message.Placemark);
+                  pms.Save();
+               }
+            });
+         });
+
          // Called when the trash can is dragged over a world camera
          Messenger.Default.Register<DeleteWorldCameraMessage>(this, message =>
          {
@@ -442,6 +456,17 @@ namespace DorneZa.SimLauncherX.ViewModel
          {
             FpsTrailVisible = message.Show;
          });
+
+         // Called when the simulator connection stopped: its aircraft leave the map
+         Messenger.Default.Register<ClearMapMessage>(this, _ =>
+         {
+            UserAircraft = null;
+            if (AiAircraft != null)
+               AiAircraft.RemoveAll();
+         });
+
+         // Called when another profile is current: its FTX .kml/.kmz files make the KML menu
+         Messenger.Default.Register<ProfileChangedMessage>(this, _ => KmlFilesChanged());
 
          // Called when the theme changes
          Messenger.Default.Register<ThemeChangingMessage>(this, _ =>
