@@ -3,22 +3,35 @@ using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Collections.Concurrent;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
 using System.Threading;
 using System.Threading.Tasks;
 using DorneZa.SimLauncherX.Model;
+using DorneZa.SimLauncherX.Model.Common;
+using DorneZa.SimLauncherX.Model.Services;
 using DorneZa.SimLauncherX.Properties;
+using DorneZa.SimLauncherX.ViewModel;
+using DorneZa.Utilities;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using Xunit;
 
 namespace SimLauncherX.Tests
 {
+    // The UI dispatcher the airport's reports go through is one for the process.
+    [CollectionDefinition("Weather", DisableParallelization = true)]
+    public class WeatherCollection
+    {
+    }
+
     /// <summary>
     /// Weather (J19): an airport's METAR, decoded METAR and TAF fetched through the addresses of the settings from the
-    /// stand-in weather server, started on a free loopback port over files made in a temporary folder.
+    /// stand-in weather server, started on a free loopback port over files made in a temporary folder; the map's
+    /// stations read from an ActiveSky snapshot.
     /// </summary>
+    [Collection("Weather")]
     public class WeatherTests : IDisposable
     {
         private readonly string folder = Path.Combine(Path.GetTempPath(), "weathertests" + Guid.NewGuid().ToString("N"));
@@ -83,6 +96,7 @@ namespace SimLauncherX.Tests
             });
             thread.Start();
             thread.Join();
+            DispatcherHelper.Reset();
             if (error != null)
                 throw error;
         }
@@ -136,6 +150,45 @@ namespace SimLauncherX.Tests
             var paris = NewAirport("LFPG");
             OnUiThread(() => paris.GetTafAsync());
             Assert.Equal("No data available", paris.Taf);
+        }
+
+        // MapViewModel's constructor needs the running program (timers, map shapes, application resources), so the
+        // snapshot reader runs on a view model made without it, whose profile service holds a profile with the
+        // ActiveSky folder; the stations are those the station list would give.
+        [Fact]
+        public void ActiveSkySnapshotGivesTheStationsWindAndTemperature()
+        {
+            Write("activesky/current_wx_snapshot.txt", string.Join("\n",
+                "EGLL::EGLL 011220Z 27015G25KT 9999 FEW030 M05/M10 Q1016::250,20,-10/260,30,-20",
+                "KSEA::KSEA 011220Z VRB03KT 10SM FEW050 12/08 A3001::*",
+                "LFPG::LFPG 011220Z 18010KT 9999 20/12 Q1012",
+                "XXXX::XXXX 011220Z 09005KT 9999 10/05 Q1020"));
+            var profile = new Profile(Simulator.FSX) { SimSettings = new SimSettings(Simulator.FSX) { ActiveSkyPath = Path.Combine(folder, "activesky") } };
+            var profileService = (ProfileService)FormatterServices.GetUninitializedObject(typeof(ProfileService));
+            typeof(ProfileService).GetField("currentProfile", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(profileService, profile);
+            var viewModel = FormatterServices.GetUninitializedObject(typeof(MapViewModel));
+            typeof(MapViewModel).GetField("profileService", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(viewModel, profileService);
+            foreach (string id in new[] { "EGLL", "KSEA", "LFPG" })
+                MapViewModel.WeatherStations.Add(new WeatherStation { Id = id, Location = new GeoLocation(50, 0, 0) });
+            try
+            {
+                ((Task)typeof(MapViewModel).GetMethod("UpdateActiveSkyWeather", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewModel, null)).Wait();
+
+                var london = MapViewModel.WeatherStations[0].WeatherData;
+                Assert.Equal(new[] { 270d, 15, -5 }, new[] { london[0].WindHeading, london[0].WindSpeed, london[0].Temperature });
+                Assert.Equal(new[] { 250d, 20, -10 }, new[] { london[1].WindHeading, london[1].WindSpeed, london[1].Temperature });
+                // The layers above the last block take its values.
+                Assert.All(london.Skip(2), x => Assert.Equal(new[] { 260d, 30, -20 }, new[] { x.WindHeading, x.WindSpeed, x.Temperature }));
+                var seattle = MapViewModel.WeatherStations[1];
+                Assert.Equal("KSEA 011220Z VRB03KT 10SM FEW050 12/08 A3001", seattle.Metar);
+                Assert.Equal(new[] { 0d, 3, 12 }, new[] { seattle.WeatherData[0].WindHeading, seattle.WeatherData[0].WindSpeed, seattle.WeatherData[0].Temperature });
+                Assert.Equal("LFPG 011220Z 18010KT 9999 20/12 Q1012", MapViewModel.WeatherStations[2].Metar);
+                Assert.Equal(20, MapViewModel.WeatherStations[2].WeatherData[0].Temperature);
+            }
+            finally
+            {
+                MapViewModel.WeatherStations.Clear();
+            }
         }
     }
 }
