@@ -88,6 +88,7 @@ namespace SimLauncherX.Tests
             Exception error = null;
             var thread = new Thread(() =>
             {
+                DispatcherHelper.Reset();
                 DispatcherHelper.Initialize();
                 SynchronizationContext.SetSynchronizationContext(new QueueContext(queue));
                 work().ContinueWith(t => { error = t.Exception; queue.CompleteAdding(); }, TaskScheduler.Default);
