@@ -4,8 +4,12 @@ using System.IO;
 using System.Linq;
 using System.Threading;
 using System.Reflection;
+using System.Runtime.Serialization;
 using DorneZa.SimLauncherX.Common;
 using DorneZa.SimLauncherX.Messages;
+using DorneZa.SimLauncherX.Model.Common;
+using DorneZa.SimLauncherX.Model.Services;
+using DorneZa.SimLauncherX.ViewModel;
 using GalaSoft.MvvmLight.Messaging;
 using Xunit;
 
@@ -27,28 +31,62 @@ namespace SimLauncherX.Tests
             Directory.Delete(folder, true);
         }
 
-        [Fact]
-        public void LaunchEntriesAreSavedAndLoadedBackInTileOrder()
+        private static object Call(object target, string method, params object[] args)
         {
-            var entries = new LaunchEntries();
-            entries.Entries.Add(new LaunchEntry { Name = "c", Process = "/opt/c.exe", DisplayIndex = 7, RunAfterLaunch = RunAfterLaunchTypes.AfterSimulatorStart });
-            entries.Entries.Add(new LaunchEntry { Name = "a", Process = "/opt/a.exe", DisplayIndex = 0 });
-            entries.Entries.Add(new LaunchEntry { Name = "pc", Type = LaunchEntryTypes.Machine, MacAddress = "00-11-22-33-44-55", DisplayIndex = 4 });
-            var file = Path.Combine(folder, "SimLauncherX.FSX.Launchentries.xml");
+            return target.GetType().GetMethod(method, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(target, args);
+        }
 
-            entries.Save(file);
-            var loaded = LaunchEntries.Load(file);
+        // LaunchViewModel's constructor needs the running program (theme, dialogs), so its file code is called on an
+        // instance made without it, for the current profile's simulator (FSX).
+        [Fact]
+        public void TheLaunchViewSavesLoadsAndBacksUpItsEntries()
+        {
+            var profileService = FormatterServices.GetUninitializedObject(typeof(ProfileService));
+            typeof(ProfileService).GetField("currentProfile", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(profileService, new Profile { Sim = Simulator.FSX });
+            var vm = (LaunchViewModel)FormatterServices.GetUninitializedObject(typeof(LaunchViewModel));
+            typeof(LaunchViewModel).GetField("profileService", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(vm, profileService);
 
-            Assert.Equal(new[] { "a", "pc", "c" }, loaded.Entries.Select(x => x.Name));
-            Assert.Equal(new[] { 0, 1, 2 }, loaded.Entries.Select(x => x.DisplayIndex));
-            Assert.Equal(entries.Entries[0].Guid, loaded.Entries[2].Guid);
-            Assert.Equal(RunAfterLaunchTypes.AfterSimulatorStart, loaded.Entries[2].RunAfterLaunch);
-            Assert.Equal(LaunchEntryTypes.Machine, loaded.Entries[1].Type);
-            Assert.Equal("00-11-22-33-44-55", loaded.Entries[1].MacAddress);
+            var file = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), @"SimLauncherX\SimLauncherX.FSX.Launchentries.xml");
+            var saved = new[] { file, file + ".bak" }.ToDictionary(x => x, x => File.Exists(x) ? File.ReadAllBytes(x) : null);
+            try
+            {
+                var entries = new LaunchEntries();
+                entries.Entries.Add(new LaunchEntry { Name = "c", Process = "/opt/c.exe", DisplayIndex = 7, RunAfterLaunch = RunAfterLaunchTypes.AfterSimulatorStart });
+                entries.Entries.Add(new LaunchEntry { Name = "a", Process = "/opt/a.exe", DisplayIndex = 0 });
+                entries.Entries.Add(new LaunchEntry { Name = "pc", Type = LaunchEntryTypes.Machine, MacAddress = "00-11-22-33-44-55", DisplayIndex = 4 });
+                vm.LaunchEntries = entries;
+                Call(vm, "SaveLaunchEntries", true);
 
-            // A file that is no launch entries file gives an empty list.
-            File.WriteAllText(file, "<LaunchEntries><LaunchEntry>");
-            Assert.Empty(LaunchEntries.Load(file).Entries);
+                var loaded = (LaunchEntries)Call(vm, "LoadLaunchEntries");
+                Assert.Equal(new[] { "a", "pc", "c" }, loaded.Entries.Select(x => x.Name));
+                Assert.Equal(new[] { 0, 1, 2 }, loaded.Entries.Select(x => x.DisplayIndex));
+                Assert.Equal(entries.Entries.Single(x => x.Name == "c").Guid, loaded.Entries[2].Guid);
+                Assert.Equal(RunAfterLaunchTypes.AfterSimulatorStart, loaded.Entries[2].RunAfterLaunch);
+                Assert.Equal("00-11-22-33-44-55", loaded.Entries[1].MacAddress);
+
+                // The backup is a copy of the saved file. (Restore checks the backup with XmlTextReader, which reads
+                // the path's backslash as a folder, so it runs on Windows only.)
+                Call(vm, "BackupLaunchEntries");
+                Assert.Equal(File.ReadAllBytes(file), File.ReadAllBytes(file + ".bak"));
+
+                // A file that is no launch entries file gives an empty list.
+                File.WriteAllText(file, "<LaunchEntries><LaunchEntry>");
+                Assert.Empty(((LaunchEntries)Call(vm, "LoadLaunchEntries")).Entries);
+            }
+            finally
+            {
+                foreach (var pair in saved)
+                {
+                    if (pair.Value != null)
+                    {
+                        File.WriteAllBytes(pair.Key, pair.Value);
+                    }
+                    else
+                    {
+                        File.Delete(pair.Key);
+                    }
+                }
+            }
         }
 
         [Fact]

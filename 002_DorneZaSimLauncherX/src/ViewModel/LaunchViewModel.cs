@@ -542,7 +542,46 @@ namespace DorneZa.SimLauncherX.ViewModel
             if (!File.Exists(launchEntriesFile))
                 return new LaunchEntries();
 
-            return LaunchEntries.Load(launchEntriesFile);
+            XmlSerializer xs = new XmlSerializer(typeof(LaunchEntries));
+
+            try
+            {
+                // FileShare.ReadWrite lets the file be read even while another handle has it open
+                // for writing.
+                using (XmlReader xr = XmlReader.Create(File.Open(launchEntriesFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                {
+                    LaunchEntries le = (LaunchEntries)xs.Deserialize(xr);
+
+                    // First sort, then compress (i.e. make the order 1,2,3,4... from 0,1,4,7)
+                    le.Entries = new ObservableCollection<LaunchEntry>(le.Entries.OrderBy(x => x, new CompareLaunchEntries()));
+                    // Indices become 0-based and contiguous, for example 0,1,4,7 becomes 0,1,2,3.
+                    CompactDisplayIndices(le.Entries);
+
+                    return le;
+                }
+            }
+            catch (Exception e)
+            {
+                // An unreadable or malformed file gives an empty list. If that empty list is later
+                // saved, the file on disk is overwritten.
+                logger.Trace($"Unable to read launch entries from {launchEntriesFile}", e);
+                return new LaunchEntries();
+            }
+        }
+
+        private void CompactDisplayIndices(ObservableCollection<LaunchEntry> entries)
+        {
+            if (entries == null || entries.Count == 0)
+                return;
+
+            int counter = 0;
+            // Entries that share a DisplayIndex keep their relative order, because OrderBy is a
+            // stable sort.
+            foreach (LaunchEntry le in entries.OrderBy(x => x.DisplayIndex))
+            {
+                le.DisplayIndex = counter;
+                counter++;
+            }
         }
 
         private void SaveLaunchEntries(bool reorder = false)
@@ -565,14 +604,37 @@ namespace DorneZa.SimLauncherX.ViewModel
             }));
             // Renumbers after pulling indices from the view, so duplicates or gaps from the tiles
             // become 0..n-1.
-            LaunchEntries.CompactDisplayIndices(launchEntries.Entries);
+            CompactDisplayIndices(launchEntries.Entries);
 
             if (reorder)
                 ReorderLaunchEntries();
 
             string launchEntriesFile = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.Personal), string.Format(@"SimLauncherX\SimLauncherX.{0}.Launchentries.xml", profileService.CurrentProfile.Sim == DorneZa.SimLauncherX.Model.Common.Simulator.FSX ? "FSX" : "P3D"));
 
-            launchEntries.Save(launchEntriesFile);
+            XmlWriterSettings xwss = new XmlWriterSettings()
+            {
+                Indent = true,
+                NewLineOnAttributes = false,
+                NewLineHandling = NewLineHandling.Replace,
+                CloseOutput = true,
+            };
+
+            XmlSerializer xs = new XmlSerializer(typeof(LaunchEntries));
+
+            try
+            {
+                // File.Create truncates the existing file before serialising, so a failure partway
+                // through can leave it incomplete. CloseOutput makes disposing the writer close
+                // the file stream as well.
+                using (XmlWriter xw = XmlWriter.Create(File.Create(launchEntriesFile), xwss))
+                {
+                    xs.Serialize(xw, launchEntries);
+                }
+            }
+            catch (Exception e)
+            {
+                logger.Trace($"Unable to save launch entries to {launchEntriesFile}", e);
+            }
         }
 
         private void BackupLaunchEntries()
