@@ -1,5 +1,10 @@
 using System;
 using System.Reflection;
+using Xunit;
+
+// The code under test keeps static state (MVVM Light's Messenger and DispatcherHelper, the OpenAccess stores): tests
+// run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace SimLauncherX.Tests
 {

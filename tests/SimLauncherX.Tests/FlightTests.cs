@@ -151,6 +151,7 @@ namespace SimLauncherX.Tests
             Assert.Equal(0, engine.MixtureLeverPercentage);
             Assert.False(aircraft.Systems.BatterySwitch || aircraft.Systems.AvionicsSwitch || aircraft.Systems.NavLights);
             Assert.True(aircraft.Systems.ParkingBrakeSet);
+            DispatcherHelper.Reset();
         }
     }
 }
