@@ -3,18 +3,21 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.Serialization;
 using System.Threading.Tasks;
 using System.Xml;
 using DorneZa.SimLauncherX.Model.Common;
+using DorneZa.SimLauncherX.Model;
+using DorneZa.SimLauncherX.Model.Services;
 using GalaSoft.MvvmLight.Messaging;
+using GalaSoft.MvvmLight.Threading;
 using Xunit;
 
 namespace SimLauncherX.Tests
 {
     /// <summary>
-    /// Profiles (J02) and applying a profile (J04), on a simulator folder and profile files made
-    /// in a temporary folder. ProfileService (its dialog fields) and SceneryCfgFile (its lists of
-    /// map elements) hold WPF types Mono cannot load, so they are left to the program.
+    /// Profiles (J02), applying a profile (J04), editing scenery.cfg (J21) and merging it (J03), on a
+    /// simulator folder and profile files made in a temporary folder.
     /// </summary>
     public class ProfileTests : IDisposable
     {
@@ -41,6 +44,7 @@ namespace SimLauncherX.Tests
 
         public void Dispose()
         {
+            DispatcherHelper.Reset();
             Directory.Delete(folder, true);
         }
 
@@ -160,6 +164,82 @@ namespace SimLauncherX.Tests
             Assert.Equal(File.ReadAllLines(profileCfg), File.ReadAllLines(simCfg));
             Assert.Equal(new[] { "[Main]", "Maximized=0" }, File.ReadAllLines(backup));
             Assert.Equal(2, Directory.GetFiles(folder, "*SimLauncherX_Backup*", SearchOption.AllDirectories).Length);
+        }
+
+        /// <summary>
+        /// A scenery.cfg whose layer folders exist where the code looks for them: the paths are
+        /// Windows paths, whose backslashes are plain characters on this file system.
+        /// </summary>
+        private string WriteSceneryCfg(string name, params string[] layers)
+        {
+            var lines = new List<string> { "[General]", "Title=FS9 World Scenery", "Description=FS9 Scenery Data", "Clean_on_Exit=TRUE" };
+            foreach (var layer in layers.Select(x => x.Split('|')))
+            {
+                lines.AddRange(new[] { $"[{layer[0]}]", "Title=" + layer[1], "Local=" + layer[2], "Layer=" + layer[3], "Active=TRUE", "Required=FALSE" });
+                Directory.CreateDirectory(Path.Combine(Sim, layer[2].ToLower(), "scenery"));
+            }
+            return Write(name, lines.ToArray());
+        }
+
+        // J21 as the scenery.cfg view's commands do it: fix duplicates, add a folder, move up, save, reload.
+        [Fact]
+        public async Task SceneryLayersAreAddedMovedSavedAndReloaded()
+        {
+            DispatcherHelper.Reset();
+            DispatcherHelper.Initialize();
+            var file = WriteSceneryCfg("scenery.cfg", @"Area.001|Default Terrain|Scenery\World|1", @"Area.01|Addon A|Addon Scenery\A|2");
+            var profile = NewProfile("Profile", Write("fsx.cfg", "[Main]"), string.Empty);
+            profile.SceneryCfgFile = file;
+            var scenery = profile.SceneryCfg;
+            Assert.True(scenery.HasDuplicates);
+
+            scenery.FixDuplicates();
+            Assert.False(scenery.HasDuplicates);
+            var added = Path.Combine(folder, @"sim\Addon Scenery\New\scenery");
+            Directory.CreateDirectory(added.ToLower());
+            await scenery.AddNewLayer(added);
+            Assert.Equal("New", scenery.SceneryLayers.Single(x => x.Priority == 1).Title, true);
+            scenery.SwapLayers(2, 1);
+            Assert.False(scenery.HasErrors, scenery.GetAllErrors());
+            scenery.Save();
+
+            await profile.ReloadSceneryCfg();
+            Assert.Equal(new[] { "Addon A", "new", "Default Terrain" }, scenery.SceneryLayers.OrderBy(x => x.Priority).Select(x => x.Title));
+            Assert.Equal(new[] { "Area.003", "Area.002", "Area.001" }, scenery.SceneryLayers.OrderBy(x => x.Priority).Select(x => x.SectionName));
+            Assert.Equal(new[] { 3, 2, 1 }, scenery.SceneryLayers.OrderBy(x => x.Priority).Select(x => x.Layer));
+            Assert.True(scenery.ClearCacheOnExit);
+            Assert.Equal("FS9 Scenery Data", SimIniData.IniRead<string>(file, "General", "Description", ""));
+            Assert.Equal("FS9 World Scenery", SimIniData.IniRead<string>(file, "General", "Title", ""));
+            Assert.Contains("Area.01", File.ReadAllText(file + ".SimLauncherX_Backup.cfg"));
+        }
+
+        // J03: ProfileService.UpdateProfiles(Simulator) asks before merging; its answer's action is called here.
+        [Fact]
+        public async Task TheStartUpMergeAddsTheLayersAddedOnTheSimulatorSide()
+        {
+            DispatcherHelper.Reset();
+            DispatcherHelper.Initialize();
+            WriteSceneryCfg("programdata/scenery.cfg", @"Area.001|Default Terrain|Scenery\World|1", @"Area.002|Addon A|Addon Scenery\A|2", @"Area.003|Added|Addon Scenery\Added|3");
+            var file = WriteSceneryCfg("profile.scenery.cfg", @"Area.001|Default Terrain|scenery\world|1", @"Area.002|Own|Addon Scenery\Own|2");
+            var profile = NewProfile("Profile", Write("fsx.cfg", "[Main]"), file);
+            var field = typeof(ProfileService).GetField("fsxSettings", BindingFlags.NonPublic | BindingFlags.Static);
+            var old = field.GetValue(null);
+            ProfileService.FsxSettings = settings;
+            try
+            {
+                var profileService = FormatterServices.GetUninitializedObject(typeof(ProfileService));
+                await (Task)typeof(ProfileService).GetMethod("UpdateProfiles", BindingFlags.NonPublic | BindingFlags.Instance, null, new[] { typeof(SceneryCfgFile), typeof(IEnumerable<Profile>) }, null)
+                    .Invoke(profileService, new object[] { new SceneryCfgFile(new Profile(Simulator.FSX)), new[] { profile } });
+            }
+            finally
+            {
+                field.SetValue(null, old);
+            }
+
+            var merged = new SceneryCfgFile(profile);
+            Assert.Equal(new[] { "Own", "Added", "Addon A", "Default Terrain" }, merged.SceneryLayers.OrderBy(x => x.Priority).Select(x => x.Title));
+            Assert.Equal(new[] { "Area.004", "Area.003", "Area.002", "Area.001" }, merged.SceneryLayers.OrderBy(x => x.Priority).Select(x => x.SectionName));
+            Assert.True(merged.ClearCacheOnExit);
         }
     }
 }
