@@ -1,7 +1,9 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Xml;
+using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.Model;
 using DorneZa.SimLauncherX.Model.Common;
 using DorneZa.SimLauncherX.Model.Services;
@@ -18,11 +20,8 @@ namespace SimLauncherX.Tests
     }
 
     /// <summary>
-    /// Flights (J06–J09) on .FLT files made in a temporary folder. An AircraftVariation cannot be
-    /// made in a test (its applicationDirectory field reads Assembly.GetEntryAssembly(), which is
-    /// null in the test runner's AppDomain), and with it neither a flight whose aircraft is found
-    /// in the database nor aircraft.cfg written back; so the tests take the parts of a flight that
-    /// the program saves into the file without a variation.
+    /// Flights (J06–J10) on .FLT files made in a temporary folder, with the flight's aircraft in a
+    /// database made by the test.
     /// </summary>
     [Collection("Flights")]
     public class FlightTests : IDisposable
@@ -49,6 +48,7 @@ namespace SimLauncherX.Tests
 
         public void Dispose()
         {
+            Messenger.Default.Unregister(this);
             DatabaseService.RecreateThreadContext();
             Directory.Delete(folder, true);
         }
@@ -152,6 +152,90 @@ namespace SimLauncherX.Tests
             Assert.False(aircraft.Systems.BatterySwitch || aircraft.Systems.AvionicsSwitch || aircraft.Systems.NavLights);
             Assert.True(aircraft.Systems.ParkingBrakeSet);
             DispatcherHelper.Reset();
+        }
+
+        /// <summary>
+        /// The aircraft of the test flights, put in the database as the database rebuild does it.
+        /// </summary>
+        private string AddAircraft()
+        {
+            EntryAssembly.Ensure();
+            // The path stored in the database keeps what follows SimPath: "\simobjects\..." on Windows, whose
+            // leading backslash CfgFileProxy trims; with '/' as separator SimPath takes the separator instead.
+            profile.SimSettings.SimPath = folder + Path.DirectorySeparatorChar;
+            var cfg = Path.Combine(folder, "simobjects", "airplanes", "c172", "aircraft.cfg");
+            Directory.CreateDirectory(Path.GetDirectoryName(cfg));
+            File.WriteAllLines(cfg, new[]
+            {
+                "[fltsim.0]", "title=Cessna Skyhawk 172SP Paint1", "sim=c172", "ui_manufacturer=Cessna", "atc_id=N172SP", "atc_id_enable=1", "atc_id_color=0xffffffff", "atc_heavy=0",
+                "[General]", "atc_type=Cessna", "atc_model=C172", "category=airplane",
+                "[GeneralEngineData]", "engine_type=0",
+            });
+            // The profile service answers this request in the program.
+            Messenger.Default.Register<RequestCurrentProfileMessage>(this, m => m.Action(profile), true);
+            var db = DatabaseService.GetContext();
+            db.GetSchemaHandler().CreateDatabase();
+            db.Add(new AircraftType(db, profile, cfg.ToLower(), false));
+            db.SaveChanges();
+            return cfg;
+        }
+
+        // J06: every key of the file keeps its value but the one edited; keys the program does not know stay.
+        [Fact]
+        public void AFlightSavedWithOneEditedKeyKeepsTheRestOfTheFile()
+        {
+            AddAircraft();
+            string file = Path.Combine(folder, "full.FLT");
+            File.WriteAllLines(file, new[]
+            {
+                "[Main]", "Title=Test flight", "Description=Seattle", "AppVersion=10.0.61472", "FlightVersion=1",
+                "[Options]", "Sound=True", "Pause=False",
+                "[Window.1]", "Order=0", "Active=True", "Undocked=False", "Maximized=False", "ScreenUniCoords=0, 0, 8192, 6144", "CurrentCamera={B1386D92-4782-4682-A137-738E25D1BAB5}",
+                "[Panels]", "Panel.on=True", "HUD.on=False",
+                "[Sim.0]", "Sim=Cessna Skyhawk 172SP Paint1",
+                "[SimVars.0]", "Latitude=N47° 25' 52.36\"", "Longitude=W122° 18' 29.10\"", "Altitude=433", "Heading=270", "SimOnGround=True", "Unknown=1",
+                "[DateTimeSeason]", "Season=Summer", "Year=2006", "Day=196", "Hours=10", "Minutes=30", "Seconds=0",
+                "[Weather]", "WeatherType=1",
+                "[GPS_Engine]", "Keep=me",
+            });
+            var original = new SimIniData(file);
+            var flight = new Flight(profile, file);
+            Assert.True(flight.Loaded);
+
+            flight.Title = "Edited";
+            Assert.True(flight.Save());
+
+            var saved = new SimIniData(file);
+            Assert.Equal("Edited", saved.Read<string>("Main", "Title"));
+            foreach (var section in original.Sections)
+            {
+                foreach (var key in section.Keys.Where(x => x.KeyName != "Title"))
+                {
+                    Assert.Equal(section.SectionName + key.KeyName + "=" + key.Value, section.SectionName + key.KeyName + "=" + saved.Read<string>(section.SectionName, key.KeyName));
+                }
+            }
+        }
+
+        // J10: the variations view edits the flight's variation, commits the database, then writes aircraft.cfg.
+        [Fact]
+        public void AVariationsTailNumberIsWrittenToAircraftCfg()
+        {
+            var cfg = AddAircraft();
+            var flight = new Flight(profile, WriteFlight("10.0.61472"));
+            var variation = flight.Aircraft.Variation;
+            Assert.Equal("N172SP", variation.TailNumber);
+
+            variation.TailNumber = "N123AB";
+            DatabaseService.GetContext().SaveChanges();
+            Assert.True(variation.Save());
+
+            Assert.Equal("N123AB", SimIniData.IniRead<string>(cfg, "fltsim.0", "atc_id", ""));
+            Assert.Equal("1", SimIniData.IniRead<string>(cfg, "fltsim.0", "atc_id_enable", ""));
+            Assert.Equal("0xffffffff", SimIniData.IniRead<string>(cfg, "fltsim.0", "atc_id_color", ""));
+            Assert.Equal("C172", SimIniData.IniRead<string>(cfg, "General", "atc_model", ""));
+            Assert.Contains("atc_id=N172SP", File.ReadAllText(cfg + ".SimLauncherX_Backup.cfg"));
+            DatabaseService.RecreateThreadContext();
+            Assert.Equal("N123AB", DatabaseService.GetContext().AircraftVariations.Single().TailNumber);
         }
     }
 }
