@@ -59,11 +59,12 @@ namespace SimLauncherX.Tests
             File.WriteAllLines(file, new[]
             {
                 "[Main]", "Title=Test flight", "Description=Seattle", "AppVersion=" + appVersion, "FlightVersion=1",
+                "[Window.1]", "Order=0", "Active=True", "CurrentCamera={B1386D92-4782-4682-A137-738E25D1BAB5}",
                 "[Sim.0]", "Sim=Cessna Skyhawk 172SP Paint1",
                 "[SimVars.0]", "Latitude=N47° 25' 52.36\"", "Longitude=W122° 18' 29.10\"", "Altitude=+000433.00",
                 "Pitch=0", "Bank=0", "Heading=-90", "SimOnGround=True",
                 "[DateTimeSeason]", "Season=Summer", "Year=2006", "Day=196", "Hours=10", "Minutes=30", "Seconds=0",
-                "[Unknown.0]", "Keep=me",
+                "[Weather]", "WeatherType=1", "[Unknown.0]", "Keep=me",
             });
             return file;
         }
@@ -236,6 +237,33 @@ namespace SimLauncherX.Tests
             Assert.Contains("atc_id=N172SP", File.ReadAllText(cfg + ".SimLauncherX_Backup.cfg"));
             DatabaseService.RecreateThreadContext();
             Assert.Equal("N123AB", DatabaseService.GetContext().AircraftVariations.Single().TailNumber);
+        }
+
+        // J20: the flight plans view attaches a copy of the plan as the flight's requested ATC plan; the flights view drops it.
+        [Fact]
+        public void APlanAttachedToAFlightIsSavedAsItsRequestedAtcPlanAndDropped()
+        {
+            AddAircraft();
+            var file = WriteFlight("10.0.61472");
+            var flight = new Flight(profile, file);
+            flight.RequestedFlightPlan = new FlightPlan(profile, FlightPlanTests.WritePlan(folder, "Route")).Clone();
+            flight.RequestedFlightPlan.IsRequested = true;
+            Assert.True(flight.Save());
+
+            var reloaded = new Flight(profile, file);
+            Assert.True(reloaded.HasRequestedFlightPlan);
+            var plan = reloaded.RequestedFlightPlan;
+            Assert.Equal(new[] { "KAAA", "BBB", "CCC", "KDDD" }, plan.Waypoints.Select(x => x.IcaoId));
+            Assert.Equal(12000, plan.CruisingAltitude);
+            Assert.Equal(47, plan.DepartureLocation.Latitude, 6);
+            Assert.Equal(90, plan.Waypoints.Last().TotalDistance, 0);
+            Assert.False(reloaded.HasActiveFlightPlan);
+
+            reloaded.HasRequestedFlightPlan = false;
+            Assert.True(reloaded.Save());
+            var data = new SimIniData(file);
+            Assert.False(data.Read<bool>("ATC_Aircraft.0", "RequestedFlightPlan"));
+            Assert.DoesNotContain(data.Sections, x => x.SectionName.StartsWith("ATC_RequestedFlightPlan", StringComparison.OrdinalIgnoreCase));
         }
     }
 }

@@ -425,7 +425,7 @@ namespace DorneZa.Utilities
 
             double d = string.IsNullOrWhiteSpace(ns) ? 0 : ns.Substring(1).ToDouble();
             double min = string.IsNullOrWhiteSpace(m) ? 0 : m.TrimEnd('\'').ToDouble();
-            double sec = s.TrimEnd('"').ToDouble();
+            double sec = string.IsNullOrWhiteSpace(s) ? 0 : s.TrimEnd('"').ToDouble();
 
             // The sign comes from the first character, compared case-sensitively, so a lowercase
             // "n" yields a negative value.
