@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using System.Xml;
 using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.Model;
@@ -20,8 +21,8 @@ namespace SimLauncherX.Tests
     }
 
     /// <summary>
-    /// Flights (J06–J10) on .FLT files made in a temporary folder, with the flight's aircraft in a
-    /// database made by the test.
+    /// Flights (J06–J10) and flight plans (J20) on .FLT and .PLN files made in a temporary folder,
+    /// with the flight's aircraft in a database made by the test.
     /// </summary>
     [Collection("Flights")]
     public class FlightTests : IDisposable
@@ -39,7 +40,7 @@ namespace SimLauncherX.Tests
         {
             SimLauncherDatabase.SetConnectionString("Data Source=" + Path.Combine(folder, "SimLauncherX.FSX.sdf"));
             DatabaseService.RecreateThreadContext();
-            using (var reader = XmlReader.Create(new StringReader("<Profile><Name>Test</Name><Sim>FSX</Sim></Profile>")))
+            using (var reader = XmlReader.Create(new StringReader($"<Profile><Name>Test</Name><Sim>FSX</Sim><FlightPlansPath>{folder}</FlightPlansPath></Profile>")))
             {
                 reader.Read();
                 profile = new Profile(reader) { SimSettings = new SimSettings(Simulator.FSX) { SimPath = folder } };
@@ -49,6 +50,7 @@ namespace SimLauncherX.Tests
         public void Dispose()
         {
             Messenger.Default.Unregister(this);
+            DispatcherHelper.Reset();
             DatabaseService.RecreateThreadContext();
             Directory.Delete(folder, true);
         }
@@ -239,6 +241,70 @@ namespace SimLauncherX.Tests
             Assert.Equal("N123AB", DatabaseService.GetContext().AircraftVariations.Single().TailNumber);
         }
 
+        /// <summary>
+        /// An FSX IFR plan north along 122° W: departure, two fixes 30' of latitude apart, destination.
+        /// </summary>
+        private string WritePlan(string name)
+        {
+            Func<string, string, int, string> waypoint = (id, type, minutes) =>
+                $"<ATCWaypoint id=\"{id}\"><ATCWaypointType>{type}</ATCWaypointType><WorldPosition>N{47 + minutes / 60}° {minutes % 60}' 0.00\",W122° 0' 0.00\",+000400.00</WorldPosition>"
+                + $"<ICAO>{(type == "Airport" ? "" : "<ICAORegion>K1</ICAORegion>")}<ICAOIdent>{id}</ICAOIdent></ICAO></ATCWaypoint>";
+            var file = Path.Combine(folder, name + ".pln");
+            File.WriteAllText(file, "<?xml version=\"1.0\" encoding=\"UTF-8\"?>\r\n<SimBase.Document Type=\"AceXML\" version=\"1,0\"><Descr>AceXML Document</Descr><FlightPlan.FlightPlan>"
+                + "<Title>KAAA to KDDD</Title><FPType>IFR</FPType><RouteType>LowAlt</RouteType><CruisingAlt>12000</CruisingAlt>"
+                + "<DepartureID>KAAA</DepartureID><DepartureLLA>N47° 0' 0.00\",W122° 0' 0.00\",+000400.00</DepartureLLA>"
+                + "<DestinationID>KDDD</DestinationID><DestinationLLA>N48° 30' 0.00\",W122° 0' 0.00\",+000400.00</DestinationLLA>"
+                + "<Descr>KAAA, KDDD</Descr><DeparturePosition>34</DeparturePosition><DepartureName>Alpha</DepartureName><DestinationName>Delta</DestinationName>"
+                + "<AppVersion><AppVersionMajor>10</AppVersionMajor><AppVersionBuild>61472</AppVersionBuild></AppVersion>"
+                + waypoint("KAAA", "Airport", 0) + waypoint("BBB", "VOR", 30) + waypoint("CCC", "Intersection", 60) + waypoint("KDDD", "Airport", 90)
+                + "</FlightPlan.FlightPlan></SimBase.Document>");
+            return file;
+        }
+
+        // Load, then the flight plans view's Move up, save and reload.
+        [Fact]
+        public void APlanIsLoadedAndAMovedWaypointIsSavedAndReloaded()
+        {
+            var file = WritePlan("Route");
+            var plan = new FlightPlan(profile, file);
+            Assert.True(plan.Loaded);
+            Assert.Equal(new[] { "KAAA", "BBB", "CCC", "KDDD" }, plan.Waypoints.Select(x => x.IcaoId));
+            Assert.Equal(new[] { "A", "Vor", "I", "A" }, plan.Waypoints.Select(x => x.Type.ToString()));
+            Assert.Equal(12000, plan.CruisingAltitude);
+            Assert.Equal(90, plan.Waypoints.Last().TotalDistance, 0);
+
+            plan.Waypoints.Move(2, 1);
+            Assert.True(plan.IsDirty);
+            Assert.True(plan.Save());
+
+            var reloaded = new FlightPlan(profile, file);
+            Assert.Equal(new[] { "KAAA", "CCC", "BBB", "KDDD" }, reloaded.Waypoints.Select(x => x.IcaoId));
+            Assert.Equal(150, reloaded.Waypoints.Last().TotalDistance, 0);
+            Assert.Equal(new[] { 12000, 47.5 }, new[] { reloaded.CruisingAltitude, reloaded.Waypoints[2].Latitude });
+            Assert.Equal("K1", reloaded.Waypoints[1].Region);
+        }
+
+        // FlightPlanService.DuplicateFlightPlan copies the current plan under the first free name.
+        [Fact]
+        public async Task DuplicatesAreNamedCopyThenCopyWithACount()
+        {
+            DispatcherHelper.Reset();
+            DispatcherHelper.Initialize();
+            WritePlan("Route");
+            var service = new FlightPlanService();
+            await service.LoadFlightPlansAsync(profile);
+            var original = service.CurrentFlightPlan;
+
+            service.DuplicateFlightPlan(profile);
+            service.CurrentFlightPlan = original;
+            service.DuplicateFlightPlan(profile);
+
+            Assert.Equal(new[] { "Route", "Route - Copy", "Route - Copy (2)" }, Directory.GetFiles(folder, "*.pln").Select(Path.GetFileNameWithoutExtension).OrderBy(x => x));
+            Assert.Equal("Route - Copy (2)", service.CurrentFlightPlan.FileName);
+            Assert.Equal(4, service.CurrentFlightPlan.Waypoints.Count);
+            Messenger.Default.Unregister(service);
+        }
+
         // J20: the flight plans view attaches a copy of the plan as the flight's requested ATC plan; the flights view drops it.
         [Fact]
         public void APlanAttachedToAFlightIsSavedAsItsRequestedAtcPlanAndDropped()
@@ -246,7 +312,7 @@ namespace SimLauncherX.Tests
             AddAircraft();
             var file = WriteFlight("10.0.61472");
             var flight = new Flight(profile, file);
-            flight.RequestedFlightPlan = new FlightPlan(profile, FlightPlanTests.WritePlan(folder, "Route")).Clone();
+            flight.RequestedFlightPlan = new FlightPlan(profile, WritePlan("Route")).Clone();
             flight.RequestedFlightPlan.IsRequested = true;
             Assert.True(flight.Save());
 
