@@ -1590,47 +1590,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                     
                     if (saveFileDialog.ShowDialog(wndHandle) == CommonFileDialogResult.Ok)
                     {
-                        // Write .csv file
-                        using (StreamWriter sw = new StreamWriter(saveFileDialog.FileName, false))
-                        {
-                            Messenger.Default.Send(new BusyChangedMessage(this, true, "Saving FPS measurement. Please wait ..."));
-
-                            foreach (FpsRecord fpsRecord in fpsPoints)
-                            {
-                                string data = String.Format("{0:F1},{1:F1},{2:F2},{3:F1},{4:F1},{5:F1}",
-                                    fpsRecord.Time,
-                                    fpsRecord.Fps, 
-                                    fpsRecord.VirtualMemory,
-                                    fpsRecord.CpuUsage,
-                                    fpsRecord.GpuLoad,
-                                    fpsRecord.GpuMemoryLoad);
-                                if (fpsRecord.Location != null && !fpsRecord.Location.IsZero())
-                                {
-                                    data = String.Join(",", data,
-                                    fpsRecord.Location.ToDecimalString());
-                                }
-                                else
-                                {
-                                    // A missing or zero location still writes three fields, so
-                                    // heading and ground speed stay in their columns.
-                                    data = String.Join(",", data, "0,0,0");
-                                }
-                                
-                                data = String.Join(",", data,
-                                    fpsRecord.Heading.ToString("F0"), fpsRecord.GroundSpeed.ToString("F0"));
-
-                                // The annotation is appended only when present, so a row has 11 or
-                                // 12 fields.
-                                if (fpsRecord.Annotation != null)
-                                {
-                                    data = String.Join(",", data, fpsRecord.Annotation);
-                                }
-
-                                sw.WriteLine(data);
-                            }
-
-                            Messenger.Default.Send(new BusyChangedMessage(this, false));
-                        }
+                        SaveToCsv(saveFileDialog.FileName);
                     }
                 },
                     () => (RunningState == RunningStates.Stopped || paused)));
@@ -1930,155 +1890,7 @@ namespace DorneZa.SimLauncherX.ViewModel
 
                     if (openFileDialog.ShowDialog(wndHandle) == CommonFileDialogResult.Ok)
                     {
-                        if (File.Exists(openFileDialog.FileName))
-                        {
-                            // While loading, the per-item collection handler is suppressed.
-                            // Buckets, trail and statistics are rebuilt in bulk after the file has
-                            // been read.
-                            loading = true;
-                            lastUsedFolder = Path.GetDirectoryName(openFileDialog.FileName);
-
-                            Messenger.Default.Send(new BusyChangedMessage(this, true, "Loading FPS measurement. Please wait ..."));
-
-                            try
-                            {
-                                // A paused run is stopped first, so that Reset becomes possible
-                                // and clears the previous measurement before the file is loaded.
-                                if (paused)
-                                {
-                                    StopCommand.Execute(null);
-                                }
-
-                                if (RunningState == RunningStates.Stopped)
-                                {
-                                    ResetCommand.Execute(null);
-                                }
-
-                                using (StreamReader sr = new StreamReader(openFileDialog.FileName))
-                                {
-                                    while (!sr.EndOfStream)
-                                    {
-                                        // A full row holds time, FPS, memory, CPU, GPU, GPU
-                                        // memory, latitude, longitude, altitude, heading, ground
-                                        // speed and an optional annotation, which is 11 or 12
-                                        // fields. A row of 3 to 10 fields is read as time, FPS and
-                                        // annotation.
-                                        string[] data = sr.ReadLine().Split(',');
-                                            
-                                        int i = data.Length;                                              
-                                        if (i >= 2)
-                                        {
-                                            // time, fps[, virtualmemory, cpuusage, gpuusage, location, heading, groundspeed][, annotation]
-                                            double time = data[0].ToDouble();
-                                            double fps = data[1].ToDouble();
-                                            // Rows whose time or FPS is zero or negative are
-                                            // dropped.
-                                            if (time > 0 && fps > 0)
-                                            {
-                                                FpsRecord fpsRecord = new FpsRecord
-                                                {
-                                                    Time = time, 
-                                                    Fps = fps
-                                                };
-                                                
-                                                if (i > 11)
-                                                {
-                                                    fpsRecord.Annotation = data[11];
-                                                }
-
-                                                if(i > 10)
-                                                {
-                                                    fpsRecord.VirtualMemory = data[2].ToDouble();
-                                                    fpsRecord.CpuUsage = data[3].ToDouble();
-                                                    fpsRecord.GpuLoad = data[4].ToDouble();
-                                                    fpsRecord.GpuMemoryLoad = data[5].ToDouble();
-                                                    fpsRecord.Location = GeoLocation.FromDecimalStrings(data[6], data[7], data[8]);
-                                                    fpsRecord.Heading = data[9].ToDouble();
-                                                    fpsRecord.GroundSpeed = data[10].ToDouble();
-                                                }
-                                                else if (i > 2)
-                                                {
-                                                    fpsRecord.Annotation = data[2];
-                                                }
-
-                                                fpsPoints.Add(fpsRecord);
-                                            }
-                                        }
-                                    }
-                                }
-
-                                if (!fpsPoints.Any())
-                                {
-                                    logger.Trace("No FPS measurement points found in {0}", openFileDialog.FileName);
-
-                                    Messenger.Default.Send(new AlertMessage(this, String.Format("No FPS measurement points found in {0}", openFileDialog.FileName)));
-                                    Messenger.Default.Send(new BusyChangedMessage(this, false));
-                                    loading = false;
-                                    return;
-                                }
-
-                                // Try to find interval
-                                // Use difference of times in measurement
-                                if (fpsPoints.Count > 1)
-                                {
-                                    // The interval is taken from the gap between the last two
-                                    // samples and floored to whole 100 ms steps. For example,
-                                    // times 12.5 and 13.0 give 0.5 s, so 500 ms; a gap of 0.53 s
-                                    // also gives 500 ms. A single sample leaves the interval
-                                    // unchanged.
-                                    Interval = (int)Math.Floor(Math.Abs(fpsPoints.ElementAt(fpsPoints.Count - 1).Time - fpsPoints.ElementAt(fpsPoints.Count - 2).Time) * 10) * 100;
-                                }
-                                
-                                // Evaluate measurement
-                                UpdateFpsBuckets(fpsPoints);
-                                UpdateFpsTrail(fpsPoints);
-
-                                FpsChartMax = Math.Min(DorneZa.Utilities.MathExt.Max(target, (showFpsSeries && fpsPoints.Any()) ? fpsPoints.Max(x => x.Fps) : 0, (showCpuLoadSeries && fpsPoints.Any()) ? fpsPoints.Max(x => x.CpuUsage) : 0, (showGpuLoadSeries && fpsPoints.Any()) ? fpsPoints.Max(x => x.GpuLoad) : 0, (showGpuMemorySeries && fpsPoints.Any()) ? fpsPoints.Max(x => x.GpuMemoryLoad) : 0) + 5, 100);
-                                IsEmpty = !fpsPoints.Any();
-                                // The state is set to Running so that StopCommand can execute
-                                // below. That leaves the loaded measurement Stopped, with
-                                // IsRunning true.
-                                RunningState = RunningStates.Running;
-                                Messenger.Default.Send(new AddAnnotationsMessage(this, fpsPoints.Where(x => x.Annotation != null)));
-                                TrackedFpsRecord = FpsPoints.FirstOrDefault();
-
-                                if (isConnected && simConnectService != null && simConnectService.UserAircraft != null)
-                                {
-                                    SetFpsAircraftImage(simConnectService.UserAircraft.Variation);
-                                }
-                                else if (selectedFlight != null && selectedFlight.Aircraft != null)
-                                {
-                                    SetFpsAircraftImage(selectedFlight.Aircraft.Variation);
-                                } 
-
-                                Messenger.Default.Send(new ShowFpsTrailMessage(this, true));
-
-                                // The map is centred only when at least one trail point is not
-                                // empty.
-                                if (fpsTrail.Any(x => !x.Point1.IsEmpty || !x.Point2.IsEmpty))
-                                {
-                                    Messenger.Default.Send(new MapCenterOnFpsTrailMessage(this, fpsTrail));
-                                }
-
-                                StopCommand.Execute(null);
-                                IsRunning = true;
-                            }
-                            catch (Exception ex)
-                            {
-                                logger.Trace(String.Format("Unable to load FPS measurement from {0}", openFileDialog.FileName), ex);
-                            }
-
-                            Messenger.Default.Send(new BusyChangedMessage(this, false));
-                            SetAggregates();
-
-                            // Update map image for direct saving
-                            Messenger.Default.Send(new UpdateMapImage(this));
-
-                            // Measurement loaded
-                            Messenger.Default.Send(new MeasurementLoadedMessage(this));
-
-                            loading = false;
-                        }                        
+                        LoadFromCsv(openFileDialog.FileName);
                     }
                 },
                     () => RunningState == RunningStates.Reset || RunningState == RunningStates.Stopped || paused));
@@ -2351,6 +2163,212 @@ namespace DorneZa.SimLauncherX.ViewModel
         #region Private methods
 
         /// <summary>
+        /// Save FPS measurement to a CSV file
+        /// </summary>
+        /// <param name="fileName">CSV file</param>
+        private void SaveToCsv(string fileName)
+        {
+            // Write .csv file
+            using (StreamWriter sw = new StreamWriter(fileName, false))
+            {
+                Messenger.Default.Send(new BusyChangedMessage(this, true, "Saving FPS measurement. Please wait ..."));
+
+                foreach (FpsRecord fpsRecord in fpsPoints)
+                {
+                    string data = String.Format("{0:F1},{1:F1},{2:F2},{3:F1},{4:F1},{5:F1}",
+                        fpsRecord.Time,
+                        fpsRecord.Fps, 
+                        fpsRecord.VirtualMemory,
+                        fpsRecord.CpuUsage,
+                        fpsRecord.GpuLoad,
+                        fpsRecord.GpuMemoryLoad);
+                    if (fpsRecord.Location != null && !fpsRecord.Location.IsZero())
+                    {
+                        data = String.Join(",", data,
+                        fpsRecord.Location.ToDecimalString());
+                    }
+                    else
+                    {
+                        // A missing or zero location still writes three fields, so
+                        // heading and ground speed stay in their columns.
+                        data = String.Join(",", data, "0,0,0");
+                    }
+                                
+                    data = String.Join(",", data,
+                        fpsRecord.Heading.ToString("F0"), fpsRecord.GroundSpeed.ToString("F0"));
+
+                    // The annotation is appended only when present, so a row has 11 or
+                    // 12 fields.
+                    if (fpsRecord.Annotation != null)
+                    {
+                        data = String.Join(",", data, fpsRecord.Annotation);
+                    }
+
+                    sw.WriteLine(data);
+                }
+
+                Messenger.Default.Send(new BusyChangedMessage(this, false));
+            }
+        }
+
+        /// <summary>
+        /// Load FPS measurement from a CSV file
+        /// </summary>
+        /// <param name="fileName">CSV file</param>
+        private void LoadFromCsv(string fileName)
+        {
+            if (File.Exists(fileName))
+            {
+                // While loading, the per-item collection handler is suppressed.
+                // Buckets, trail and statistics are rebuilt in bulk after the file has
+                // been read.
+                loading = true;
+                lastUsedFolder = Path.GetDirectoryName(fileName);
+
+                Messenger.Default.Send(new BusyChangedMessage(this, true, "Loading FPS measurement. Please wait ..."));
+
+                try
+                {
+                    // A paused run is stopped first, so that Reset becomes possible
+                    // and clears the previous measurement before the file is loaded.
+                    if (paused)
+                    {
+                        StopCommand.Execute(null);
+                    }
+
+                    if (RunningState == RunningStates.Stopped)
+                    {
+                        ResetCommand.Execute(null);
+                    }
+
+                    using (StreamReader sr = new StreamReader(fileName))
+                    {
+                        while (!sr.EndOfStream)
+                        {
+                            // A full row holds time, FPS, memory, CPU, GPU, GPU
+                            // memory, latitude, longitude, altitude, heading, ground
+                            // speed and an optional annotation, which is 11 or 12
+                            // fields. A row of 3 to 10 fields is read as time, FPS and
+                            // annotation.
+                            string[] data = sr.ReadLine().Split(',');
+                                            
+                            int i = data.Length;                                              
+                            if (i >= 2)
+                            {
+                                // time, fps[, virtualmemory, cpuusage, gpuusage, location, heading, groundspeed][, annotation]
+                                double time = data[0].ToDouble();
+                                double fps = data[1].ToDouble();
+                                // Rows whose time or FPS is zero or negative are
+                                // dropped.
+                                if (time > 0 && fps > 0)
+                                {
+                                    FpsRecord fpsRecord = new FpsRecord
+                                    {
+                                        Time = time, 
+                                        Fps = fps
+                                    };
+                                                
+                                    if (i > 11)
+                                    {
+                                        fpsRecord.Annotation = data[11];
+                                    }
+
+                                    if(i > 10)
+                                    {
+                                        fpsRecord.VirtualMemory = data[2].ToDouble();
+                                        fpsRecord.CpuUsage = data[3].ToDouble();
+                                        fpsRecord.GpuLoad = data[4].ToDouble();
+                                        fpsRecord.GpuMemoryLoad = data[5].ToDouble();
+                                        fpsRecord.Location = GeoLocation.FromDecimalStrings(data[6], data[7], data[8]);
+                                        fpsRecord.Heading = data[9].ToDouble();
+                                        fpsRecord.GroundSpeed = data[10].ToDouble();
+                                    }
+                                    else if (i > 2)
+                                    {
+                                        fpsRecord.Annotation = data[2];
+                                    }
+
+                                    fpsPoints.Add(fpsRecord);
+                                }
+                            }
+                        }
+                    }
+
+                    if (!fpsPoints.Any())
+                    {
+                        logger.Trace("No FPS measurement points found in {0}", fileName);
+
+                        Messenger.Default.Send(new AlertMessage(this, String.Format("No FPS measurement points found in {0}", fileName)));
+                        Messenger.Default.Send(new BusyChangedMessage(this, false));
+                        loading = false;
+                        return;
+                    }
+
+                    // Try to find interval
+                    // Use difference of times in measurement
+                    if (fpsPoints.Count > 1)
+                    {
+                        // The interval is taken from the gap between the last two
+                        // samples and floored to whole 100 ms steps. For example,
+                        // times 12.5 and 13.0 give 0.5 s, so 500 ms; a gap of 0.53 s
+                        // also gives 500 ms. A single sample leaves the interval
+                        // unchanged.
+                        Interval = (int)Math.Floor(Math.Abs(fpsPoints.ElementAt(fpsPoints.Count - 1).Time - fpsPoints.ElementAt(fpsPoints.Count - 2).Time) * 10) * 100;
+                    }
+                                
+                    // Evaluate measurement
+                    UpdateFpsBuckets(fpsPoints);
+                    UpdateFpsTrail(fpsPoints);
+
+                    FpsChartMax = Math.Min(DorneZa.Utilities.MathExt.Max(target, (showFpsSeries && fpsPoints.Any()) ? fpsPoints.Max(x => x.Fps) : 0, (showCpuLoadSeries && fpsPoints.Any()) ? fpsPoints.Max(x => x.CpuUsage) : 0, (showGpuLoadSeries && fpsPoints.Any()) ? fpsPoints.Max(x => x.GpuLoad) : 0, (showGpuMemorySeries && fpsPoints.Any()) ? fpsPoints.Max(x => x.GpuMemoryLoad) : 0) + 5, 100);
+                    IsEmpty = !fpsPoints.Any();
+                    // The state is set to Running so that StopCommand can execute
+                    // below. That leaves the loaded measurement Stopped, with
+                    // IsRunning true.
+                    RunningState = RunningStates.Running;
+                    Messenger.Default.Send(new AddAnnotationsMessage(this, fpsPoints.Where(x => x.Annotation != null)));
+                    TrackedFpsRecord = FpsPoints.FirstOrDefault();
+
+                    if (isConnected && simConnectService != null && simConnectService.UserAircraft != null)
+                    {
+                        SetFpsAircraftImage(simConnectService.UserAircraft.Variation);
+                    }
+                    else if (selectedFlight != null && selectedFlight.Aircraft != null)
+                    {
+                        SetFpsAircraftImage(selectedFlight.Aircraft.Variation);
+                    } 
+
+                    Messenger.Default.Send(new ShowFpsTrailMessage(this, true));
+
+                    // The map is centred only when at least one trail point is not
+                    // empty.
+                    if (fpsTrail.Any(x => !x.Point1.IsEmpty || !x.Point2.IsEmpty))
+                    {
+                        Messenger.Default.Send(new MapCenterOnFpsTrailMessage(this, fpsTrail));
+                    }
+
+                    StopCommand.Execute(null);
+                    IsRunning = true;
+                }
+                catch (Exception ex)
+                {
+                    logger.Trace(String.Format("Unable to load FPS measurement from {0}", fileName), ex);
+                }
+
+                Messenger.Default.Send(new BusyChangedMessage(this, false));
+                SetAggregates();
+
+                // Update map image for direct saving
+                Messenger.Default.Send(new UpdateMapImage(this));
+
+                // Measurement loaded
+                Messenger.Default.Send(new MeasurementLoadedMessage(this));
+
+                loading = false;
+            }
+        }
+
+        /// <summary>
         /// Update buckets when a new FPS record comes in
         /// </summary>
         /// <param name="fpsRecord">FPS measurement point</param>
@@ -2531,7 +2549,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                 return;
             }
 
-            for (int i = 1; i < fpsRecords.Count - 1; i++)
+            for (int i = 1; i < fpsRecords.Count; i++)
             {
                 AddMapLineToTrail(fpsPoints.ElementAt(i - 1), fpsPoints.ElementAt(i));
             }
