@@ -222,6 +222,11 @@ namespace Telerik.Windows.Controls.ChartView
 
     public class CartesianGridLineAnnotation : CartesianChartAnnotation
     {
+        /// <summary>Where on the axis the line stands.</summary>
+        public object Value { get; set; }
+
+        /// <summary>The text shown beside the line.</summary>
+        public object Label { get; set; }
     }
 
     public class ChartSelectionChangedEventArgs : EventArgs

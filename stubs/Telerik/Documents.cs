@@ -1,5 +1,6 @@
-// Stands in for Telerik UI for WPF: the rich text document model and its format providers (plain text is read and written for real; DOCX, RTF, HTML and PDF give empty documents and write nothing) and RadRichTextBox.
+// Stands in for Telerik UI for WPF: the rich text document model (sections, paragraphs, images) and its format providers (plain text is read and written for real; DOCX, RTF, HTML and PDF give empty documents and write nothing) and RadRichTextBox.
 using System;
+using System.Collections.ObjectModel;
 using System.IO;
 using System.Text;
 using System.Windows;
@@ -18,6 +19,45 @@ namespace Telerik.Windows.Documents.Model
         }
 
         internal string Text { get; set; }
+
+        public Collection<Section> Sections { get; } = new Collection<Section>();
+    }
+
+    public abstract class Block
+    {
+    }
+
+    public abstract class Inline
+    {
+    }
+
+    public class Section
+    {
+        public Collection<Block> Blocks { get; } = new Collection<Block>();
+    }
+
+    public class Paragraph : Block
+    {
+        public Collection<Inline> Inlines { get; } = new Collection<Inline>();
+    }
+
+    /// <summary>An image in the text; it keeps the image's bytes, size and format.</summary>
+    public class ImageInline : Inline
+    {
+        public ImageInline(Stream imageSource, Size size, string extension)
+        {
+            var bytes = new MemoryStream();
+            imageSource.CopyTo(bytes);
+            ImageBytes = bytes.ToArray();
+            Size = size;
+            Extension = extension;
+        }
+
+        public byte[] ImageBytes { get; private set; }
+
+        public Size Size { get; private set; }
+
+        public string Extension { get; private set; }
     }
 }
 
