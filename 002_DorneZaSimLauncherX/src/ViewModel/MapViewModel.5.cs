@@ -110,8 +110,6 @@ namespace DorneZa.SimLauncherX.ViewModel
                foreach (var waypoint in plan.Waypoints)
                   waypoint.HasBeenVisited = waypoint == plan.ActiveLegPoint1 || plan.Waypoints.IndexOf(waypoint) < plan.Waypoints.IndexOf(plan.ActiveLegPoint1);
 
-            if (simConnectService.AiFlightPlans != null)
-               simConnectService.ProcessFlightPlans();
             // Time zones load one second after the flight plans are processed, not during message
             // handling.
             await Task.Delay(1000);
@@ -267,16 +265,6 @@ namespace DorneZa.SimLauncherX.ViewModel
                LargeNavigationImage = @"/Resources/Images/Large/navigation_light.png";
             };
          }));
-
-         // Fix outdated map images
-         Messenger.Default.Register<DatabaseInitialisedMessage>(this, async message =>
-         {
-            // The short delay lets the database finish initialising before the backdrop image
-            // source is checked and reloaded.
-            await Task.Delay(10);
-            if (backdrop.ImageSource.EndsWith("/MOZAIC.BGL"))
-               await LoadBackdrop();
-         });
 
          // Called when any viewmodel changes the map range ring
          Messenger.Default.Register<RangeRingRangeMessage>(this, message =>

@@ -32,8 +32,6 @@ namespace DorneZa.SimLauncherX.Model.Services
         private uint mONITOR_RADIUS = 100000;
         public Aircraft UserAircraft { get; set; }
         public ObservableCollection<Aircraft> AiAircraft { get; set; }
-        public IList<FlightPlan> AiFlightPlans { get; set; }
-        public void ProcessFlightPlans() { }
         public SimConnectStatuses Status { get; set; }
         public bool Initialized { get; set; }
 

@@ -22,16 +22,6 @@ namespace DorneZa.SimLauncherX.Model.Services
         Aircraft UserAircraft { get; set; }
 
         /// <summary>
-        /// Flight plans of AI aircraft the map follows; null while there are none
-        /// </summary>
-        IList<FlightPlan> AiFlightPlans { get; set; }
-
-        /// <summary>
-        /// Marks the waypoints of the AI flight plans up to their active leg as visited
-        /// </summary>
-        void ProcessFlightPlans();
-
-        /// <summary>
         /// The current SimConnect status
         /// </summary>                    
         SimConnectStatuses Status { get; set; }

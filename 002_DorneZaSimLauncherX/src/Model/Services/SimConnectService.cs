@@ -121,23 +121,6 @@ namespace DorneZa.SimLauncherX.Model.Services
 			}
 		}
 		
-		/// <summary>
-		/// Flight plans of AI aircraft the map follows; the service is handed none of its own, so
-		/// it is null until someone sets it.
-		/// </summary>
-		public IList<FlightPlan> AiFlightPlans { get; set; }
-
-		/// <summary>
-		/// Marks the waypoints of each AI flight plan up to the start of its active leg as visited,
-		/// as the map does for the user's flight plans.
-		/// </summary>
-		public void ProcessFlightPlans()
-		{
-			foreach (var plan in AiFlightPlans)
-				foreach (var waypoint in plan.Waypoints)
-					waypoint.HasBeenVisited = plan.Waypoints.IndexOf(waypoint) <= plan.Waypoints.IndexOf(plan.ActiveLegPoint1);
-		}
-
         public const string IsConnectedPropertyName = "IsConnected";
 		private bool isConnected;
 		public bool IsConnected {
