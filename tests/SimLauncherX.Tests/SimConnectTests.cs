@@ -1,15 +1,18 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Runtime.ExceptionServices;
 using System.Threading;
 using DorneZa.SimLauncherX.Common;
 using DorneZa.SimLauncherX.Messages;
+using DorneZa.SimLauncherX.Model;
 using DorneZa.SimLauncherX.Model.Common;
 using DorneZa.SimLauncherX.Model.Services;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
+using DorneZa.Utilities;
 using Xunit;
 
 namespace SimLauncherX.Tests
@@ -71,16 +74,27 @@ namespace SimLauncherX.Tests
             }
         }
 
-        /// <summary>
-        /// A profile on the local FSX. The service takes it in InitializeAsync, which awaits Dispatcher.InvokeAsync:
-        /// Mono's Dispatcher has no awaitable InvokeAsync, so the test hands it over the way that method does.
-        /// </summary>
+        /// <summary>A service initialised, as the program does, with a profile on the local FSX.</summary>
         private static SimConnectService NewService()
         {
             var service = new SimConnectService();
-            var profile = new Profile { Sim = Simulator.FSX, SimSettings = new SimSettings(Simulator.FSX) };
-            typeof(SimConnectService).GetField("profile", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(service, profile);
+            service.InitializeAsync(new Profile { Sim = Simulator.FSX, SimSettings = new SimSettings(Simulator.FSX) }).Wait();
             return service;
+        }
+
+        /// <summary>A connected service whose user aircraft the simulator has reported (an empty database: no variation).</summary>
+        private static void Connected(Action<PumpContext, SimConnectService> test)
+        {
+            SimLauncherDatabase.SetConnectionString("Data Source=" + Path.Combine(DatabaseTests.NewFolder(), "SimLauncherX.FSX.sdf"));
+            OnUiThread(ui =>
+            {
+                DatabaseService.GetContext().GetSchemaHandler().CreateDatabase();
+                SimConnectService service = NewService();
+                service.Start();
+                ui.PumpUntil(() => service.UserAircraft != null);
+                test(ui, service);
+                service.Dispose();
+            });
         }
 
         // J25: connect, restart and disconnect, each told by a status message.
@@ -100,8 +114,33 @@ namespace SimLauncherX.Tests
 
                 service.Stop();
                 Assert.False(service.IsConnected);
-                Assert.Equal(new List<SimConnectStatuses> { SimConnectStatuses.Green, SimConnectStatuses.Red, SimConnectStatuses.Green, SimConnectStatuses.Red }, statuses);
+                Assert.Equal(new List<SimConnectStatuses> { SimConnectStatuses.Red, SimConnectStatuses.Green, SimConnectStatuses.Red, SimConnectStatuses.Green, SimConnectStatuses.Red }, statuses);
                 service.Dispose();
+            });
+        }
+
+        // J26: COM1 goes out as the BCD the simulator reads (0x1830 for 118.30); the aircraft's radio stack reads it back.
+        [Fact]
+        public void TuningCom1IsReadBackFromTheSimulator()
+        {
+            Connected((ui, service) =>
+            {
+                service.TuneRadioAsync(RadioType.Com1, 118.30).Wait();
+                ui.PumpUntil(() => Math.Abs(service.UserAircraft.Systems.Com1 - 118.30) < 0.001);
+            });
+        }
+
+        // Moving the aircraft to a placemark: the simulator then reports that position, altitude and heading.
+        [Fact]
+        public void SettingAPositionIsWhatTheSimulatorReports()
+        {
+            Connected((ui, service) =>
+            {
+                service.SetPositionAsync(new Placemark(new GeoLocation(52.3, 4.76, 150), "EHAM", "Schiphol") { Heading = 240 }).Wait();
+                ui.PumpUntil(() => Math.Abs(service.UserAircraft.FlightData.DateTimeLocation.Location.Latitude - 52.3) < 1e-6);
+                Assert.Equal(4.76, service.UserAircraft.FlightData.DateTimeLocation.Location.Longitude, 6);
+                Assert.Equal(150, service.UserAircraft.FlightData.DateTimeLocation.Location.Altitude, 3);
+                Assert.Equal(240, service.UserAircraft.FlightData.Heading, 3);
             });
         }
 
@@ -127,14 +166,7 @@ namespace SimLauncherX.Tests
                         continue;
                     }
 
-                    try
-                    {
-                        item.Item1(item.Item2);
-                    }
-                    catch (MissingMethodException)
-                    {
-                        // Mono's DispatcherOperation cannot be awaited: the welcome text OnRecvOpen shows after the status.
-                    }
+                    item.Item1(item.Item2);
                 }
             }
         }
