@@ -10,6 +10,7 @@ using System.Threading.Tasks;
 using DorneZa.SimLauncherX.Common;
 using Xunit;
 using Listener = slx::SlxServer.Model.AsynchronousSocketListener;
+using MainViewModel = slx::SlxServer.ViewModel.MainViewModel;
 
 namespace SimLauncherX.Tests
 {
@@ -115,19 +116,27 @@ namespace SimLauncherX.Tests
             Assert.Equal("simprocess start,0", await client.SendString("simprocess start,no such process", 5));
         }
 
-        // MainViewModel's ChangeIpAddressCommand is enabled by IsDirty && !HasErrors (its
-        // RelayCommand needs PresentationCore, which Mono lacks).
+        // J35: a wrong address or port is an error of the listener, and MainViewModel's ChangeIpAddressCommand stays
+        // disabled until the edit is valid.
         [Fact]
-        public void WrongAddressOrPortIsAnError()
+        public void WrongAddressOrPortIsAnErrorAndCannotBeSaved()
         {
-            listener.IpAddress = "300.1.2.3";
-            Assert.True(listener.IsDirty && listener.HasErrors);
+            DesignMode.Off();
+            // Windows always has the Run key MainViewModel opens; Mono's emulated registry starts without it.
+            Microsoft.Win32.Registry.CurrentUser.CreateSubKey("SOFTWARE\\Microsoft\\Windows\\CurrentVersion\\Run").Dispose();
+            using (var vm = new MainViewModel()) {
+                vm.Listener.Close();
+                vm.Listener.IpAddress = "300.1.2.3";
+                Assert.True(vm.Listener.IsDirty && vm.Listener.HasErrors);
+                Assert.False(vm.ChangeIpAddressCommand.CanExecute(null));
 
-            listener.IpAddress = "127.0.0.2";
-            Assert.False(listener.HasErrors);
+                vm.Listener.IpAddress = "127.0.0.2";
+                Assert.True(vm.ChangeIpAddressCommand.CanExecute(null));
 
-            listener.Port = 70000;
-            Assert.True(listener.HasErrors);
+                vm.Listener.Port = 70000;
+                Assert.True(vm.Listener.HasErrors);
+                Assert.False(vm.ChangeIpAddressCommand.CanExecute(null));
+            }
         }
 
         [Fact]
