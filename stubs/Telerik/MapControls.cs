@@ -548,7 +548,10 @@ namespace Telerik.Windows.Controls.Map
         public ArcGisMapMode Mode { get; set; }
     }
 
-    /// <summary>Reads the placemarks of a KML document: line strings become MapPolylines, polygons (outer boundary) MapPolygons.</summary>
+    /// <summary>
+    /// Reads the placemarks of a KML document: points become their name as a text at the point (MapLayer.Location), line
+    /// strings MapPolylines, polygons (outer boundary) MapPolygons.
+    /// </summary>
     public static class KmlReader
     {
         public static List<FrameworkElement> Read(Stream stream)
@@ -557,7 +560,8 @@ namespace Telerik.Windows.Controls.Map
             XDocument kml = XDocument.Load(stream);
             foreach (XElement placemark in kml.Descendants().Where(e => e.Name.LocalName == "Placemark"))
             {
-                foreach (XElement geometry in placemark.Descendants().Where(e => e.Name.LocalName == "LineString" || e.Name.LocalName == "outerBoundaryIs"))
+                XElement name = placemark.Elements().FirstOrDefault(e => e.Name.LocalName == "name");
+                foreach (XElement geometry in placemark.Descendants().Where(e => e.Name.LocalName == "LineString" || e.Name.LocalName == "outerBoundaryIs" || e.Name.LocalName == "Point"))
                 {
                     XElement coordinates = geometry.Descendants().FirstOrDefault(e => e.Name.LocalName == "coordinates");
                     if (coordinates == null)
@@ -565,8 +569,16 @@ namespace Telerik.Windows.Controls.Map
                         continue;
                     }
 
+                    if (geometry.Name.LocalName == "Point")
+                    {
+                        string[] point = coordinates.Value.Trim().Split(',');
+                        var text = new TextBlock { Text = "\u2022 " + (name == null ? string.Empty : name.Value) };
+                        MapLayer.SetLocation(text, new Location(double.Parse(point[1], CultureInfo.InvariantCulture), double.Parse(point[0], CultureInfo.InvariantCulture)));
+                        elements.Add(text);
+                        continue;
+                    }
+
                     MapPolyline shape = geometry.Name.LocalName == "LineString" ? new MapPolyline() : new MapPolygon();
-                    XElement name = placemark.Elements().FirstOrDefault(e => e.Name.LocalName == "name");
                     shape.Tag = name == null ? null : name.Value;
                     foreach (string tuple in coordinates.Value.Split(new[] { ' ', '\t', '\r', '\n' }, StringSplitOptions.RemoveEmptyEntries))
                     {

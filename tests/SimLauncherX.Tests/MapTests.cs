@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Windows;
 using DorneZa.SimLauncherX.Common;
 using DorneZa.SimLauncherX.Model;
 using DorneZa.SimLauncherX.Model.Common;
@@ -30,7 +31,8 @@ namespace SimLauncherX.Tests
     [Collection("Map")]
     public class MapTests
     {
-        // A database with a VOR and a runway inside the box 51–53 N, 4–6 E and a VOR outside it.
+        // A database with an airport, a VOR and a runway inside the box 51–53 N, 4–6 E and an airport and a VOR outside
+        // it; with "show only filtered airports" the airports pane's filtered list is what the airport layer queries.
         [Fact]
         public void LayerSourcesGiveTheItemsOfTheRegionAtTheirZoomLevelOnly()
         {
@@ -38,6 +40,8 @@ namespace SimLauncherX.Tests
             using (var db = new SimLauncherDatabase())
             {
                 db.GetSchemaHandler().CreateDatabase();
+                db.Add(new Airport { IcaoId = "EHAM", Latitude = 52.3, Longitude = 4.76 });
+                db.Add(new Airport { IcaoId = "LFPG", Latitude = 49.0, Longitude = 2.55 });
                 db.Add(new Vor { IcaoId = "INS", Latitude = 52.1, Longitude = 5.1 });
                 db.Add(new Vor { IcaoId = "OUT", Latitude = 48.7, Longitude = 2.3 });
                 db.Add(new Runway { AirportId = "TEST", RunwayId = "9", Latitude = 52.2, Longitude = 5.2 });
@@ -46,12 +50,25 @@ namespace SimLauncherX.Tests
             }
             DatabaseService.RecreateThreadContext();
 
+            var airports = Request(new AirportLayerVirtualizationSource(), Settings.Default.MinZoomLevelAirports);
+            Assert.Equal(new[] { "EHAM" }, airports.Cast<Airport>().Select(x => x.IcaoId));
+            AirportLayerVirtualizationSource.FilteredCollection = new[] { new Airport { IcaoId = "EHRD", Latitude = 51.96, Longitude = 4.44 } };
+            try
+            {
+                airports = Request(new AirportLayerVirtualizationSource(), Settings.Default.MinZoomLevelAirports);
+                Assert.Equal(new[] { "EHRD" }, airports.Cast<Airport>().Select(x => x.IcaoId));
+            }
+            finally
+            {
+                AirportLayerVirtualizationSource.FilteredCollection = null;
+            }
             var vors = Request(new VorLayerVirtualizationSource(), Settings.Default.MinZoomLevelVors);
             Assert.Equal(new[] { "INS" }, vors.Cast<Vor>().Select(x => x.IcaoId));
             var runways = Request(new RunwayLayerVirtualizationSource(), Settings.Default.MinZoomLevelRunways);
             Assert.Equal(new[] { "9" }, runways.Cast<Runway>().Select(x => x.RunwayId));
 
             // Another zoom band of the layer is not served.
+            Assert.Null(Request(new AirportLayerVirtualizationSource(), Settings.Default.MinZoomLevelAirports - 1));
             Assert.Null(Request(new VorLayerVirtualizationSource(), Settings.Default.MinZoomLevelVors - 1));
             Assert.Null(Request(new RunwayLayerVirtualizationSource(), Settings.Default.MinZoomLevelRunways + 1));
         }
@@ -90,6 +107,37 @@ namespace SimLauncherX.Tests
                     File.Delete(file);
                 }
             }
+        }
+
+        // J17: a .kml made by the test, and the same packed in a .kmz, read as the map's OpenKmlFileMessage reads them
+        // (KmlFile, KmlReader): the point placemark and the line; another extension is not opened. (The layer MapView
+        // fills cannot be checked: ItemsControl.Items is null in the plain WPF stand-in.)
+        [Fact]
+        public void KmlFileIsReadIntoPlacemarksAndLines()
+        {
+            string folder = DatabaseTests.NewFolder(), kml = Path.Combine(folder, "trip.kml"), kmz = Path.Combine(folder, "trip.kmz");
+            File.WriteAllText(kml, "<kml xmlns=\"http://www.opengis.net/kml/2.2\"><Document>" +
+                "<Placemark><name>Home</name><Point><coordinates>4.76,52.3,0</coordinates></Point></Placemark>" +
+                "<Placemark><name>Route</name><LineString><coordinates>4.76,52.3,0 5.1,52.1,0</coordinates></LineString></Placemark>" +
+                "</Document></kml>");
+            using (var zip = System.IO.Compression.ZipFile.Open(kmz, System.IO.Compression.ZipArchiveMode.Create))
+            {
+                zip.CreateEntry("readme.txt");
+                System.IO.Compression.ZipFileExtensions.CreateEntryFromFile(zip, kml, "doc.kml");
+            }
+
+            foreach (string file in new[] { kml, kmz })
+            {
+                List<FrameworkElement> elements;
+                using (var stream = KmlFile.Open(file))
+                {
+                    elements = KmlReader.Read(stream);
+                }
+                Assert.Equal(2, elements.Count);
+                Assert.Equal(new Location(52.3, 4.76), MapLayer.GetLocation(elements[0]));
+                Assert.Equal(new[] { new Location(52.3, 4.76), new Location(52.1, 5.1) }, ((MapPolyline)elements[1]).Points);
+            }
+            Assert.Null(KmlFile.Open(Path.ChangeExtension(kml, ".txt")));
         }
 
         private static IList<object> Request(IMapItemsVirtualizationSource source, uint minZoom)
