@@ -154,11 +154,14 @@ namespace SimLauncherX.Tests
         }
 
         // MapViewModel's constructor needs the running program (timers, map shapes, application resources), so the
-        // snapshot reader runs on a view model made without it, whose profile service holds a profile with the
-        // ActiveSky folder; the stations are those the station list would give.
+        // station list and snapshot readers run on a view model made without it, whose profile service holds a profile
+        // with the ActiveSky folder. The station list names its stations from the program's weatherstations.csv;
+        // lines not of four fields are left out.
         [Fact]
-        public void ActiveSkySnapshotGivesTheStationsWindAndTemperature()
+        public void ActiveSkyStationListAndSnapshotGiveTheStationsWindAndTemperature()
         {
+            Write("activesky/wx_station_list.txt", string.Join("\n",
+                "EGLL,51.4775,-0.4614,83", "KSEA,47.449,-122.309,433", "LFPG,49.0097,2.5478,392", "ZZZZ,1,2", "QQQQ,10,20,30"));
             Write("activesky/current_wx_snapshot.txt", string.Join("\n",
                 "EGLL::EGLL 011220Z 27015G25KT 9999 FEW030 M05/M10 Q1016::250,20,-10/260,30,-20",
                 "KSEA::KSEA 011220Z VRB03KT 10SM FEW050 12/08 A3001::*",
@@ -169,10 +172,17 @@ namespace SimLauncherX.Tests
             typeof(ProfileService).GetField("currentProfile", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(profileService, profile);
             var viewModel = FormatterServices.GetUninitializedObject(typeof(MapViewModel));
             typeof(MapViewModel).GetField("profileService", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(viewModel, profileService);
-            foreach (string id in new[] { "EGLL", "KSEA", "LFPG" })
-                MapViewModel.WeatherStations.Add(new WeatherStation { Id = id, Location = new GeoLocation(50, 0, 0) });
+            typeof(MapViewModel).GetField("activeSkyInstalled", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(viewModel, true);
             try
             {
+                ((Task)typeof(MapViewModel).GetMethod("LoadActiveSkyWeatherStations", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewModel, null)).Wait();
+                Assert.Equal(new[] { "EGLL", "KSEA", "LFPG", "QQQQ" }, MapViewModel.WeatherStations.Select(x => x.Id));
+                Assert.Equal(new[] { "London Heathrow, United Kingdom", "Seattle Tacoma, WA, United States", "Paris Charles de Gaulle, France", "" },
+                    MapViewModel.WeatherStations.Select(x => x.Name));
+                Assert.Equal(47.449, MapViewModel.WeatherStations[1].Location.Latitude, 6);
+                Assert.Equal(-122.309, MapViewModel.WeatherStations[1].Location.Longitude, 6);
+                Assert.Equal(433, MapViewModel.WeatherStations[1].Location.Altitude, 6);
+
                 ((Task)typeof(MapViewModel).GetMethod("UpdateActiveSkyWeather", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(viewModel, null)).Wait();
 
                 var london = MapViewModel.WeatherStations[0].WeatherData;
