@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using DorneZa.SimLauncherX.Common;
 using DorneZa.SimLauncherX.Properties;
 using DorneZa.Utilities;
@@ -8,9 +9,21 @@ namespace SimLauncherX.Tests
 {
     public class SettingsTests
     {
+        // What Settings.Reset does, without the empty user.config that Mono then fails to read: the saved user
+        // settings of this test run (UserSettingsFolder) go.
+        private static void ForgetSavedSettings()
+        {
+            string folder = Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "Mono development team");
+            if (Directory.Exists(folder))
+            {
+                Directory.Delete(folder, true);
+            }
+        }
+
         [Fact]
         public void SavedSettingsAreReadBackAfterAReload()
         {
+            ForgetSavedSettings();
             var settings = new Settings();
             try
             {
@@ -28,15 +41,15 @@ namespace SimLauncherX.Tests
             }
             finally
             {
-                settings.Reset();
+                ForgetSavedSettings();
             }
         }
 
         [Fact]
         public void DefaultsLetTheStartRun()
         {
+            ForgetSavedSettings();
             var settings = new Settings();
-            settings.Reset();
 
             // The start upgrades once, parses the view modes and switches on the theme name.
             Assert.True(settings.UpdateSettings);
