@@ -282,10 +282,10 @@ namespace DorneZa.SimLauncherX.Views
 		// Specific methods for the ADF timer 2
 		private void Adf2TimerMouseLeftButtonDown(object sender, MouseButtonEventArgs e)
 		{
-			// Swap Active and Standby ADF 1 for a RadioStackView, not for a RadioStackPanel which just returns
+			// Swap Active and Standby ADF 2 for a RadioStackView, not for a RadioStackPanel which just returns
 			if (e.ClickCount == 2)
 			{
-				Vm.Adf1FrqEtCommand.Execute(null);
+				Vm.Adf2FrqEtCommand.Execute(null);
 				return;
 			}
 
