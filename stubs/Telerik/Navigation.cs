@@ -1,4 +1,4 @@
-// Stands in for Telerik UI for WPF: RadTabControl, RadTabItem, RadTileView and the tile types; they keep their items and selection, nothing is drawn.
+// Stands in for Telerik UI for WPF: RadTabControl, RadTabItem, RadTileView, RadTileList and the tile types; they keep their items and selection, nothing is drawn.
 using System;
 using System.Collections.Specialized;
 using System.Windows;
@@ -78,6 +78,20 @@ namespace Telerik.Windows.Controls
             {
                 container.BringIntoView();
             }
+        }
+    }
+
+    /// <summary>A list of tiles: each item's container is a Tile.</summary>
+    public class RadTileList : ListBox
+    {
+        protected override DependencyObject GetContainerForItemOverride()
+        {
+            return new Tile();
+        }
+
+        protected override bool IsItemItsOwnContainerOverride(object item)
+        {
+            return item is Tile;
         }
     }
 
