@@ -131,6 +131,9 @@ namespace Telerik.Windows.Controls
         /// <summary>The content of a row's details; kept, nothing is drawn.</summary>
         public DataTemplate RowDetailsTemplate { get; set; }
 
+        /// <summary>When a row's details show; kept, nothing is drawn.</summary>
+        public GridViewRowDetailsVisibilityMode RowDetailsVisibilityMode { get; set; }
+
         /// <summary>Starts editing the current row unless a BeginningEdit handler cancels.</summary>
         public bool BeginEdit()
         {
@@ -397,6 +400,13 @@ namespace Telerik.Windows.Controls.GridView
     {
         Commit,
         Cancel
+    }
+
+    public enum GridViewRowDetailsVisibilityMode
+    {
+        Collapsed,
+        Visible,
+        VisibleWhenSelected
     }
 
     public interface IKeyboardCommandProvider
