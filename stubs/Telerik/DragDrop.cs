@@ -74,6 +74,16 @@ namespace Telerik.Windows.DragDrop
         public static readonly DependencyProperty AllowCapturedDragProperty =
             DependencyProperty.RegisterAttached("AllowCapturedDrag", typeof(bool), typeof(DragDropManager));
 
+        public static bool GetAllowCapturedDrag(DependencyObject element)
+        {
+            return (bool)element.GetValue(AllowCapturedDragProperty);
+        }
+
+        public static void SetAllowCapturedDrag(DependencyObject element, bool value)
+        {
+            element.SetValue(AllowCapturedDragProperty, value);
+        }
+
         public static void AddDragInitializeHandler(DependencyObject element, DragInitializeEventHandler handler)
         {
             ((UIElement)element).AddHandler(DragInitializeEvent, handler);

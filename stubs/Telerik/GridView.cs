@@ -134,6 +134,9 @@ namespace Telerik.Windows.Controls
         /// <summary>When a row's details show; kept, nothing is drawn.</summary>
         public GridViewRowDetailsVisibilityMode RowDetailsVisibilityMode { get; set; }
 
+        /// <summary>The style of the grid's rows; kept, nothing applies it.</summary>
+        public Style RowStyle { get; set; }
+
         /// <summary>Starts editing the current row unless a BeginningEdit handler cancels.</summary>
         public bool BeginEdit()
         {
