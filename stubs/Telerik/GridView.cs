@@ -137,6 +137,9 @@ namespace Telerik.Windows.Controls
         /// <summary>The style of the grid's rows; kept, nothing applies it.</summary>
         public Style RowStyle { get; set; }
 
+        /// <summary>Chooses the style of each row; kept, nothing applies it.</summary>
+        public StyleSelector RowStyleSelector { get; set; }
+
         /// <summary>Starts editing the current row unless a BeginningEdit handler cancels.</summary>
         public bool BeginEdit()
         {

@@ -70,6 +70,9 @@ namespace Telerik.Windows.Controls
 
     public class RadTileView : Selector
     {
+        /// <summary>Chooses the template of a tile's content; kept, nothing applies it.</summary>
+        public DataTemplateSelector ContentTemplateSelector { get; set; }
+
         /// <summary>Brings the container of the given item into view.</summary>
         public void BringIntoView(object item)
         {
