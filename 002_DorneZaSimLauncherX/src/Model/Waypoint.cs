@@ -1138,6 +1138,7 @@ namespace DorneZa.SimLauncherX.Model
             this.mapElement.SetValue(MapLayer.LocationProperty, this.Location.ToTelerikLocation());
             this.mapElement.SetValue(MapLayer.HotSpotProperty, new HotSpot() { X = 0.5, Y = 0.5 });
             Interaction.GetBehaviors(this.mapElement).Add(new TagToolTipBehavior());
+            Interaction.GetBehaviors(this.mapElement).Add(new MapWaypointDragDropBehavior());
             this.mapElement.MouseLeftButtonDown += SelectWaypoint;
             return (Polygon)this.mapElement;
         }

@@ -2,16 +2,22 @@
 using System;
 using System.Windows;
 using System.Windows.Controls;
+using System.Windows.Data;
 using System.Windows.Input;
+using System.Windows.Interactivity;
+using System.Windows.Media;
 using System.Windows.Shapes;
 using System.Windows.Threading;
 using GalaSoft.MvvmLight.Messaging;
+using DorneZa.SimLauncherX.Common;
+using DorneZa.SimLauncherX.Common.Behaviors;
 using DorneZa.SimLauncherX.Common.UserControls;
 using CommonServiceLocator;
 using NLog;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
 using Telerik.Windows.Controls.Map;
+using Telerik.Windows.DragDrop;
 using Cursors = System.Windows.Input.Cursors;
 #endregion
 namespace DorneZa.SimLauncherX.Views {
@@ -187,6 +193,8 @@ public void InitializeComponent() {
     Map.MouseLeftButtonDown += Map_MouseLeftButtonDown;
     Map.CenterChanged += MapCenterChanged;
     Map.KeyDown += MapKeyDown;
+    Map.AllowDrop = true;
+    MapDragDropBehavior.SetIsEnabled(Map, true);
     xMapGrid.Children.Add(Map);
 
     // Background layers
@@ -347,11 +355,37 @@ public void InitializeComponent() {
 
     xMeasureLayer = AddLayer(new InformationLayer { Name = "xMeasureLayer" }, false);
 
+    // Item templates: each item of a layer is drawn at its location, the item in its Tag, with
+    // the behaviours written for it
+    xWeatherStationsLayer.ItemTemplate = ItemTemplate(Brushes.LightBlue, null, () => new WeatherStationContextMenuBehavior());
+    xVorsLayer.ItemTemplate = ItemTemplate(Brushes.Blue, VorDragDropBehavior.IsEnabledProperty, () => new VorRadioContextMenuBehavior());
+    xIlssHeadingLayer.ItemTemplate = ItemTemplate(Brushes.Magenta, null, () => new IlsRadioContextMenuBehavior());
+    xNdbsLayer.ItemTemplate = ItemTemplate(Brushes.Brown, NdbDragDropBehavior.IsEnabledProperty, () => new AdfRadioContextMenuBehavior());
+    xRunwaysLayer.ItemTemplate = ItemTemplate(Brushes.Gray, RunwayDragDropBehavior.IsEnabledProperty, () => new RunwayContextMenuBehavior());
+    xParkingsLayer.ItemTemplate = ItemTemplate(Brushes.Orange, ParkingDragDropBehavior.IsEnabledProperty, () => new ParkingContextMenuBehavior());
+    xHelipadsLayer.ItemTemplate = ItemTemplate(Brushes.Green, null, () => new HelipadContextMenuBehavior());
+    xAirportsLayer.ItemTemplate = ItemTemplate(Brushes.DodgerBlue, AirportDragDropBehavior.IsEnabledProperty, () => new AirportContextMenuBehavior());
+    xWaypointsUnnamedLayer.ItemTemplate = ItemTemplate(Brushes.White, WaypointDragDropBehavior.IsEnabledProperty, () => new WaypointContextMenuBehavior());
+    xWaypointsNamedLayer.ItemTemplate = ItemTemplate(Brushes.White, WaypointDragDropBehavior.IsEnabledProperty, () => new WaypointContextMenuBehavior());
+    xMarkersLayer.ItemTemplate = ItemTemplate(Brushes.White, null);
+    PlacemarksInformationLayer.ItemTemplate = ItemTemplate(Brushes.Red, PlacemarkDragDropBehavior.IsEnabledProperty, () => new PlacemarkContextMenuBehavior());
+    WorldCamerasInformationLayer.ItemTemplate = ItemTemplate(Brushes.Yellow, null, () => new WorldCameraContextMenuBehavior());
+
     // Context menu
     xMapContextMenu = new RadContextMenu { Name = "xMapContextMenu" };
     xMapContextMenu.Opening += xMapContextMenuOpening;
     xMefMenuItem = new RadMenuItem { Name = "xMefMenuItem" };
     xMapContextMenu.Items.Add(xMefMenuItem);
+    AddMenuItem("Move flight to here", "MoveFlightToHereCommand");
+    AddMenuItem("Move aircraft to here", "MoveAircraftToHereCommand");
+    AddMenuItem("Add to flight plan", "AddToFlightPlanCommand");
+    AddMenuItem("Add placemark", "AddPlacemarkCommand");
+    AddMenuItem("Add EZdok world camera", "AddEzDokWorldCameraCommand");
+    AddMenuItem("Show range ring", "ShowRangeRingCommand");
+    AddMenuItem("Hide range ring", "HideRangeRingCommand");
+    AddMenuItem("Clear measure line", "ClearMeasureLineCommand");
+    AddMenuItem("Center on flight", "ResetMapCenterToFlightCommand");
+    AddMenuItem("Center on user aircraft", "ResetMapCenterToUserAircraftCommand");
     RadContextMenu.SetContextMenu(Map, xMapContextMenu);
 
     // Overlays
@@ -397,6 +431,48 @@ private VisualizationLayer AddShapeLayer(string name) {
     layer.MapShapeVisualizationRemoved += MapShapeVisualizationRemoved;
     // Shape layers are always visibility-tracked. There is no way to opt out through this method.
     return AddLayer(layer, true);
+}
+
+/// <summary>
+/// A layer's item template: a small ellipse centred on the item's location, the item in its Tag
+/// (as the behaviours read it), its drag source switched on, and once it is loaded (the Tag bound)
+/// the tooltip, glow and the item's own behaviours attached.
+/// </summary>
+private static DataTemplate ItemTemplate(Brush fill, DependencyProperty dragDropBehavior, params Func<Behavior>[] behaviors) {
+    var ellipse = new FrameworkElementFactory(typeof(Ellipse));
+    ellipse.SetValue(WidthProperty, 10d);
+    ellipse.SetValue(HeightProperty, 10d);
+    ellipse.SetValue(Shape.FillProperty, fill);
+    ellipse.SetValue(Shape.StrokeProperty, Brushes.Black);
+    ellipse.SetValue(MapLayer.HotSpotProperty, new HotSpot { X = 0.5, Y = 0.5 });
+    ellipse.SetBinding(MapLayer.LocationProperty, new Binding("Location") { Converter = new GeoLocationToTelerikLocationConverter() });
+    ellipse.SetBinding(TagProperty, new Binding());
+    if (dragDropBehavior != null) {
+        ellipse.SetValue(DragDropManager.AllowCapturedDragProperty, true);
+        ellipse.SetValue(dragDropBehavior, true);
+    }
+    ellipse.AddHandler(LoadedEvent, new RoutedEventHandler((sender, e) => {
+        // Loaded comes again when the layer brings the element back: its behaviours stay.
+        var attached = Interaction.GetBehaviors((DependencyObject)sender);
+        if (attached.Count == 0) {
+            attached.Add(new TagToolTipBehavior());
+            attached.Add(new GlowBehavior());
+            foreach (var behavior in behaviors) {
+                attached.Add(behavior());
+            }
+        }
+    }));
+    return new DataTemplate { VisualTree = ellipse };
+}
+
+/// <summary>
+/// Adds an item to the map's context menu that runs the view model's command of that name (the
+/// "here" commands act on the right-clicked point).
+/// </summary>
+private void AddMenuItem(string header, string command) {
+    var menuItem = new RadMenuItem { Header = header };
+    menuItem.SetBinding(RadMenuItem.CommandProperty, new Binding(command));
+    xMapContextMenu.Items.Add(menuItem);
 }
 
 #endregion
