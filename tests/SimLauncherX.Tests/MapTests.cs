@@ -13,6 +13,7 @@ using DorneZa.SimLauncherX.Model.Services;
 using DorneZa.SimLauncherX.Properties;
 using DorneZa.SimLauncherX.ViewModel;
 using DorneZa.Utilities;
+using GalaSoft.MvvmLight.Messaging;
 using Telerik.Windows.Controls.Map;
 using Xunit;
 
@@ -138,6 +139,23 @@ namespace SimLauncherX.Tests
                 Assert.Equal(new[] { new Location(52.3, 4.76), new Location(52.1, 5.1) }, ((MapPolyline)elements[1]).Points);
             }
             Assert.Null(KmlFile.Open(Path.ChangeExtension(kml, ".txt")));
+        }
+
+        // J26: "Move aircraft to here" of the map's context menu sends the right-clicked point to the simulator, which
+        // then reports its aircraft there.
+        [Fact]
+        public void MoveAircraftToHereMovesTheSimulatorsAircraft()
+        {
+            typeof(Messenger).GetField("_isCleanupRegistered", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Messenger.Default, true);
+            SimConnectTests.Connected((ui, service) =>
+            {
+                var viewModel = (MapViewModel)FormatterServices.GetUninitializedObject(typeof(MapViewModel));
+                typeof(MapViewModel).GetField("simConnectService", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(viewModel, service);
+                viewModel.MapClickLocation = new Location(47.3, 8.55);
+                viewModel.MoveAircraftToHereCommand.Execute(null);
+                ui.PumpUntil(() => Math.Abs(service.UserAircraft.FlightData.DateTimeLocation.Location.Latitude - 47.3) < 1e-6);
+                Assert.Equal(8.55, service.UserAircraft.FlightData.DateTimeLocation.Location.Longitude, 6);
+            });
         }
 
         private static IList<object> Request(IMapItemsVirtualizationSource source, uint minZoom)

@@ -83,7 +83,7 @@ namespace SimLauncherX.Tests
         }
 
         /// <summary>A connected service whose user aircraft the simulator has reported (an empty database: no variation).</summary>
-        private static void Connected(Action<PumpContext, SimConnectService> test)
+        internal static void Connected(Action<PumpContext, SimConnectService> test)
         {
             SimLauncherDatabase.SetConnectionString("Data Source=" + Path.Combine(DatabaseTests.NewFolder(), "SimLauncherX.FSX.sdf"));
             OnUiThread(ui =>
@@ -145,7 +145,7 @@ namespace SimLauncherX.Tests
         }
 
         /// <summary>Runs what is posted to the "UI thread" while the test waits for a state.</summary>
-        private sealed class PumpContext : SynchronizationContext
+        internal sealed class PumpContext : SynchronizationContext
         {
             private readonly BlockingCollection<Tuple<SendOrPostCallback, object>> queue = new BlockingCollection<Tuple<SendOrPostCallback, object>>();
 

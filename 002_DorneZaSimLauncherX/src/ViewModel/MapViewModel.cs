@@ -175,6 +175,7 @@ namespace DorneZa.SimLauncherX.ViewModel
 							   {
 								   if ( !MapClickLocation.IsEmpty )
 								   {
+									   SetAircraftPosition();
 									   var telerikMapsLocation = new Location(MapClickLocation.Latitude, MapClickLocation.Longitude);
 									   var bingMapsClient = new BingMapsClient();
 									   // The altitude is the ground elevation that BingMapsClient
