@@ -231,7 +231,7 @@ namespace Telerik.OpenAccess
 
         /// <summary>
         /// Links new objects to their relatives: a new parent's children get its key and reference, a new child
-        /// joins its parent's collection, found through its foreign key.
+        /// takes its referenced parent's key and joins its parent's collection, found through its foreign key.
         /// </summary>
         private void FixUp(List<object> added, bool mayBeLinked)
         {
@@ -252,7 +252,11 @@ namespace Telerik.OpenAccess
                 Dictionary<object, object> parents = Index(a.Parent);
                 foreach (object child in added.Where(a.Child.IsInstanceOfType))
                 {
-                    object parent;
+                    object parent = a.Reference != null ? a.Reference.GetValue(child, null) : null;
+                    if (parent != null)
+                    {
+                        a.ForeignKey.SetValue(child, mapping.Key(parent), null);
+                    }
                     if (!TryFind(parents, a.ForeignKey.GetValue(child, null), out parent))
                     {
                         continue;
