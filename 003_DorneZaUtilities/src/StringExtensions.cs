@@ -12,11 +12,12 @@ namespace DorneZa.Utilities
     public static class StringExtensions
     {
         /// <summary>
-        /// Parses an invariant-culture number; a malformed or empty text throws FormatException.
+        /// Parses an invariant-culture number; a null, blank or malformed text gives 0.
         /// </summary>
         public static double ToDouble(this string value)
         {
-            return double.Parse(value, NumberStyles.Float, CultureInfo.InvariantCulture);
+            double result;
+            return double.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result) ? result : 0;
         }
 
         /// <summary>

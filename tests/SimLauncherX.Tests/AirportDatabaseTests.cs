@@ -49,7 +49,8 @@ namespace SimLauncherX.Tests
             }
         }
 
-        // The rebuild reads the layers of scenery.cfg, the aircraft of fsx.cfg and Cameras.cfg; a restart reads it back.
+        // The rebuild reads the layers of scenery.cfg, the aircraft of fsx.cfg (each fuel tank keeps its type) and Cameras.cfg
+        // (a camera without InitialZoom gets 0); a restart reads it back.
         [Fact]
         public void RebuildFillsTheDatabaseFromTheSimulatorFolder()
         {
@@ -93,8 +94,12 @@ namespace SimLauncherX.Tests
                 Assert.Equal(new[] { "KLM" }, db.Airlines.Where(x => x.IcaoId == "KLM").Select(x => x.CallSign));
                 Assert.True(db.TimeZones.Any());
                 Assert.Equal(Path.DirectorySeparatorChar + Path.Combine("simobjects", "airplanes", "c172", "aircraft.cfg"), db.AircraftTypes.Single().CfgFile);
-                Assert.Equal("{11111111-2222-3333-4444-555555555555}", db.Cameras.Single(x => x.IsDefault).Guid);
+                Assert.Equal(new object[] { "{11111111-2222-3333-4444-555555555555}", 0.6, "{66666666-7777-8888-9999-000000000000}", 0.0 },
+                    db.Cameras.Where(x => x.IsDefault).OrderBy(x => x.Title).SelectMany(x => new object[] { x.Guid, x.InitialZoom }));
                 Assert.Equal(Enum.GetValues(typeof(FuelTankTypes)).Length, db.FuelTankTypes.Count());
+                var tanks = db.AircraftTypes.Single().FuelTanks.OrderBy(x => x.UsableCapacity).ToList();
+                Assert.Equal(new[] { FuelTankTypes.Leftmain, FuelTankTypes.Rightmain }, tanks.Select(x => x.FuelTankTypeId).ToArray());
+                Assert.Equal(new[] { FuelTankTypes.Leftmain, FuelTankTypes.Rightmain }, tanks.Select(x => x.FuelTankType.Type).ToArray());
             });
         }
 
@@ -171,8 +176,12 @@ namespace SimLauncherX.Tests
             File.WriteAllText(Path.Combine(sim, "fsx.cfg"), "[Main]\nSimObjectPaths.0=simobjects/airplanes\n");
             Directory.CreateDirectory(Path.Combine(sim, "simobjects", "airplanes", "c172"));
             File.WriteAllText(Path.Combine(sim, "simobjects", "airplanes", "c172", "aircraft.cfg"),
-                "[fltsim.0]\ntitle=Test Cessna\nsim=c172\nui_manufacturer=Cessna\nui_type=C172\n\n[General]\natc_type=Cessna\natc_model=C172\ncategory=airplane\n");
-            File.WriteAllText(Path.Combine(sim, "Cameras.cfg"), "[CameraDefinition.001]\nTitle=Cockpit\nGuid={11111111-2222-3333-4444-555555555555}\nInitialZoom=0.6\n");
+                "[fltsim.0]\ntitle=Test Cessna\nsim=c172\nui_manufacturer=Cessna\nui_type=C172\n\n[General]\natc_type=Cessna\natc_model=C172\ncategory=airplane\n" +
+                "\n[fuel]\nLeftMain=-1,-5,0,20,1\nRightMain=-1,5,0,25,1\n");
+            Directory.CreateDirectory(Path.Combine(sim, "simobjects", "airplanes", "c172", "panel"));
+            File.WriteAllText(Path.Combine(sim, "simobjects", "airplanes", "c172", "panel", "panel.cfg"), "");
+            File.WriteAllText(Path.Combine(sim, "Cameras.cfg"), "[CameraDefinition.001]\nTitle=Cockpit\nGuid={11111111-2222-3333-4444-555555555555}\nInitialZoom=0.6\n\n" +
+                "[CameraDefinition.002]\nTitle=Tower\nGuid={66666666-7777-8888-9999-000000000000}\n");
             return sim;
         }
 

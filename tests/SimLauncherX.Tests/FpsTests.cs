@@ -107,12 +107,12 @@ namespace SimLauncherX.Tests
         }
 
         // The short form: time and FPS, and an annotation as a third field. Rows without a positive time and FPS are
-        // dropped; a file of only such rows loads nothing and tells the user so.
+        // dropped (a header or a non-numeric row reads as 0); a file of only such rows loads nothing and tells the user so.
         [Fact]
         public void TwoColumnCsvGivesTimeFpsAndAnnotation()
         {
             string file = Path.Combine(folder, "short.csv");
-            File.WriteAllLines(file, new[] { "1.0,30", "2.0,25.5,Clouds", "0,40", "3.0,0" });
+            File.WriteAllLines(file, new[] { "Time,FPS", "1.0,30", "2.0,25.5,Clouds", "0,40", "3.0,0", "x,y" });
             var vm = NewViewModel();
             Call(vm, "LoadFromCsv", file);
             Assert.Equal(new[] { 1.0, 2.0 }, vm.FpsPoints.Select(x => x.Time));

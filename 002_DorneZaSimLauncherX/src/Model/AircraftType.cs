@@ -99,8 +99,8 @@ namespace DorneZa.SimLauncherX.Model
                 {
                     try
                     {
-                        // Needs at least three comma-separated numbers. Fewer fields, or a
-                        // non-number, land in the catch and the engine is skipped with a warning.
+                        // Needs at least three comma-separated fields. Fewer land in the catch
+                        // and the engine is skipped with a warning; a non-number reads as 0.
                         parameters = buffer.Split(',');
                         var positionX = parameters[0].ToDouble();
                         var positionY = parameters[1].ToDouble();
@@ -151,8 +151,8 @@ namespace DorneZa.SimLauncherX.Model
                 }
                 double tmp;
                 // All three coordinates start at 0 and stay 0 when the key is missing or has fewer
-                // than three fields. A parse failure partway through keeps the fields already
-                // assigned: "1.5,x,3" sets X to 1.5 and leaves Y and Z at 0.
+                // than three fields. A non-number reads as 0: "1.5,x,3" sets X to 1.5, Y to 0
+                // and Z to 3.
                 this.referencePositionX = this.referencePositionY = this.referencePositionZ = tmp = 0;
                 try
                 {
@@ -173,8 +173,8 @@ namespace DorneZa.SimLauncherX.Model
                     logger.Warn("Unable to parse reference_datum_position in: " + aircraftFile);
                 }
 
-                // Same rules as the reference datum: every coordinate defaults to 0, and a partial
-                // parse keeps only the earlier fields.
+                // Same rules as the reference datum: every coordinate defaults to 0, and a
+                // non-number reads as 0.
                 this.emptyWeightCenterOfGravityPositionX = this.emptyWeightCenterOfGravityPositionY = this.emptyWeightCenterOfGravityPositionZ = tmp = 0;
                 try
                 {
@@ -379,8 +379,9 @@ namespace DorneZa.SimLauncherX.Model
                 foreach (var section in aircraftCfg.Sections)
                 {
                     // Matches any section whose name contains "cameradefinition." in any case. If
-                    // title, guid or initialzoom cannot be read or parsed, the section goes to the
-                    // catch and that camera is skipped. Guids are stored in upper case.
+                    // title or guid cannot be read, the section goes to the catch and that camera
+                    // is skipped; a missing or malformed initialzoom reads as 0. Guids are stored
+                    // in upper case.
                     if (section.SectionName.ToLower().Contains("cameradefinition."))
                     {
                         try
