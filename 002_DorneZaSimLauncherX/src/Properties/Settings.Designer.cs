@@ -1743,7 +1743,7 @@ namespace DorneZa.SimLauncherX.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("http://localhost:8421/pub/data/observations/metar/stations/{0}.TXT")]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://weather.noaa.gov/pub/data/observations/metar/stations/{0}.TXT")]
         public string WeatherMetarAddress {
             get {
                 return ((string)(this["WeatherMetarAddress"]));
@@ -1755,7 +1755,7 @@ namespace DorneZa.SimLauncherX.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("http://localhost:8421/pub/data/observations/metar/cycles/00Z.TXT")]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://weather.noaa.gov/pub/data/observations/metar/cycles/00Z.TXT")]
         public string WeatherMetarCyclesAddress {
             get {
                 return ((string)(this["WeatherMetarCyclesAddress"]));
@@ -1767,7 +1767,7 @@ namespace DorneZa.SimLauncherX.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("http://localhost:8421/pub/data/observations/metar/decoded/{0}.TXT")]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://weather.noaa.gov/pub/data/observations/metar/decoded/{0}.TXT")]
         public string WeatherMetarDecodedAddress {
             get {
                 return ((string)(this["WeatherMetarDecodedAddress"]));
@@ -1779,7 +1779,7 @@ namespace DorneZa.SimLauncherX.Properties {
         
         [global::System.Configuration.UserScopedSettingAttribute()]
         [global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
-        [global::System.Configuration.DefaultSettingValueAttribute("http://localhost:8421/adds/tafs/{0}.TXT")]
+        [global::System.Configuration.DefaultSettingValueAttribute("http://aviationweather.gov/adds/tafs/?station_ids={0}&std_trans=standard&submit_taf=Get+TAFs")]
         public string WeatherTafAddress {
             get {
                 return ((string)(this["WeatherTafAddress"]));
