@@ -181,7 +181,8 @@ namespace SimLauncherX.Tests
             return Write(name, lines.ToArray());
         }
 
-        // J21 as the scenery.cfg view's commands do it: fix duplicates, add a folder, move up, save, reload.
+        // J21 as the scenery.cfg view's commands do it: reload, fix duplicates (no layer keeps an error), add a folder, move up,
+        // save, reload.
         [Fact]
         public async Task SceneryLayersAreAddedMovedSavedAndReloaded()
         {
@@ -191,10 +192,12 @@ namespace SimLauncherX.Tests
             var profile = NewProfile("Profile", Write("fsx.cfg", "[Main]"), string.Empty);
             profile.SceneryCfgFile = file;
             var scenery = profile.SceneryCfg;
+            await scenery.Reload();
             Assert.True(scenery.HasDuplicates);
 
             scenery.FixDuplicates();
             Assert.False(scenery.HasDuplicates);
+            Assert.False(scenery.HasErrors, scenery.GetAllErrors());
             var added = Path.Combine(folder, @"sim\Addon Scenery\New\scenery");
             Directory.CreateDirectory(added.ToLower());
             await scenery.AddNewLayer(added);

@@ -933,6 +933,8 @@ namespace DorneZa.SimLauncherX.Model
         public void FixDuplicates()
         {
             suppressValidation = true;
+            // Every duplicate is marked dirty, so the layers that keep their numbers are validated again too.
+            sceneryLayers.Duplicates(x => x.SectionNumber).Concat(sceneryLayers.Duplicates(x => x.Layer)).ToList().ForEach(x => x.IsDirty = true);
             foreach (var sceneryLayer in sceneryLayers.Duplicates(x => x.SectionNumber).Skip(1))
             {
                 sceneryLayer.SectionNumber = sceneryLayers.Max(y => y.SectionNumber) + 1;
