@@ -37,9 +37,11 @@ namespace DorneZa.Utilities
                     }
                     else
                     {
-                        // A T whose name does not match is searched deeper, but the loop does not
-                        // stop on a find, so a later sibling can overwrite the result with null.
+                        // A T whose name does not match is searched deeper, and the loop stops at
+                        // the first match.
                         foundChild = child.FindChild<T>(childName);
+
+                        if (foundChild != null) break;
                     }
                 }
                 else
