@@ -10,10 +10,12 @@ namespace SimLauncherX.Tests
     public class SettingsTests
     {
         // What Settings.Reset does, without the empty user.config that Mono then fails to read: the saved user
-        // settings of this test run (UserSettingsFolder) go.
+        // settings of this test run (UserSettingsFolder) go. The test assembly is the entry assembly, as the program is
+        // (FlightTests makes it so in any case), so Mono keeps them in a folder named after it.
         private static void ForgetSavedSettings()
         {
-            string folder = Path.Combine(Environment.GetEnvironmentVariable("XDG_DATA_HOME"), "Mono development team");
+            EntryAssembly.Ensure();
+            string folder = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
             if (Directory.Exists(folder))
             {
                 Directory.Delete(folder, true);

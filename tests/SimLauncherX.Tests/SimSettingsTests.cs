@@ -8,8 +8,8 @@ using Xunit;
 namespace SimLauncherX.Tests
 {
     /// <summary>
-    /// Detection of the installed simulators (J01) through the registry keys ProfileService names;
-    /// Mono keeps the current user's registry under ~/.mono.
+    /// Detection of the installed simulators (J01) through the registry keys ProfileService names, in the
+    /// current user's registry of this test run (UserSettingsFolder).
     /// </summary>
     public class SimSettingsTests : IDisposable
     {
@@ -54,7 +54,7 @@ namespace SimLauncherX.Tests
             Assert.False(fsx.IsRemote);
             Assert.False(fsx.IsPrepar3Dv2);
             Assert.EndsWith("FSX", fsx.SimCfgPath);
-            // The configuration folders of this test machine do not exist.
+            // The configuration folders of this test run do not exist.
             Assert.NotEmpty(fsx.GetErrors(SimSettings.SimCfgPathPropertyName));
             Assert.Empty(fsx.GetErrors(SimSettings.SimPathPropertyName));
 
