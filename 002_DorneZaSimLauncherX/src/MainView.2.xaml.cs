@@ -251,6 +251,11 @@ namespace DorneZa.SimLauncherX
                 }
             });
 
+            Messenger.Default.Register<RequestDisplayIndicesMessage>(this, (message) =>
+            {
+                message.Action(xLaunchTileList.Items.Cast<object>().Select(x => xLaunchTileList.ItemContainerGenerator.ContainerFromItem(x)).OfType<Tile>());
+            });
+
             Messenger.Default.Register<AutoConnectChangedMessage>(this, (message) => 
             {
                 if(xQatRestartSimConnect != null && qatRestartSimConnectMenuItem != null && Vm != null)
