@@ -1,9 +1,12 @@
 using System;
 using System.Windows;
+using System.Windows.Media;
 using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.Model.Common;
+using DorneZa.SimLauncherX.Properties;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
+using Telerik.Windows.Controls;
 
 namespace DorneZa.SimLauncherX
 {
@@ -26,6 +29,9 @@ namespace DorneZa.SimLauncherX
         {
             DispatcherHelper.Initialize();
             SimArgument = ParseSimArgument(e.Args);
+            // The saved accent colour, before MainViewModel starts from the palette's and the main
+            // window applies the theme.
+            Windows8Palette.Palette.AccentColor = (Color)ColorConverter.ConvertFromString(Settings.Default.Windows8AccentColor);
             base.OnStartup(e);
         }
 

@@ -864,7 +864,8 @@ namespace DorneZa.SimLauncherX.Model
 
         /// <summary>
         /// Restores the flight data captured at load or construction. The magnetic variation is
-        /// recalculated, and position and time are no longer marked as changed.
+        /// recalculated, and position and time are no longer marked as changed; those waiting for
+        /// the flight's position and time hear of both.
         /// </summary>
         public void ResetFlightData()
         {
@@ -872,6 +873,8 @@ namespace DorneZa.SimLauncherX.Model
             this.flightData.DateTimeLocation.SetMagneticVariation();
             this.parentFlight.IsPositionDirty = false;
             this.parentFlight.IsTimeDirty = false;
+            Messenger.Default.Send(new LocationChangedMessage(this));
+            Messenger.Default.Send(new UtcChangedMessage(this, this.flightData.DateTimeLocation, this.isSimAircraft));
         }
 
         /// <summary>

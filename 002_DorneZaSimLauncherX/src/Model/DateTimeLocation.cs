@@ -1,6 +1,8 @@
 using System;
+using DorneZa.SimLauncherX.Messages;
 using DorneZa.Utilities;
 using GalaSoft.MvvmLight;
+using GalaSoft.MvvmLight.Messaging;
 using NLog;
 
 namespace DorneZa.SimLauncherX.Model
@@ -70,6 +72,12 @@ namespace DorneZa.SimLauncherX.Model
                 }
                 RaisePropertyChanged(LocationPropertyName);
                 RaisePropertyChanged(UtcDateTimePropertyName);
+                // The positions the simulator streams for its aircraft move no flight.
+                if (!this.IsSimAircraft)
+                {
+                    Messenger.Default.Send(new LocationChangedMessage(this));
+                    Messenger.Default.Send(new UtcChangedMessage(this, this, false));
+                }
             }
         }
 
@@ -203,6 +211,15 @@ namespace DorneZa.SimLauncherX.Model
             }
             RaisePropertyChanged(UtcDateTimePropertyName);
             RaisePropertyChanged(LocalDateTimePropertyName);
+            Messenger.Default.Send(new UtcChangedMessage(this, this, this.IsSimAircraft));
+        }
+
+        /// <summary>
+        /// Whether this is the position and time of an aircraft the simulator reports.
+        /// </summary>
+        private bool IsSimAircraft
+        {
+            get { return this.parentFlight != null && this.parentFlight.Aircraft != null && this.parentFlight.Aircraft.IsSimAircraft; }
         }
 
         /// <summary>

@@ -357,19 +357,20 @@ public void InitializeComponent() {
 
     // Item templates: each item of a layer is drawn at its location, the item in its Tag, with
     // the behaviours written for it
-    xWeatherStationsLayer.ItemTemplate = ItemTemplate(Brushes.LightBlue, null, () => new WeatherStationContextMenuBehavior());
-    xVorsLayer.ItemTemplate = ItemTemplate(Brushes.Blue, VorDragDropBehavior.IsEnabledProperty, () => new VorRadioContextMenuBehavior());
-    xIlssHeadingLayer.ItemTemplate = ItemTemplate(Brushes.Magenta, null, () => new IlsRadioContextMenuBehavior());
-    xNdbsLayer.ItemTemplate = ItemTemplate(Brushes.Brown, NdbDragDropBehavior.IsEnabledProperty, () => new AdfRadioContextMenuBehavior());
-    xRunwaysLayer.ItemTemplate = ItemTemplate(Brushes.Gray, RunwayDragDropBehavior.IsEnabledProperty, () => new RunwayContextMenuBehavior());
-    xParkingsLayer.ItemTemplate = ItemTemplate(Brushes.Orange, ParkingDragDropBehavior.IsEnabledProperty, () => new ParkingContextMenuBehavior());
-    xHelipadsLayer.ItemTemplate = ItemTemplate(Brushes.Green, null, () => new HelipadContextMenuBehavior());
-    xAirportsLayer.ItemTemplate = ItemTemplate(Brushes.DodgerBlue, AirportDragDropBehavior.IsEnabledProperty, () => new AirportContextMenuBehavior());
-    xWaypointsUnnamedLayer.ItemTemplate = ItemTemplate(Brushes.White, WaypointDragDropBehavior.IsEnabledProperty, () => new WaypointContextMenuBehavior());
-    xWaypointsNamedLayer.ItemTemplate = ItemTemplate(Brushes.White, WaypointDragDropBehavior.IsEnabledProperty, () => new WaypointContextMenuBehavior());
-    xMarkersLayer.ItemTemplate = ItemTemplate(Brushes.White, null);
-    PlacemarksInformationLayer.ItemTemplate = ItemTemplate(Brushes.Red, PlacemarkDragDropBehavior.IsEnabledProperty, () => new PlacemarkContextMenuBehavior());
-    WorldCamerasInformationLayer.ItemTemplate = ItemTemplate(Brushes.Yellow, null, () => new WorldCameraContextMenuBehavior());
+    xWeatherStationsLayer.ItemTemplate = ItemTemplate("Location", Brushes.LightBlue, null, () => new WeatherStationContextMenuBehavior());
+    xVorsLayer.ItemTemplate = ItemTemplate("Location", Brushes.Blue, VorDragDropBehavior.IsEnabledProperty, () => new VorRadioContextMenuBehavior());
+    xIlssHeadingLayer.ItemTemplate = ItemTemplate("Location", Brushes.Magenta, null, () => new IlsRadioContextMenuBehavior());
+    xNdbsLayer.ItemTemplate = ItemTemplate("Location", Brushes.Brown, NdbDragDropBehavior.IsEnabledProperty, () => new AdfRadioContextMenuBehavior());
+    xRunwaysLayer.ItemTemplate = ItemTemplate("Location", Brushes.Gray, RunwayDragDropBehavior.IsEnabledProperty, () => new RunwayContextMenuBehavior());
+    xParkingsLayer.ItemTemplate = ItemTemplate("Location", Brushes.Orange, ParkingDragDropBehavior.IsEnabledProperty, () => new ParkingContextMenuBehavior());
+    xHelipadsLayer.ItemTemplate = ItemTemplate("Location", Brushes.Green, null, () => new HelipadContextMenuBehavior());
+    xAirportsLayer.ItemTemplate = ItemTemplate("Location", Brushes.DodgerBlue, AirportDragDropBehavior.IsEnabledProperty, () => new AirportContextMenuBehavior());
+    xWaypointsUnnamedLayer.ItemTemplate = ItemTemplate("Location", Brushes.White, WaypointDragDropBehavior.IsEnabledProperty, () => new WaypointContextMenuBehavior());
+    xWaypointsNamedLayer.ItemTemplate = ItemTemplate("Location", Brushes.White, WaypointDragDropBehavior.IsEnabledProperty, () => new WaypointContextMenuBehavior());
+    xMarkersLayer.ItemTemplate = ItemTemplate("Location", Brushes.White, null);
+    PlacemarksInformationLayer.ItemTemplate = ItemTemplate("Location", Brushes.Red, PlacemarkDragDropBehavior.IsEnabledProperty, () => new PlacemarkContextMenuBehavior());
+    WorldCamerasInformationLayer.ItemTemplate = ItemTemplate("Location", Brushes.Yellow, null, () => new WorldCameraContextMenuBehavior());
+    xAiTrafficLayer.ItemTemplate = ItemTemplate("FlightData.DateTimeLocation.Location", Brushes.Cyan, null);
 
     // Context menu
     xMapContextMenu = new RadContextMenu { Name = "xMapContextMenu" };
@@ -434,18 +435,18 @@ private VisualizationLayer AddShapeLayer(string name) {
 }
 
 /// <summary>
-/// A layer's item template: a small ellipse centred on the item's location, the item in its Tag
-/// (as the behaviours read it), its drag source switched on, and once it is loaded (the Tag bound)
-/// the tooltip, glow and the item's own behaviours attached.
+/// A layer's item template: a small ellipse centred on the item's location (the path to it), the
+/// item in its Tag (as the behaviours read it), its drag source switched on, and once it is loaded
+/// (the Tag bound) the tooltip, glow and the item's own behaviours attached.
 /// </summary>
-private static DataTemplate ItemTemplate(Brush fill, DependencyProperty dragDropBehavior, params Func<Behavior>[] behaviors) {
+private static DataTemplate ItemTemplate(string location, Brush fill, DependencyProperty dragDropBehavior, params Func<Behavior>[] behaviors) {
     var ellipse = new FrameworkElementFactory(typeof(Ellipse));
     ellipse.SetValue(WidthProperty, 10d);
     ellipse.SetValue(HeightProperty, 10d);
     ellipse.SetValue(Shape.FillProperty, fill);
     ellipse.SetValue(Shape.StrokeProperty, Brushes.Black);
     ellipse.SetValue(MapLayer.HotSpotProperty, new HotSpot { X = 0.5, Y = 0.5 });
-    ellipse.SetBinding(MapLayer.LocationProperty, new Binding("Location") { Converter = new GeoLocationToTelerikLocationConverter() });
+    ellipse.SetBinding(MapLayer.LocationProperty, new Binding(location) { Converter = new GeoLocationToTelerikLocationConverter() });
     ellipse.SetBinding(TagProperty, new Binding());
     if (dragDropBehavior != null) {
         ellipse.SetValue(DragDropManager.AllowCapturedDragProperty, true);
@@ -463,6 +464,22 @@ private static DataTemplate ItemTemplate(Brush fill, DependencyProperty dragDrop
         }
     }));
     return new DataTemplate { VisualTree = ellipse };
+}
+
+/// <summary>
+/// A weather station's item template: the values of one of its weather layers (an index of
+/// WeatherStation.WeatherData) as text, centred on the station's location.
+/// </summary>
+private static DataTemplate WeatherLayerTemplate(int visibleLayer, string format, params string[] properties) {
+    var text = new FrameworkElementFactory(typeof(TextBlock));
+    text.SetValue(MapLayer.HotSpotProperty, new HotSpot { X = 0.5, Y = 0.5 });
+    text.SetBinding(MapLayer.LocationProperty, new Binding("Location") { Converter = new GeoLocationToTelerikLocationConverter() });
+    var values = new MultiBinding { StringFormat = format };
+    foreach (var property in properties) {
+        values.Bindings.Add(new Binding(string.Format("WeatherData[{0}].{1}", visibleLayer, property)));
+    }
+    text.SetBinding(TextBlock.TextProperty, values);
+    return new DataTemplate { VisualTree = text };
 }
 
 /// <summary>

@@ -252,9 +252,18 @@ namespace DorneZa.SimLauncherX.Views
             Messenger.Default.Register<PublishersChangedMessage>(this, _ => xAirportsLayer.VirtualizationSource = new AirportLayerVirtualizationSource());
             // Fresh weather (ActiveSky snapshot or NOAA reports) asks the stations layer again.
             Messenger.Default.Register<WeatherUpdatedMessage>(this, _ => xWeatherStationsLayer.VirtualizationSource = new WeatherStationLayerVirtualizationSource());
-            Messenger.Default.Register<WindVisibilityChangedMessage>(this, message => xActiveSkyWindLayer.VirtualizationSource = new ActiveSkyWindLayerVirtualizationSource(message.VisibleLayer));
-            Messenger.Default.Register<TemperatureVisibilityChangedMessage>(this,
-                message => xActiveSkyTemperatureLayer.VirtualizationSource = new ActiveSkyTemperatureLayerVirtualizationSource(message.VisibleLayer));
+            // The stations show the wind (heading / speed in knots) or the temperature (°C) of the
+            // chosen weather layer.
+            Messenger.Default.Register<WindVisibilityChangedMessage>(this, message =>
+            {
+                xActiveSkyWindLayer.ItemTemplate = WeatherLayerTemplate(message.VisibleLayer, "{0:000}°/{1:0} kt", WeatherLayerData.WindHeadingPropertyName, WeatherLayerData.WindSpeedPropertyName);
+                xActiveSkyWindLayer.VirtualizationSource = new ActiveSkyWindLayerVirtualizationSource(message.VisibleLayer);
+            });
+            Messenger.Default.Register<TemperatureVisibilityChangedMessage>(this, message =>
+            {
+                xActiveSkyTemperatureLayer.ItemTemplate = WeatherLayerTemplate(message.VisibleLayer, "{0:0}°C", WeatherLayerData.TemperaturePropertyName);
+                xActiveSkyTemperatureLayer.VirtualizationSource = new ActiveSkyTemperatureLayerVirtualizationSource(message.VisibleLayer);
+            });
             // Calls the visibility handler directly with no sender and default arguments to force
             // the map image to refresh.
             Messenger.Default.Register<UpdateMapImage>(this, _ => VisualizationLayerIsVisibleChanged(null, default(DependencyPropertyChangedEventArgs)));
