@@ -5,8 +5,10 @@ using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Runtime.Serialization;
+using System.Threading;
 using System.Windows;
 using DorneZa.SimLauncherX.Common;
+using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.Model;
 using DorneZa.SimLauncherX.Model.Common;
 using DorneZa.SimLauncherX.Model.Services;
@@ -156,6 +158,45 @@ namespace SimLauncherX.Tests
                 ui.PumpUntil(() => Math.Abs(service.UserAircraft.FlightData.DateTimeLocation.Location.Latitude - 47.3) < 1e-6);
                 Assert.Equal(8.55, service.UserAircraft.FlightData.DateTimeLocation.Location.Longitude, 6);
             });
+        }
+
+        // Moving the flight (the map's "Move flight to here") tunes the radio stack that drives it again: its NAV 1 is
+        // the station on that frequency nearest to the new position.
+        [Fact]
+        public void MovingTheFlightRetunesTheRadioStackToTheStationsNearItsNewPosition()
+        {
+            typeof(Messenger).GetField("_isCleanupRegistered", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Messenger.Default, true);
+            SimLauncherDatabase.SetConnectionString("Data Source=" + Path.Combine(DatabaseTests.NewFolder(), "SimLauncherX.FSX.sdf"));
+            using (var db = new SimLauncherDatabase())
+            {
+                db.GetSchemaHandler().CreateDatabase();
+                db.Add(new Vor { IcaoId = "SPL", Frequency = 113.9, Latitude = 52.3, Longitude = 4.76 });
+                db.Add(new Vor { IcaoId = "ZRH", Frequency = 113.9, Latitude = 47.3, Longitude = 8.55 });
+                db.SaveChanges();
+                db.GetObjectScope().Database.Dispose();
+            }
+            DatabaseService.RecreateThreadContext();
+            EntryAssembly.Ensure();
+            var aircraft = new Aircraft();
+            aircraft.Systems = new AircraftSystemsStatus(aircraft.ParentFlight) { Nav1 = 113.9 };
+            aircraft.FlightData.DateTimeLocation.Location = new GeoLocation(52.2, 4.8, 0);
+            // The avionics are on before the flight comes: switching them on searches the frequencies tuned until then.
+            var radioStack = new RadioStackViewModel(null, null, null) { CircuitAvionicsOn = true, RadioStackControlsFlight = true };
+            try
+            {
+                Messenger.Default.Send(new FlightChangedMessage(null, aircraft.ParentFlight));
+                Assert.True(SpinWait.SpinUntil(() => radioStack.Vor1 is Vor vor && vor.IcaoId == "SPL", 5000));
+
+                var map = (MapViewModel)FormatterServices.GetUninitializedObject(typeof(MapViewModel));
+                typeof(MapViewModel).GetField("selectedFlight", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(map, aircraft.ParentFlight);
+                map.MapClickLocation = new Location(47.4, 8.5);
+                map.MoveFlightToHereCommand.Execute(null);
+                Assert.True(SpinWait.SpinUntil(() => ((Vor)radioStack.Vor1).IcaoId == "ZRH", 5000));
+            }
+            finally
+            {
+                Messenger.Default.Unregister(radioStack);
+            }
         }
 
         private static IList<object> Request(IMapItemsVirtualizationSource source, uint minZoom)
