@@ -70,7 +70,16 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 
 		private void SetCustomFilter()
 		{
-			// A new descriptor is added on every call; any earlier descriptor is not removed here.
+			// A new descriptor is added on every call; any earlier descriptor is removed first.
+			if (_customFilterDescriptor != null)
+			{
+				QueryableCollectionView oldView = gridView.ItemsSource as QueryableCollectionView;
+				if (oldView != null)
+				{
+					oldView.FilterDescriptors.Remove(_customFilterDescriptor);
+				}
+				gridView.FilterDescriptors.Remove(_customFilterDescriptor);
+			}
 			_customFilterDescriptor = new CustomFilterDescriptor(this.gridView.Columns.OfType<GridViewColumn>());
 
 			// When the items source is a QueryableCollectionView, the filter must go on that view,
