@@ -165,9 +165,13 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 		protected void OnDragOver(object sender, DragEventArgs e)
 		{
 			Airport draggedItem = DragDropPayloadManager.GetDataFromObject(e.Data, "DraggedData") as Airport;
-			// Assumes every drag over this element carries DropIndicationDetailsViewModel; without
-			// it the next line throws.
+			// Drags that carry no DropIndicationDetailsViewModel cannot be dropped here.
 			DropIndicationDetailsViewModel dropDetails = DragDropPayloadManager.GetDataFromObject(e.Data, "DropDetails") as DropIndicationDetailsViewModel;
+			if (dropDetails == null)
+			{
+				e.Effects = DragDropEffects.None;
+				return;
+			}
 			dropDetails.CurrentDraggedOverItem = this.AssociatedObject;
 			dropDetails.CurrentDropPosition = DropPosition.Inside;
 			if (draggedItem == null)
@@ -194,6 +198,10 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 				e.Effects = DragDropEffects.None;
 			}
 			DropIndicationDetailsViewModel dropDetails = DragDropPayloadManager.GetDataFromObject(e.Data, "DropDetails") as DropIndicationDetailsViewModel;
+			if (dropDetails == null)
+			{
+				return;
+			}
 			// Clears the drop hint so it does not stay on screen after the pointer leaves.
 			dropDetails.CurrentDraggedOverItem = null;
 			dropDetails.CurrentDropPosition = DropPosition.Undefined;
