@@ -152,9 +152,13 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 		protected void OnDragOver(object sender, DragEventArgs e)
 		{
 			ILocation draggedItem = DragDropPayloadManager.GetDataFromObject(e.Data, "DraggedData") as ILocation;
-			// Drop details are required on every drag over this element; the next line throws
-			// without them.
+			// Drags that carry no DropIndicationDetailsViewModel cannot be dropped here.
 			DropIndicationDetailsViewModel dropDetails = DragDropPayloadManager.GetDataFromObject(e.Data, "DropDetails") as DropIndicationDetailsViewModel;
+			if (dropDetails == null)
+			{
+				e.Effects = DragDropEffects.None;
+				return;
+			}
 			dropDetails.CurrentDraggedOverItem = this.AssociatedObject;
 			dropDetails.CurrentDropPosition = DropPosition.Inside;
 			// Uses the same rule as OnDrop so the hint never offers a drop that would be refused.
@@ -182,10 +186,13 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 			}
 			DropIndicationDetailsViewModel dropDetails = DragDropPayloadManager.GetDataFromObject(e.Data, "DropDetails") as DropIndicationDetailsViewModel;
 			// Resets the hint so it does not stay on screen after the pointer leaves.
-			dropDetails.CurrentDraggedOverItem = null;
-			dropDetails.CurrentDropPosition = DropPosition.Undefined;
-			dropDetails.CanDrop = false;
-			dropDetails.DropText = string.Empty;
+			if (dropDetails != null)
+			{
+				dropDetails.CurrentDraggedOverItem = null;
+				dropDetails.CurrentDropPosition = DropPosition.Undefined;
+				dropDetails.CanDrop = false;
+				dropDetails.DropText = string.Empty;
+			}
 			e.Handled = true;
 		}
 	}
