@@ -175,9 +175,13 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
         protected void OnDragOver(object sender, DragEventArgs e)
         {
             var data = DragDropPayloadManager.GetDataFromObject(e.Data, "DraggedData");
-            // A missing or different details object makes this null, and the next line throws.
-            // Every drag over the map must carry a DropIndicationDetailsViewModel.
+            // A missing or different details object makes this null, and the drop is refused.
             DropIndicationDetailsViewModel detailsData = DragDropPayloadManager.GetDataFromObject(e.Data, "DropDetails") as DropIndicationDetailsViewModel;
+            if (detailsData == null)
+            {
+                e.Effects = DragDropEffects.None;
+                return;
+            }
 
             detailsData.CurrentDraggedOverItem = this.AssociatedObject;
             detailsData.CurrentDropPosition = DropPosition.Inside;
@@ -209,6 +213,8 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
                 e.Effects = DragDropEffects.None;
 
             DropIndicationDetailsViewModel detailsData = DragDropPayloadManager.GetDataFromObject(e.Data, "DropDetails") as DropIndicationDetailsViewModel;
+            if (detailsData == null)
+                return;
 
             // This resets the shared drop indicator so that no stale target or hint remains after
             // the cursor leaves the map.
