@@ -52,7 +52,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
                         waypoint.ParentFlightPlan.RefreshElevationPointsNeeded = true;
                         waypoint.ParentFlightPlan.CalculateRoute();
                     }
-                    else
+                    else if (stopwatch.IsRunning)
                     {
                         // We're not dragging, restore backup
                         waypoint.Location = waypoint.LocationBackup.Clone();
