@@ -2,7 +2,7 @@ using GalaSoft.MvvmLight.Messaging;
 using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.Model;
 using DorneZa.SimLauncherX.ViewModel;
-using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
 using Telerik.Windows.DragDrop;
@@ -32,10 +32,10 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
         }
 
         /// <summary>
-        /// Static and never pruned: entries stay for every element ever enabled, and the dictionary
-        /// keeps those elements reachable.
+        /// Static, with elements held weakly: an entry lives only as long as its element is
+        /// otherwise reachable.
         /// </summary>
-        private static Dictionary<FrameworkElement, NdbDragDropBehavior> instances = new Dictionary<FrameworkElement, NdbDragDropBehavior>();
+        private static ConditionalWeakTable<FrameworkElement, NdbDragDropBehavior> instances = new ConditionalWeakTable<FrameworkElement, NdbDragDropBehavior>();
 
         public static bool GetIsEnabled(DependencyObject obj)
         {
@@ -69,13 +69,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 
         private static NdbDragDropBehavior GetAttachedBehavior(FrameworkElement control)
         {
-            if (!instances.ContainsKey(control))
-            {
-                instances[control] = new NdbDragDropBehavior();
-                instances[control].AssociatedObject = control;
-            }
-
-            return instances[control];
+            return instances.GetValue(control, c => new NdbDragDropBehavior { AssociatedObject = c });
         }
 
         /// <summary>
