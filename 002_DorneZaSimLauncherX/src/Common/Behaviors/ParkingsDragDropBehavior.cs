@@ -89,10 +89,18 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
             this.SubscribeToDragDropEvents();
             // A value the class only stores here and never reads itself.
             this.GridViewRowHeight = 25.5;
-            // Row handlers are added here but never removed by CleanUp, so rows keep their drag
-            // handlers after disabling.
+            // Row handlers are added here and removed by CleanUp.
+            this.associatedObject.RowLoaded -= AssociatedObjectRowLoaded;
+            this.associatedObject.RowUnloaded -= AssociatedObjectRowUnloaded;
             this.associatedObject.RowLoaded += AssociatedObjectRowLoaded;
             this.associatedObject.RowUnloaded += AssociatedObjectRowUnloaded;
+
+            // Rows already loaded before a re-enable get their drag-start handler back.
+            foreach (GridViewRow row in this.associatedObject.ChildrenOfType<GridViewRow>())
+            {
+                DragDropManager.RemoveDragInitializeHandler(row, this.OnRowDragInitialize);
+                DragDropManager.AddDragInitializeHandler(row, this.OnRowDragInitialize);
+            }
         }
 
         void AssociatedObjectRowUnloaded(object sender, RowUnloadedEventArgs e)
@@ -177,6 +185,12 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
         protected virtual void CleanUp()
         {
             UnsubscribeFromDragDropEvents();
+            this.associatedObject.RowLoaded -= AssociatedObjectRowLoaded;
+            this.associatedObject.RowUnloaded -= AssociatedObjectRowUnloaded;
+            foreach (GridViewRow row in this.associatedObject.ChildrenOfType<GridViewRow>())
+            {
+                DragDropManager.RemoveDragInitializeHandler(row, this.OnRowDragInitialize);
+            }
         }
 
         void SubscribeToDragDropEvents()
