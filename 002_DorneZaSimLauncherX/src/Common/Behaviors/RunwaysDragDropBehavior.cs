@@ -103,10 +103,17 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 
 
 
-            // Unlike the drag handlers, these row events are added on every enable and never
-            // removed by CleanUp, so enabling twice runs each row handler twice.
+            // These row events are added on every enable, so enabling twice without a CleanUp
+            // in between runs each row handler twice.
             this.associatedObject.RowLoaded += AssociatedObjectRowLoaded;
             this.associatedObject.RowUnloaded += AssociatedObjectRowUnloaded;
+
+            // Rows already loaded before a re-enable get their drag-start handler back.
+            foreach (var row in this.associatedObject.ChildrenOfType<GridViewRow>())
+            {
+                DragDropManager.RemoveDragInitializeHandler(row, OnRowDragInitialize);
+                DragDropManager.AddDragInitializeHandler(row, OnRowDragInitialize);
+            }
         }
 
         private void AssociatedObjectRowUnloaded(object sender, RowUnloadedEventArgs e)
@@ -195,12 +202,21 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
         }
 
         /// <summary>
-        /// Detaches only the grid-level handlers; the row handlers and this instance's dictionary
-        /// entry remain.
+        /// Detaches the grid-level and row handlers; this instance's dictionary entry remains.
         /// </summary>
         protected virtual void CleanUp()
         {
             this.UnsubscribeFromDragDropEvents();
+
+            this.associatedObject.RowLoaded -= AssociatedObjectRowLoaded;
+            this.associatedObject.RowUnloaded -= AssociatedObjectRowUnloaded;
+
+            foreach (var row in this.associatedObject.ChildrenOfType<GridViewRow>())
+            {
+                DragDropManager.RemoveDragInitializeHandler(row, OnRowDragInitialize);
+                DragDropManager.RemoveDragOverHandler(row, OnRowDragOver);
+                DragDropManager.RemoveDropHandler(row, OnRowDrop);
+            }
         }
 
         private void SubscribeToDragDropEvents()
