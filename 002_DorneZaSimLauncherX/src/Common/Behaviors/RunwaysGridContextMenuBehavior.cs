@@ -270,6 +270,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
                     }
                     else
                     {
+                        if (i < 7) item.Visibility = Visibility.Visible;
                         switch (i)
                         {
                             case 1:
