@@ -10,6 +10,7 @@ using System.Windows.Controls;
 using Telerik.Windows.Controls.GridView;
 using System.Windows.Interactivity;
 using System.Diagnostics;
+using System.IO;
 using Telerik.Windows;
 using Telerik.Windows.Controls;
 using GalaSoft.MvvmLight.Messaging;
@@ -241,7 +242,17 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
             {
                 return this.openInExplorerCommand
                     ?? (this.openInExplorerCommand = new RelayCommand(
-                        () => Process.Start(layer.Folder),
+                        () =>
+                        {
+                            // Shows an alert instead of starting a process on a folder that does
+                            // not exist.
+                            if (!Directory.Exists(layer.Folder))
+                            {
+                                AlertDialog.Alert(string.Format("Cannot find folder {0}", layer.Folder));
+                                return;
+                            }
+                            Process.Start(layer.Folder);
+                        },
                         ()=> sceneryCfgFile != null && layer != null));
             }
         }
