@@ -15,8 +15,13 @@ namespace DorneZa.SimLauncherX.Common
         {
             var hours = Math.Floor((double)value);
             // The minutes are rounded. For example, 1.5 becomes "01:30". A fraction of 59.5
-            // minutes or more rounds up to "60", as in 1.999, which gives "01:60".
+            // minutes or more carries into the hour, as in 1.999, which gives "02:00".
             var minutes = Math.Round(((double)value - hours) * 60);
+            if (minutes >= 60)
+            {
+                hours += 1;
+                minutes -= 60;
+            }
             return $"{hours:00}:{minutes:00}";
         }
 
