@@ -5,7 +5,7 @@ namespace DorneZa.SimLauncherX.Common.MapProviders
 {
     public class OpenWeatherMapPrecipitationTileSource : TiledMapSource
     {
-        private string tileUriFormat = "http://tile.openweathermap.org/map/precipitation/{z}/{x}/{y}.png\r\n";
+        private string tileUriFormat = "http://tile.openweathermap.org/map/precipitation/{z}/{x}/{y}.png";
 
         /// <summary>
         /// Zoom levels run from 1 to 20 and tiles are 256 by 256 pixels. Tile caching is turned
