@@ -16,11 +16,10 @@ namespace DorneZa.SimLauncherX.Common
   {
     private static Logger logger = LogManager.GetCurrentClassLogger();
     /// <summary>
-    /// SetErrors and ClearErrors take different locks, so one can change the dictionary while the
-    /// other runs, and reads in GetErrors take no lock at all.
+    /// SetErrors, ClearErrors and the reads in GetErrors and HasErrors all take sync1, so the
+    /// dictionary is never changed while another of them runs.
     /// </summary>
     private object sync1 = new object();
-    private object sync2 = new object();
 
     /// <summary>
     /// Error container
@@ -36,33 +35,36 @@ namespace DorneZa.SimLauncherX.Common
     {
       List<string> propertyErrors = new List<string>();
 
-      // A null or empty name asks for object-level errors, so all messages are flattened as
-      // "Property: message".
-      if (String.IsNullOrEmpty(propertyName))
+      lock (sync1)
       {
-        if (this.HasErrors)
+        // A null or empty name asks for object-level errors, so all messages are flattened as
+        // "Property: message".
+        if (String.IsNullOrEmpty(propertyName))
         {
-          foreach (var propertyErrorList in emb)
+          if (this.HasErrors)
           {
-            foreach (var message in propertyErrorList.Value)
+            foreach (var propertyErrorList in emb)
             {
-              propertyErrors.Add(propertyErrorList.Key + ": " + message);
+              foreach (var message in propertyErrorList.Value)
+              {
+                propertyErrors.Add(propertyErrorList.Key + ": " + message);
+              }
             }
           }
+
+          return propertyErrors;
         }
 
-        return propertyErrors;
-      }
-
-      if (emb.ContainsKey(propertyName))
-      {
-        // The stored list itself is returned, so a caller that changes it changes the tracked
-        // errors too.
-        return emb[propertyName];
-      }
-      else
-      {
-        return propertyErrors;
+        if (emb.ContainsKey(propertyName))
+        {
+          // The stored list itself is returned, so a caller that changes it changes the tracked
+          // errors too.
+          return emb[propertyName];
+        }
+        else
+        {
+          return propertyErrors;
+        }
       }
     }
 
@@ -86,7 +88,10 @@ namespace DorneZa.SimLauncherX.Common
     {
       get
       {
-        return emb.Any();
+        lock (sync1)
+        {
+          return emb.Any();
+        }
       }
     }
 
@@ -146,7 +151,7 @@ namespace DorneZa.SimLauncherX.Common
     {
       try
       {
-        lock (sync2)
+        lock (sync1)
         {
           // A blank name clears every property, and the event then goes out with that same blank
           // name, which tells bindings the whole object changed.
