@@ -555,7 +555,8 @@ namespace DorneZa.SimLauncherX.Common
                             var p = lines[1].DeSerializeFromString<SimProcess>() as SimProcess;
                             if (p != null)
                             {
-                                // GpuLoad and Responding are not copied from the remote sample.
+                                GpuLoad = p.gpuLoad;
+                                Responding = p.responding;
                                 GpuMemoryLoad = p.gpuMemoryLoad;
                                 PeakVirtualMemory = p.peakVirtualMemory;
                                 VirtualMemory = p.virtualMemory;
