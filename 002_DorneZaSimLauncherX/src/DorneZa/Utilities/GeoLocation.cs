@@ -364,7 +364,7 @@ namespace DorneZa.Utilities
 
         public string ToDecimalString()
         {
-            return string.Format("{0:F15},{1:F15},{2:F1}", Latitude, Longitude, Altitude);
+            return string.Format(CultureInfo.InvariantCulture, "{0:F15},{1:F15},{2:F1}", Latitude, Longitude, Altitude);
         }
 
         public string ToFlightPlanString()
@@ -641,9 +641,9 @@ namespace DorneZa.Utilities
                 double f2 = Math.Tan(Math.PI / 4 + lat2 / 2);
                 double f3 = Math.Tan(Math.PI / 4 + lat3 / 2);
                 lon3 = ((lon2 - lon1) * Math.Log(f3) + lon1 * Math.Log(f2) - lon2 * Math.Log(f1)) / Math.Log(f2 / f1);
-                // When the latitudes are equal, Log(f2/f1) is 0 and the division gives infinity,
-                // so the plain longitude mean is used instead.
-                if (Double.IsInfinity(lon3))
+                // When the latitudes are equal, Log(f2/f1) is 0 and the division gives infinity
+                // or NaN, so the plain longitude mean is used instead.
+                if (Double.IsInfinity(lon3) || Double.IsNaN(lon3))
                 {
                     lon3 = (lon1 + lon2) / 2;
                 }
