@@ -264,12 +264,14 @@ namespace DorneZa.SimLauncherX
                 }
             });
 
-            // The reset request is consumed here. The flag is cleared so the layout is reset on
-            // this start only.
+            // The reset request is consumed here. The flag is cleared so the layout and the
+            // window size are reset on this start only.
             if (Settings.Default.ResetLayout)
             {
                 resetLayout = true;
                 Settings.Default.ResetLayout = false;
+                Settings.Default.WindowBounds = string.Empty;
+                Settings.Default.WindowState = false;
             }
 
             // Settings from an earlier install are carried over once, then the flag is cleared so

@@ -304,13 +304,17 @@ namespace DorneZa.SimLauncherX
         void OnConfirmResetLayout(object sender, WindowClosedEventArgs e)
         {
             if (e.DialogResult == true)
+            {
+                Settings.Default.ResetLayout = true;
                 Restart(false);
+            }
         }
 
         /// <summary>
         /// If a default layout was stored, the saved layout is removed and the default is loaded in
-        /// place, with no restart. Otherwise the user must confirm a restart. That restart passes
-        /// false, so settings are kept.
+        /// place, with no restart. Otherwise the user must confirm a restart. That restart keeps
+        /// the settings and asks the next start, through ResetLayout, to reset the layout and the
+        /// window size.
         /// </summary>
         void ResetLayout(object sender, RoutedEventArgs e)
         {
