@@ -35,6 +35,7 @@ namespace DorneZa.SimLauncherX
         #region Fields
 
         private readonly ILogger _logger;
+        private bool _restoreDockReady;
 
         #endregion Fields
 
@@ -63,6 +64,17 @@ namespace DorneZa.SimLauncherX
         {
             // Null checks are needed here because layout events can arrive before xMainViewLoaded
             // has assigned MainModel and its view-mode models.
+            if (MainModel == null)
+            {
+                return;
+            }
+
+            if (_restoreDockReady)
+            {
+                MainModel.MainDockIsReady = true;
+                _restoreDockReady = false;
+            }
+
             if (MainModel.MapOnlyModel != null && MainModel.MapOnlyModel.Enable)
             {
                 SaveMapOnlyLayout();
@@ -91,6 +103,12 @@ namespace DorneZa.SimLauncherX
         /// </summary>
         private void xRadDockingLayoutChangeStarted(object sender, EventArgs e)
         {
+            if (MainModel == null)
+            {
+                return;
+            }
+
+            _restoreDockReady = _restoreDockReady || MainModel.MainDockIsReady;
             MainModel.MainDockIsReady = false;
         }
 
