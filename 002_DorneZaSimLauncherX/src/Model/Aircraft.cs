@@ -133,11 +133,11 @@ namespace DorneZa.SimLauncherX.Model
         public Aircraft(Profile profile, string title)
         {
             isSimAircraft = true;
-            // Only spaces and tabs are trimmed, but the untrimmed title is still used for the
-            // lookup below.
+            // Only spaces and tabs are trimmed, and the trimmed title is used for the lookup
+            // below.
             this.title = title.Trim(' ', '\t');
             parentFlight = new Flight(this);
-            variation = LookupVariation(profile, title);
+            variation = LookupVariation(profile, this.title);
             flightData = new FlightData(parentFlight);
             systems = new AircraftSystemsStatus(parentFlight);
             // Engine slots 1 to 8 are always created, whatever the variation's engine count, so
