@@ -1035,17 +1035,16 @@ namespace DorneZa.SimLauncherX.Model
                 return false;
             }
 
-            // Rebuilds the string from both backing fields. The left side comes from
-            // leftWingFolded, not from the parsed string, so it reflects only values set through
-            // LeftWingFolded.
+            // Rebuilds the string from the new right value. The left side comes from the current
+            // string, so it keeps the loaded or previously set left wing state.
             set
             {
-                if (rightWingFolded == value)
+                if (RightWingFolded == value)
                     return;
 
                 RaisePropertyChanging(() => RightWingFolded);
                 rightWingFolded = value;
-                foldingWingsState = (leftWingFolded ? "1," : "0,") + (rightWingFolded ? "1" : "0");
+                foldingWingsState = (LeftWingFolded ? "1," : "0,") + (rightWingFolded ? "1" : "0");
                 RaisePropertyChanged(() => RightWingFolded);
                 parentFlight.IsDirty = true;
             }
@@ -1065,16 +1064,16 @@ namespace DorneZa.SimLauncherX.Model
                 return false;
             }
 
-            // Rebuilds the "left,right" string from both backing fields, in the same way as
-            // RightWingFolded.
+            // Rebuilds the "left,right" string in the same way as RightWingFolded, taking the
+            // right side from the current string.
             set
             {
-                if (leftWingFolded == value)
+                if (LeftWingFolded == value)
                     return;
 
                 RaisePropertyChanging(() => LeftWingFolded);
                 leftWingFolded = value;
-                foldingWingsState = (leftWingFolded ? "1," : "0,") + (rightWingFolded ? "1" : "0");
+                foldingWingsState = (leftWingFolded ? "1," : "0,") + (RightWingFolded ? "1" : "0");
                 RaisePropertyChanged(() => LeftWingFolded);
                 parentFlight.IsDirty = true;
             }
