@@ -391,8 +391,8 @@ namespace DorneZa.SimLauncherX.Model
                             tmpCamera.Title = section.Keys["title"].Trim(new[] { '"', ' ', '\t' });
                             tmpCamera.Guid = section.Keys["guid"].Trim().ToUpper();
                             tmpCamera.InitialZoom = section.Keys["initialzoom"].ToDouble();
-                            tmpCamera.Rotation = section.Keys["InitalXyz"];
-                            tmpCamera.Translation = section.Keys["InitialPbh"];
+                            tmpCamera.Rotation = section.Keys["InitialPbh"];
+                            tmpCamera.Translation = section.Keys["InitialXyz"];
                             this.Cameras.Add(tmpCamera);
                         }
                         catch (Exception e)
@@ -609,9 +609,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(HasEzDokCameraSectionPropertyName);
+                OnPropertyChanging(HasEzDokCameraSectionPropertyName);
                 this.hasEzDokCameraSection = value;
-                RaisePropertyChanged(HasEzDokCameraSectionPropertyName);
+                OnPropertyChanged(HasEzDokCameraSectionPropertyName);
             }
         }
 
