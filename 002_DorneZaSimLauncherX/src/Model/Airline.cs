@@ -120,7 +120,7 @@ namespace DorneZa.SimLauncherX.Model {
         }
 
         public override int GetHashCode () {
-            return base.GetHashCode();
+            return (this.icaoId == null) ? 0 : this.icaoId.GetHashCode();
         }
 
         public override bool Equals (object obj) {
