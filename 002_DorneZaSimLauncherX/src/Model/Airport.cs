@@ -441,7 +441,7 @@ namespace DorneZa.SimLauncherX.Model
           if (publisher.Name != "None") publisher.Airports.Remove(IcaoId.ToLower());
           publisher = value;
           // Add this airport to the new publisher
-          if (publisher.Name != "None")
+          if (publisher != null && publisher.Name != "None")
           {
             publisher.Airports.Add(IcaoId.ToLower());
             // Duplicates are removed and the ids are sorted by replacing the whole collection.
