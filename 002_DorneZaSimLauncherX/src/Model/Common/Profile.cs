@@ -2708,13 +2708,13 @@ namespace DorneZa.SimLauncherX.Model.Common
             if (!string.IsNullOrWhiteSpace(graphicsSettings))
             {
                 isAvailable = !IsRemote || await DorneZa.Utilities.NetworkStringExtensions.IsConnected(graphicsSettings);
-                // This group fills its own error list, but the list is replaced by the flights
-                // group below without being stored.
+                // This group fills its own error list, which is stored under GraphicsSettings
+                // below.
                 if (isAvailable && !File.Exists(graphicsSettings))
                 {
                     errors.Add(string.Format("{0} does not exist", graphicsSettings));
                 }
-                else if (IsRemote && !exeXml.IsRemote())
+                else if (IsRemote && !graphicsSettings.IsRemote())
                 {
                     errors.Add("Simulator on remote machine. graphics settings file must be on remote machine as weel");
                 }
@@ -2723,6 +2723,11 @@ namespace DorneZa.SimLauncherX.Model.Common
                     errors.Add("Simulator on local machine; graphics settings file must be on local machine as well");
                 }
             }
+            if (errors.Any())
+            {
+                HasBasicErrors = true;
+            }
+            SetErrors(GraphicsSettingsPropertyName, errors);
 
 
             // Validate flights location
