@@ -100,8 +100,9 @@ namespace DorneZa.SimLauncherX.Model.Common
 
         public GeoLocation Location
         {
-            // Built lazily from latitude and longitude when no location has been assigned.
-            get { return location ?? (location = new GeoLocation(latitude, longitude)); }
+            // Built lazily from latitude and longitude when no location has been assigned or the
+            // coordinates have changed since it was built.
+            get { return (location != null && location.Latitude == latitude && location.Longitude == longitude) ? location : (location = new GeoLocation(latitude, longitude)); }
 
             set
             {
