@@ -310,9 +310,10 @@ namespace DorneZa.SimLauncherX.Model
                 if (value == 0 || this.engineRpmPercentage == 0)
                 {
                     // engine turned on or off
+                    bool started = this.engineRpmPercentage == 0;
                     DispatcherHelper.CheckBeginInvokeOnUI(
                         () =>
-                        Messenger.Default.Send(new EngineStartedMessage(this, this.engineRpmPercentage == 0)));
+                        Messenger.Default.Send(new EngineStartedMessage(this, started)));
                 }
 
                 this.engineRpmPercentage = value;
