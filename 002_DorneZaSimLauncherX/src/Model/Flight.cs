@@ -318,12 +318,8 @@ namespace DorneZa.SimLauncherX.Model {
 		/// <returns>True, it succeeds otherwise false.</returns>
 		public bool Save(bool resetIsDirty = true)
 		{
-			// The dirty flag is cleared before the write is tried, so a failed save still leaves
-			// the flight marked clean.
-			if(resetIsDirty)
-			{
-                this.IsDirty = false;
-            }
+			// The dirty flag is cleared only after the write succeeds, so a failed save leaves
+			// the flight marked dirty.
 			try
 			{
 				// The existing file is reopened and the values are written into it, so keys this
@@ -344,7 +340,7 @@ namespace DorneZa.SimLauncherX.Model {
 				}
 				else
 				{
-					isdata.Write("Main", DescriptionPropertyName, this.description.Trim());
+					isdata.Write("Main", DescriptionPropertyName, this.description.Trim().Replace("\r\n", "\n").Replace("\n", "\\n"));
 				}
 				isdata.Write("Main", "FlightVersion", this.flightVersion);
 
@@ -410,12 +406,16 @@ namespace DorneZa.SimLauncherX.Model {
 					}
 					this.AircraftChanged = false;
 				}
+				if(resetIsDirty)
+				{
+					this.IsDirty = false;
+				}
 				return true;
 			}
 			catch(Exception ex)
 			{
 				// Any exception during the save is logged and turned into false. The dirty flag
-				// stays cleared if it was reset above.
+				// is left as it was.
 				logger.Error(string.Format("Unable to save {0}", this.fileName), ex);
 				return false;
 			}
