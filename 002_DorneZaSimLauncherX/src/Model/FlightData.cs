@@ -251,7 +251,7 @@ namespace DorneZa.SimLauncherX.Model
                         if ( MathExt.CosD(this.pitch) != 0 && MathExt.CosD(this.bank) != 0 ) // pitch, not 90 or -90?
                         {
                             this.YVelBodyAxis += delta * MathExt.SinD(this.pitch) *
-                                MathExt.CosD(this.bank) / FeetPerMinuteToKnots / MathExt.CosD(this.pitch) * MathExt.CosD(this.bank);
+                                MathExt.CosD(this.bank) / FeetPerMinuteToKnots / (MathExt.CosD(this.pitch) * MathExt.CosD(this.bank));
                         }
                         else
                         {
@@ -730,12 +730,12 @@ namespace DorneZa.SimLauncherX.Model
                         this.IndicatedAirspeedFlight += delta * Math.Sqrt( (this.GetRho( this.dateTimeLocation.AltitudeInFeet ) / this.GetRho( 0 )) );
                         this.settingBank = false;
                     }
-                    // Unlike the copies in the other setters, this formula uses CosD and SinD of
-                    // bank in the second term.
+                    // The new bank is stored before the derived speeds are rebuilt. Like the
+                    // copies in the other setters, this formula uses pitch in the second term.
+                    bank = value;
                     this.GroundSpeed = Math.Sqrt( Math.Pow( (this.xVelBodyAxis * MathExt.CosD(this.bank)) - (this.yVelBodyAxis * FeetPerMinuteToKnots * MathExt.SinD(this.bank)), 2 ) +
-                                                  Math.Pow( (this.zVelBodyAxis * MathExt.CosD(this.bank)) + (this.yVelBodyAxis * FeetPerMinuteToKnots * MathExt.SinD(this.bank)), 2 ) );
-                    // This evaluates with the old bank, because the field is assigned only after
-                    // this block.
+                                                  Math.Pow( (this.zVelBodyAxis * MathExt.CosD(this.pitch)) + (this.yVelBodyAxis * FeetPerMinuteToKnots * MathExt.SinD(this.pitch)), 2 ) );
+                    // This evaluates with the new bank, which was stored above.
                     this.DeltaHeadingRate = Math.Round( this.groundSpeed, 1 ) == 0 ? 0 : 
                         (Math.Round(MathExt.CosD(this.bank), 1) == 0 ? 861.7 :
                                                                        -7.776e+7 * MathExt.TanD(this.bank) * (9.806 - 0.026 * MathExt.CosD(this.dateTimeLocation.Latitude * 2 * Math.PI / 180)) / (11636.459188896593 * this.groundSpeed));
