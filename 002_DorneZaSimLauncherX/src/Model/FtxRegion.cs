@@ -41,13 +41,14 @@ namespace DorneZa.SimLauncherX.Model
             set
             {
                 RaisePropertyChanging(RegionPropertyName);
+                RaisePropertyChanging(ThumbnailPropertyName);
                 region = value;
 
                 switch (region)
                 {
                     case FtxRegionValues.None:
-                        // The backing field is written directly, so no Thumbnail change event is
-                        // raised; only the Region event fires.
+                        // The backing field is written directly; the Thumbnail change events are
+                        // raised together with the Region ones.
                         thumbnail = "/Resources/Images/Large/off.png";
                         break;
                     case FtxRegionValues.DoNotChange:
@@ -71,6 +72,7 @@ namespace DorneZa.SimLauncherX.Model
                 }
 
                 RaisePropertyChanged( RegionPropertyName);
+                RaisePropertyChanged( ThumbnailPropertyName);
             }
         }
         #endregion
