@@ -62,9 +62,9 @@ namespace DorneZa.SimLauncherX.Model
 					return;
 				}
 				
-                RaisePropertyChanging(FuelTypePropertyName);
+                OnPropertyChanging(FuelTypePropertyName);
 				this.fuelType = value;
-				RaisePropertyChanged(FuelTypePropertyName);
+				OnPropertyChanged(FuelTypePropertyName);
 			}
 		}
 
@@ -142,7 +142,7 @@ namespace DorneZa.SimLauncherX.Model
 					return;
 				}
 				
-                RaisePropertyChanging(PercentageFullPropertyName);
+                OnPropertyChanging(PercentageFullPropertyName);
 				changingPercentageFull = true;
 				this.percentageFull = value;
 				// Percent is of UsableCapacity only; UnusableCapacity is not counted. Example:
@@ -150,7 +150,7 @@ namespace DorneZa.SimLauncherX.Model
 				// values above 100 or below 0 flow through the whole chain unchanged.
 				this.FuelInGallons = percentageFull * UsableCapacity / 100; 
 				changingPercentageFull = false;
-				RaisePropertyChanged(PercentageFullPropertyName);
+				OnPropertyChanged(PercentageFullPropertyName);
 				
 			}
 		}
@@ -178,13 +178,13 @@ namespace DorneZa.SimLauncherX.Model
 					return;
 				}
 				
-                RaisePropertyChanging(FuelInGallonsPropertyName);
+                OnPropertyChanging(FuelInGallonsPropertyName);
 				changingFuelInGallons = true;
 				this.fuelInGallons = value;
 				// Example: 20 gal * 3.78541 = 75.7082 L.
 				this.FuelInLiters = fuelInGallons * LitersPerGallon;
 				changingFuelInGallons = false;
-				RaisePropertyChanged(FuelInGallonsPropertyName);
+				OnPropertyChanged(FuelInGallonsPropertyName);
 
 				
 			}
@@ -211,7 +211,7 @@ namespace DorneZa.SimLauncherX.Model
 					return;
 				}
 				
-                RaisePropertyChanging(FuelInLitersPropertyName);
+                OnPropertyChanging(FuelInLitersPropertyName);
 				changingFuelInLiters = true;
 				this.fuelInLiters = value;
 				// Litres go back to gallons before the per-gallon weight of the fuel type is
@@ -220,7 +220,7 @@ namespace DorneZa.SimLauncherX.Model
 				// this call.
 				this.FuelInPounds = fuelInLiters / LitersPerGallon * (fuelType == FuelTypes.AvGas ? AvGasPoundsPerGallon : JetAPoundsPerGallon);
 				changingFuelInLiters = false;
-				RaisePropertyChanged(FuelInLitersPropertyName);
+				OnPropertyChanged(FuelInLitersPropertyName);
 
 				
 			}
@@ -247,13 +247,13 @@ namespace DorneZa.SimLauncherX.Model
 					return;
 				}
 				
-                RaisePropertyChanging(FuelinPoundsPropertyName);
+                OnPropertyChanging(FuelinPoundsPropertyName);
 				changingFuelInPounds = true;
 				this.fuelInPounds = value;
 				// Example: 120.4 lb * 0.453592 = 54.6125 kg.
 				this.FuelInKilograms = fuelInPounds * KilogramsPerPound;
 				changingFuelInPounds = false;
-				RaisePropertyChanged(FuelinPoundsPropertyName);
+				OnPropertyChanged(FuelinPoundsPropertyName);
 
 				
 			}
@@ -280,7 +280,7 @@ namespace DorneZa.SimLauncherX.Model
 					return;
 				}
 				
-                RaisePropertyChanging(FuelInKilogramsPropertyName);
+                OnPropertyChanging(FuelInKilogramsPropertyName);
 				changingFuelInKilograms = true;
 				this.fuelInKilograms = value;
 				// Closes the ring by turning kilograms back into percent of usable capacity, using
@@ -291,7 +291,7 @@ namespace DorneZa.SimLauncherX.Model
 				// setter's own flag drops the pounds setter's write back to kilograms.
 				this.PercentageFull = 100 * fuelInKilograms / (KilogramsPerPound * (fuelType == FuelTypes.AvGas ? AvGasPoundsPerGallon : JetAPoundsPerGallon) * UsableCapacity);
 				changingFuelInKilograms = false;
-				RaisePropertyChanged(FuelInKilogramsPropertyName);
+				OnPropertyChanged(FuelInKilogramsPropertyName);
 
 				
 			}
