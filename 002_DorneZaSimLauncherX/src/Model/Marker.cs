@@ -353,7 +353,9 @@ namespace DorneZa.SimLauncherX.Model
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            // Equals accepts either of two independent rules, so only a hash shared by every
+            // marker stays consistent with it.
+            return 0;
         }
 
         /// <summary>
