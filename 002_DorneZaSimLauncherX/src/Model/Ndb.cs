@@ -399,7 +399,14 @@ namespace DorneZa.SimLauncherX.Model
 
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            unchecked
+            {
+                int hash = 17;
+                hash = hash * 23 + (IcaoId != null ? IcaoId.GetHashCode() : 0);
+                hash = hash * 23 + (Name != null ? Name.GetHashCode() : 0);
+                hash = hash * 23 + (Region != null ? Region.GetHashCode() : 0);
+                return hash;
+            }
         }
 
         public override bool Equals(object obj)
