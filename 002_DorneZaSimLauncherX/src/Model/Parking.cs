@@ -316,7 +316,7 @@ namespace DorneZa.SimLauncherX.Model
 
 		public override int GetHashCode()
 		{
-			return (base.GetHashCode());
+			return unchecked(((AirportId?.GetHashCode() ?? 0) * 397 ^ (Name?.GetHashCode() ?? 0)) * 397 ^ Number);
 		}
 
 		/// <summary>
