@@ -231,7 +231,7 @@ namespace DorneZa.SimLauncherX.Model
         if (loadInPounds == value || changingLoadInPounds)
           return;
 
-        RaisePropertyChanging(LoadInPoundsPropertyName);
+        OnPropertyChanging(LoadInPoundsPropertyName);
         changingLoadInPounds = true;
         
         loadInPounds = value;
@@ -239,7 +239,7 @@ namespace DorneZa.SimLauncherX.Model
         LoadInKilograms = value * 0.453592;
 
         changingLoadInPounds = false;
-        RaisePropertyChanged(LoadInPoundsPropertyName);
+        OnPropertyChanged(LoadInPoundsPropertyName);
       }
     }
 
@@ -264,14 +264,14 @@ namespace DorneZa.SimLauncherX.Model
         if (loadInKilograms == value || changingLoadInKilograms)
           return;
 
-        RaisePropertyChanging(LoadInKilogramsPropertyName);
+        OnPropertyChanging(LoadInKilogramsPropertyName);
         changingLoadInKilograms = true;
 
         loadInKilograms = value;
          LoadInPounds = value / 0.453592;
 
         changingLoadInKilograms = false;
-        RaisePropertyChanged(LoadInKilogramsPropertyName);
+        OnPropertyChanged(LoadInKilogramsPropertyName);
       }
     }
 
