@@ -84,63 +84,35 @@ namespace DorneZa.SimLauncherX.Model
                     }
                     logger.Trace("Processing scenery layer: {0}", layer.SectionName);
 
-                    // An exclusion only affects layers already processed (indices 0 to index - 1),
-                    // which are those below this one in priority. It never removes this layer's
-                    // own data or data from layers above it. Failures are queued and rethrown as
-                    // one AggregateException once the layer is done.
+                    // An exclusion only affects what the layers already processed (indices 0 to
+                    // index - 1), which are those below this one in priority, added to the merged
+                    // lists: this layer is merged below. It never removes this layer's own data or
+                    // data from layers above it. Failures are queued and rethrown as one
+                    // AggregateException once the layer is done.
                     if (!string.IsNullOrWhiteSpace(layer.Exclude))
                     {
-                        Parallel.For(0, index, j =>
+                        try
                         {
-                            try
+                            if (layer.ExcludeAirports)
                             {
-                                var deleteLayer = layers[j];
-                                if (layer.ExcludeAirports)
-                                {
-                                    foreach (var item in deleteLayer.Airports)
-                                    {
-                                        if (layer.ExcludeArea.Contains(new Location(item.Latitude, item.Longitude)))
-                                        {
-                                            airports.Remove(item);
-                                        }
-                                    }
-                                }
-
-                                if (layer.ExcludeVors)
-                                {
-                                    foreach (var item in Vors)
-                                    {
-                                        if (layer.ExcludeArea.Contains(new Location(item.Latitude, item.Longitude)))
-                                        {
-                                            vors.Remove(item);
-                                        }
-                                    }
-
-                                    foreach (var item in deleteLayer.Ilss)
-                                    {
-                                        if (layer.ExcludeArea.Contains(new Location(item.Latitude, item.Longitude)))
-                                        {
-                                            ilss.Remove(item);
-                                        }
-                                    }
-                                }
-
-                                if (layer.ExcludeNdbs)
-                                {
-                                    foreach (var item in deleteLayer.Ndbs)
-                                    {
-                                        if (layer.ExcludeArea.Contains(new Location(item.Latitude, item.Longitude)))
-                                        {
-                                            ndbs.Remove(item);
-                                        }
-                                    }
-                                }
+                                airports.RemoveAll(item => layer.ExcludeArea.Contains(new Location(item.Latitude, item.Longitude)));
                             }
-                            catch (Exception ex)
+
+                            if (layer.ExcludeVors)
                             {
-                                exceptions.Enqueue(ex);
+                                vors.RemoveAll(item => layer.ExcludeArea.Contains(new Location(item.Latitude, item.Longitude)));
+                                ilss.RemoveAll(item => layer.ExcludeArea.Contains(new Location(item.Latitude, item.Longitude)));
                             }
-                        });
+
+                            if (layer.ExcludeNdbs)
+                            {
+                                ndbs.RemoveAll(item => layer.ExcludeArea.Contains(new Location(item.Latitude, item.Longitude)));
+                            }
+                        }
+                        catch (Exception ex)
+                        {
+                            exceptions.Enqueue(ex);
+                        }
                     }
 
                     foreach (var item in layer.Airports)
@@ -993,7 +965,7 @@ namespace DorneZa.SimLauncherX.Model
                 layer.SectionName = string.Format("Area.{0:000}", sectionNumber);
                 layer.SectionNumber = sectionNumber;
                 // Title is the last path segment, so "addon scenery\foo" gives "foo".
-                layer.Title = path.Substring(path.LastIndexOf('\\')).Trim('\\');
+                layer.Title = path.Substring(path.LastIndexOf('\\') + 1).Trim('\\');
                 layer.Folder = folder;
                 layer.Path = path;
                 layer.LocalPath = path;
