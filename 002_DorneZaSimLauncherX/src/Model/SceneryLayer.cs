@@ -506,7 +506,8 @@ namespace DorneZa.SimLauncherX.Model
             // Copy original key data from the source file
             if (section != null)
                 foreach (KeyData k in section.Keys)
-                    iniData.Write<string>(sectionName, k.KeyName, k.Value);
+                    if (!string.Equals(k.KeyName, "local", StringComparison.OrdinalIgnoreCase) && !string.Equals(k.KeyName, "remote", StringComparison.OrdinalIgnoreCase))
+                        iniData.Write<string>(sectionName, k.KeyName, k.Value);
 
             iniData.Write<string>(sectionName, "title", title);
             if (IsGeneralLayer)
