@@ -286,7 +286,7 @@ namespace DorneZa.SimLauncherX.Model.Services
                     }
                     threadContext.Dispose();
                 }
-                threadContext = new ThreadLocal<SimLauncherDatabase>(() => new SimLauncherDatabase());
+                threadContext = new ThreadLocal<SimLauncherDatabase>(() => new SimLauncherDatabase(), true);
                 GC.Collect();
             }
         }
@@ -306,7 +306,7 @@ namespace DorneZa.SimLauncherX.Model.Services
             {
                 if (threadContext == null || threadContext.Value == null)
                 {
-                    threadContext = new ThreadLocal<SimLauncherDatabase>(() => new SimLauncherDatabase());
+                    threadContext = new ThreadLocal<SimLauncherDatabase>(() => new SimLauncherDatabase(), true);
                 }
 
                 return threadContext.Value;
@@ -554,6 +554,7 @@ namespace DorneZa.SimLauncherX.Model.Services
                 // written.
                 if (!CheckEmptyDatabase(airportCount))
                 {
+                    DatabaseReady = false;
                     return;
                 }
                 Progress ap = new Progress(airportCount, "Saving {0} airports");
@@ -938,8 +939,8 @@ namespace DorneZa.SimLauncherX.Model.Services
                                 // Guids are stored trimmed and in upper case.
                                 camera.Guid = camera.Guid.Trim().ToUpper();
                                 camera.InitialZoom = section.Keys["initialzoom"].ToDouble();
-                                camera.Rotation = section.Keys["InitalXyz"];
-                                camera.Translation = section.Keys["InitialPbh"];
+                                camera.Rotation = section.Keys["InitialPbh"];
+                                camera.Translation = section.Keys["InitialXyz"];
                                 dbContext.Add(camera);
                             }
                         }
