@@ -30,7 +30,7 @@ namespace DorneZa.SimLauncherX.Model.Services
         {
             await Task.Run( () =>
                 {
-                    ObservableCollection<FlightPlan> flightPlans = new ObservableCollection<FlightPlan>();
+                    flightPlans = new ObservableCollection<FlightPlan>();
                     for (int i = 0; i < 10; i += 1)
                     {
                         FlightPlan flightPlan = new FlightPlan();
@@ -51,7 +51,7 @@ namespace DorneZa.SimLauncherX.Model.Services
         /// </summary>
         public DesignFlightPlanService()
         {
-            ObservableCollection<FlightPlan> flightPlans = new ObservableCollection<FlightPlan>();
+            flightPlans = new ObservableCollection<FlightPlan>();
             for (int i = 0; i < 10; i += 1)
             {
                 FlightPlan flightPlan = new FlightPlan();
