@@ -127,11 +127,12 @@ namespace DorneZa.SimLauncherX.Model.Services
             {
                 // The dialog answer is handled in a callback, so the caller keeps going before the
                 // user has chosen to save or discard.
-                ConfirmDialog.Confirm(string.Format("Flight plan '{0}' has unsaved changes. Do you want to save changes?", this.currentFlightPlan.Title), this.OnConfirmSaveChanges);
+                var dirtyFlightPlan = this.currentFlightPlan;
+                ConfirmDialog.Confirm(string.Format("Flight plan '{0}' has unsaved changes. Do you want to save changes?", dirtyFlightPlan.Title), (s, e) => this.OnConfirmSaveChanges(dirtyFlightPlan, e));
             }
         }
 
-        private void OnConfirmSaveChanges(object sender, Telerik.Windows.Controls.WindowClosedEventArgs e)
+        private void OnConfirmSaveChanges(FlightPlan flightPlan, Telerik.Windows.Controls.WindowClosedEventArgs e)
         {
             bool? dialogResult = e.DialogResult;
             bool valueOrDefault = true;
@@ -139,14 +140,14 @@ namespace DorneZa.SimLauncherX.Model.Services
             // reloads the plan from disk, dropping the edits.
             if (dialogResult.GetValueOrDefault() == valueOrDefault && dialogResult.HasValue)
             {
-                if (!this.currentFlightPlan.Save())
+                if (!flightPlan.Save())
                 {
-                    AlertDialog.Alert(string.Format("Unable to save flight plan '{0}'. Please check the SimLauncherX.log file", this.currentFlightPlan.Title));
+                    AlertDialog.Alert(string.Format("Unable to save flight plan '{0}'. Please check the SimLauncherX.log file", flightPlan.Title));
                 }
             }
             else
             {
-                this.currentFlightPlan.Reload();
+                flightPlan.Reload();
             }
         }
 
