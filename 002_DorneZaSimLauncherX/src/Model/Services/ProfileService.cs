@@ -157,19 +157,19 @@ namespace DorneZa.SimLauncherX.Model.Services
                 if (!currentProfile.IsRemote && currentProfile.SceneryCfg != null && currentProfile.SceneryCfg.IsDirty)
                 {
                     // The confirm callback may run after currentProfile has been replaced below,
-                    // so it saves or reloads the scenery.cfg of whichever profile is current at
-                    // that point.
+                    // so it saves or reloads the scenery.cfg of the profile captured here.
+                    Profile oldProfile = currentProfile;
                     ConfirmDialog.Confirm(
-                        $"Scenery.cfg file '{currentProfile.SceneryCfgFile}' has unsaved changes. Do you want to save changes?",
+                        $"Scenery.cfg file '{oldProfile.SceneryCfgFile}' has unsaved changes. Do you want to save changes?",
                         async (s, e) =>
                         {
                             if (e.DialogResult == true)
                             {
-                                currentProfile.SceneryCfg.Save();
+                                oldProfile.SceneryCfg.Save();
                             }
                             else
                             {
-                                await currentProfile.ReloadSceneryCfg();
+                                await oldProfile.ReloadSceneryCfg();
                             }
                         });
                 }
@@ -470,11 +470,16 @@ namespace DorneZa.SimLauncherX.Model.Services
                 if (!await cp.SimPath.IsConnected())
                 {
                     logger.Trace("{0} machine offline", cp.Sim.ToString());
-                    ConfirmDialog.Confirm($"Not connected to {cp.Sim.ToString()} machine.\nDo you want to start {cp.Sim.ToString()} machine?", OnConfirmStartSimMachine);
+                    var confirmClosed = new TaskCompletionSource<bool>();
+                    ConfirmDialog.Confirm($"Not connected to {cp.Sim.ToString()} machine.\nDo you want to start {cp.Sim.ToString()} machine?", (s, e) =>
+                    {
+                        OnConfirmStartSimMachine(s, e);
+                        confirmClosed.TrySetResult(e.DialogResult == true);
+                    });
+                    await confirmClosed.Task;
 
-                    // The confirm callback sets startSimMachineConfirmed; the flag is read right
-                    // after Confirm returns, so this branch is only taken if the dialog has closed
-                    // with Yes before this line runs.
+                    // The confirm callback sets startSimMachineConfirmed; the flag is read once
+                    // the dialog has closed, so this branch is taken when the user answered Yes.
                     if (startSimMachineConfirmed)
                     {
                         WOLClass wol = new WOLClass();
