@@ -242,9 +242,9 @@ namespace DorneZa.SimLauncherX.Model.Services
         public async Task FlightLoadAsync(string flight)
         {
             // The whole load runs on the UI dispatcher. Because the delegate is async, awaiting
-            // InvokeAsync hands back its inner task without awaiting it, so the caller resumes
-            // once the message display has started, not after FlightLoad has run.
-            await DispatcherHelper.UIDispatcher.InvokeAsync(async delegate()
+            // InvokeAsync hands back its inner task, which is awaited as well, so the caller
+            // resumes only after FlightLoad has run.
+            await await DispatcherHelper.UIDispatcher.InvokeAsync(async delegate()
             {
                 // When there is no connection, or the simulator is in a dialog, the request is
                 // dropped without an exception or log entry, so callers cannot tell a skipped load
@@ -299,7 +299,7 @@ namespace DorneZa.SimLauncherX.Model.Services
 
         public async Task FlightPlanLoadAsync(string flightPlan)
         {
-            await DispatcherHelper.UIDispatcher.InvokeAsync(async delegate()
+            await await DispatcherHelper.UIDispatcher.InvokeAsync(async delegate()
             {
                 // This uses the same guard as flight loading: nothing happens unless connected and
                 // outside dialog mode.
