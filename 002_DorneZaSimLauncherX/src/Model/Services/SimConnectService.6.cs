@@ -220,8 +220,8 @@ namespace DorneZa.SimLauncherX.Model.Services
         public async Task TransmitEventAsync(EVENTS e, uint data, string message = "", bool showMessage = false)
         {
             // The delegate is async, so InvokeAsync yields an operation whose result is the
-            // delegate's inner Task. Awaiting .Task finishes once the delegate reaches its first
-            // await, not once the event has been sent.
+            // delegate's inner Task. The inner Task is unwrapped and awaited, so this finishes
+            // once the event has been sent, and any exception reaches the caller.
             await DispatcherHelper.UIDispatcher.InvokeAsync(async () =>
             {
                 // The message is awaited before the event goes out, so the event is only sent
@@ -231,7 +231,7 @@ namespace DorneZa.SimLauncherX.Model.Services
                 // data is passed through unchanged. Its meaning depends on the event: for toggles
                 // it is usually ignored, and for set-type events it is the value to apply.
                 simConnect.TransmitClientEventToUser(e, data, GROUP_PRIORITIES.SIMCONNECT_GROUP_PRIORITY_HIGHEST, SIMCONNECT_EVENT_FLAG.GROUPID_IS_PRIORITY);
-            }).Task;
+            }).Task.Unwrap();
         }
         #endregion Event methods
         #endregion Public methods
