@@ -646,9 +646,9 @@ namespace DorneZa.SimLauncherX.ViewModel
         }
 
         /// <summary>
-        /// Polls for the flight file saved by ChangeUserAircraftVariationCommand. Each tick that
-        /// finds it rewrites the aircraft to the selected variation, saves the flight with its
-        /// aircraft, and loads it into the simulator.
+        /// Polls for the flight file saved by ChangeUserAircraftVariationCommand. The first tick
+        /// that finds and reads it stops the timer, rewrites the aircraft to the selected
+        /// variation, saves the flight with its aircraft, and loads it into the simulator.
         /// </summary>
         private async void UserAircraftVariationTimerTick(object sender, EventArgs e)
         {
@@ -670,6 +670,9 @@ namespace DorneZa.SimLauncherX.ViewModel
                 Flight flightToSend = new Flight(profileService.CurrentProfile, filename);
                 if (flightToSend.Loaded && flightToSend.Aircraft != null && selectedVariation != null)
                 {
+                    userAircraftVariationTimerElapsedSeconds = 0;
+                    userAircraftVariationTimer.Stop();
+
                     // The flight file is rewritten to the selected variation's title before it is
                     // saved and reloaded.
                     flightToSend.Aircraft.ChangeSimVariation(selectedVariation.Title);
