@@ -441,9 +441,9 @@ namespace DorneZa.SimLauncherX.ViewModel {
                             // AddNewEntry may return null, in which case the selection is kept.
                             var entry = this.dllExeFile.AddNewEntry(saveFileDialog.FileName);
                             if (entry != null) {
-                                // The backing field is set directly, so no SelectedEntry change
-                                // notification is raised for the new entry.
-                                this.selectedEntry = entry;
+                                // The new entry is selected through the property, so the change
+                                // notification is raised.
+                                this.SelectedEntry = entry;
                             }
                         }
                     },
