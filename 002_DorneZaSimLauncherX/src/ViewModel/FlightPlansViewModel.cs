@@ -677,6 +677,11 @@ namespace DorneZa.SimLauncherX.ViewModel
 					 () =>
 					 {
 						 Waypoint waypoint = selectedFlightPlan.SelectedWaypoint;
+						 if (waypoint == null)
+						 {
+							 return;
+						 }
+
 						 Messenger.Default.Send<MapCenterChangedMessage>(new MapCenterChangedMessage(this,
 																									 waypoint.Location));
 					 },
