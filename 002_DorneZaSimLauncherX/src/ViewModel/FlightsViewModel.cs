@@ -709,9 +709,11 @@ namespace DorneZa.SimLauncherX.ViewModel
                         logger.Trace(string.Format("Flight {0} sent to {1}.", this.fileName, profileService.CurrentProfile.Sim.ToDescription()));
                         MessengerInstance.Send<NotifyMessage>(new NotifyMessage(this, "SimLauncherX", string.Format("Flight {0} sent to {1}.", this.fileName, profileService.CurrentProfile.Sim.ToDescription()), 3));
 
+                        flyNowTimer.Stop();
                         await this.simConnectService.FlightLoadAsync(this.fileName);
 
                         waitingForSimStart = false;
+                        flyNowTimer.Start();
                     }
                 }
                 else
