@@ -77,7 +77,7 @@ namespace DorneZa.SimLauncherX.ViewModel
             {
                 // Switching source reloads the aircraft and instruments from the new source. It
                 // also starts or stops the simulator refresh timer.
-                this.RaisePropertyChanging(G1000ViewModel.InstrumentsControlFlightPropertyName);
+                this.RaisePropertyChanging(G1000ViewModel.G1000ControlsFlightPropertyName);
                 this.g1000ControlsFlight = value;
 
                 Aircraft aircraft;
@@ -121,11 +121,11 @@ namespace DorneZa.SimLauncherX.ViewModel
                     this.RaisePropertyChanged("IndicatedAirspeedFlight");
                 }
 
-                this.RaisePropertyChanged(G1000ViewModel.InstrumentsControlFlightPropertyName);
+                this.RaisePropertyChanged(G1000ViewModel.G1000ControlsFlightPropertyName);
             }
         }
 
-        public const string InstrumentsControlFlightPropertyName = "InstrumentsControlFlight";
+        public const string G1000ControlsFlightPropertyName = "G1000ControlsFlight";
 
         public const string IsConnectedPropertyName = "IsConnected";
 
@@ -253,9 +253,12 @@ namespace DorneZa.SimLauncherX.ViewModel
                 this.RaisePropertyChanging(G1000ViewModel.AlertTextPropertyName);
                 // Null or blank input falls back to "ALERTS", so the soft key never goes blank.
                 this.alertText = string.IsNullOrWhiteSpace(value) ? "ALERTS" : value;
-                // Slot 11 is the ALERTS soft key. This writes to whatever menu is current at the
-                // moment of the call.
-                this.menu[11].Text = this.alertText;
+                // Slot 11 is the ALERTS soft key on every PFD menu; the MFD menus hold a blank
+                // key, CHKLIST or EMERGENCY there.
+                if (this.showPfd)
+                {
+                    this.menu[11].Text = this.alertText;
+                }
                 this.RaisePropertyChanged(G1000ViewModel.AlertTextPropertyName);
             }
         }
