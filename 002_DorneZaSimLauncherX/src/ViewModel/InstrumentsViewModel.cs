@@ -688,9 +688,9 @@ namespace DorneZa.SimLauncherX.ViewModel
             });
             Messenger.Default.Register<VSpeedsChangedMessage>(this, (message) =>
             {
-                // Compares by Title only. selectedAircraft and its Variation are not null-checked
-                // here.
-                if (message.Variation.Title == selectedAircraft.Variation.Title)
+                // Compares by Title only, and only when an aircraft with a variation is selected.
+                if (selectedAircraft != null && selectedAircraft.Variation != null &&
+                    message.Variation.Title == selectedAircraft.Variation.Title)
                 {
                     ConfigureInstruments(selectedAircraft.Variation);
                 }
@@ -729,11 +729,21 @@ namespace DorneZa.SimLauncherX.ViewModel
         private async Task TransmitEventAsync(EVENTS e, int data)
         {
             sendingData = true;
-            await simConnectService.TransmitEventAsync(e, (uint)data);
-            // Start on a running DispatcherTimer restarts its interval, so the next read comes a
-            // full 3 seconds after the send.
-            if (instrumentsTimer.IsEnabled) instrumentsTimer.Start();
-            sendingData = false;
+            try
+            {
+                await simConnectService.TransmitEventAsync(e, (uint)data);
+                // Start on a running DispatcherTimer restarts its interval, so the next read comes a
+                // full 3 seconds after the send.
+                if (instrumentsTimer.IsEnabled) instrumentsTimer.Start();
+            }
+            catch (Exception ex)
+            {
+                logger.Error("Sending event to simulator failed: " + ex);
+            }
+            finally
+            {
+                sendingData = false;
+            }
         }
 
         /// <summary>
