@@ -475,12 +475,8 @@ namespace DorneZa.SimLauncherX.ViewModel
 
             Messenger.Default.Register<ProfileChangedMessage>(this, (msg) =>
             {
-                // Loads only once; a later profile change does not reload the list while
-                // launchEntries is already set.
-                if (launchEntries == null)
-                {
-                    LaunchEntries = LoadLaunchEntries();
-                }
+                // Reloads the list for the current profile on every profile change.
+                LaunchEntries = LoadLaunchEntries();
             });
 
             // Listen for possible edit commands from other sources (for example: EditCommand from personal tile context menu)
@@ -548,7 +544,7 @@ namespace DorneZa.SimLauncherX.ViewModel
             {
                 // FileShare.ReadWrite lets the file be read even while another handle has it open
                 // for writing.
-                using (XmlReader xr = XmlReader.Create(File.Open(launchEntriesFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite)))
+                using (XmlReader xr = XmlReader.Create(File.Open(launchEntriesFile, FileMode.Open, FileAccess.Read, FileShare.ReadWrite), new XmlReaderSettings() { CloseInput = true }))
                 {
                     LaunchEntries le = (LaunchEntries)xs.Deserialize(xr);
 
