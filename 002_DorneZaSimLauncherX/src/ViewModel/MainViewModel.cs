@@ -1653,6 +1653,7 @@ namespace DorneZa.SimLauncherX.ViewModel {
 
         RaisePropertyChanging(IsG1000OnlyCheckedPropertyName);
         this.isG1000OnlyChecked = value;
+        PaneOnlyVisible         = this.isMapOnlyChecked || this.isInstrumentsOnlyChecked || this.isRadioStackOnlyChecked || this.isG1000OnlyChecked;
         RaisePropertyChanged(IsG1000OnlyCheckedPropertyName);
       }
     }
