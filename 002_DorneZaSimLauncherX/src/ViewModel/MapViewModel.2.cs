@@ -1187,7 +1187,7 @@ namespace DorneZa.SimLauncherX.ViewModel {
         footerVisible = value;
 
         // Change the vibility of the map scale
-        ScaleVisibility = footerVisible ? Visibility.Hidden : Visibility.Collapsed;
+        ScaleVisibility = footerVisible ? Visibility.Visible : Visibility.Collapsed;
 
         // Report that FooterVisible has changed
         RaisePropertyChanged(FooterVisiblePropertyName);
