@@ -79,7 +79,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                                             new XElement("description", placemark.Description),
                                             new XElement("styleUrl", "#defaultStyle"),
                                             new XElement("Point",
-                                                new XElement("coordinates", string.Format("{0:F14},{1:F14},0", placemark.Longitude, placemark.Latitude)
+                                                new XElement("coordinates", string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0:F14},{1:F14},0", placemark.Longitude, placemark.Latitude)
                                                     )
                                                 )
                                             );
