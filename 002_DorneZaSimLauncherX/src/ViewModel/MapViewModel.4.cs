@@ -513,7 +513,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                                 }
                     }
                     else if (extension.Equals(".kml"))
-                        stream = File.Open(fileNameWithPath, FileMode.Open);
+                        stream = File.Open(fileNameWithPath, FileMode.Open, FileAccess.Read);
 
                     // A null stream means an unsupported extension, or a .kmz with no .kml entry.
                     // Both cases get the same alert as an exception does.
