@@ -229,6 +229,8 @@ namespace DorneZa.SimLauncherX.ViewModel
                         // running.
                         loadingWeather = true;
 
+                        try
+                        {
                         await Task.Run(() =>
                         {
                             logger.Trace("Loading ActiveSky weather");
@@ -315,7 +317,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                                         }
                                     else
                                         {
-                                        weatherStation.Metar = line.Substring(i + 2);
+                                        weatherStation.Metar = line.Substring(i + 2, j1 - i - 2);
                                         int p = 0;
                                         foreach (string block in line.Substring(j1 + 2).Split(new char[] { '/' }))
                                             {
@@ -357,7 +359,11 @@ namespace DorneZa.SimLauncherX.ViewModel
                         Messenger.Default.Send(new WeatherUpdatedMessage(this));
                         Messenger.Default.Send(new WindVisibilityChangedMessage(this, Settings.Default.ShowActiveSkyWinds));
                         Messenger.Default.Send(new TemperatureVisibilityChangedMessage(this, Settings.Default.ShowActiveSkyTemperatures));
+                        }
+                        finally
+                        {
                         loadingWeather = false;
+                        }
                         }
                     }
                 }
