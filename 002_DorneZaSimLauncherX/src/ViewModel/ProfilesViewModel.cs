@@ -85,12 +85,12 @@ namespace DorneZa.SimLauncherX.ViewModel
                 var prevProfile = currentProfile;
 
                 // If value isn't changed, don't react
-                if (value == null || currentProfile == value
+                if (value == null || (currentProfile == value && !initialising)
                     || (currentProfile != null && currentProfile.Sim == value.Sim && currentProfile.Name == value.Name && !initialising))
                     return;
 
                 // The null and same-value guard above has already run, so the changing
-                // notification fires only for a real change.
+                // notification fires only for a real change or a reload.
                 RaisePropertyChanging(CurrentProfilePropertyName);
                 currentProfile = value;
 
