@@ -725,10 +725,16 @@ namespace DorneZa.SimLauncherX.ViewModel
                 // next refresh comes a full 4 seconds after the send, not partway through it.
                 if (systemsTimer.IsEnabled)
                     systemsTimer.Start(); // Restart timer
-                await simConnectService.SetSystemsAsync(systems, engineSettings);
-                // sendingData is cleared only after the send completes, so ticks during the send
-                // return early.
-                sendingData = false;
+                try
+                {
+                    await simConnectService.SetSystemsAsync(systems, engineSettings);
+                }
+                finally
+                {
+                    // sendingData is cleared only after the send completes, so ticks during the send
+                    // return early.
+                    sendingData = false;
+                }
             }
         }
 
@@ -744,7 +750,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                     ?? (coldAndDarkCommand = new RelayCommand(
                                           () =>
                                           {
-                                              selectedAircraft.SetColdAndDark();
+                                              selectedAircraft?.SetColdAndDark();
                                           },
                                           () => systemsControlFlight));
             }
@@ -760,7 +766,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                     ?? (electricsOnCommand = new RelayCommand(
                                           () =>
                                           {
-                                              selectedAircraft.SetElectricsOn();
+                                              selectedAircraft?.SetElectricsOn();
                                           },
                                           () => systemsControlFlight));
             }
@@ -776,7 +782,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                     ?? (enginesRunningCommand = new RelayCommand(
                                           () =>
                                           {
-                                              selectedAircraft.SetEnginesRunning();
+                                              selectedAircraft?.SetEnginesRunning();
                                           },
                                           () => systemsControlFlight));
             }
@@ -792,7 +798,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                     ?? (inTheAirCommand = new RelayCommand(
                                           () =>
                                           {
-                                              selectedAircraft.SetInTheAir();
+                                              selectedAircraft?.SetInTheAir();
                                           },
                                           () => systemsControlFlight));
             }
@@ -808,7 +814,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                     ?? (syncEnginesCommand = new RelayCommand(
                                           () =>
                                           {
-                                              selectedAircraft.SyncEngines();
+                                              selectedAircraft?.SyncEngines();
                                           },
                                           () => systemsControlFlight));
             }
