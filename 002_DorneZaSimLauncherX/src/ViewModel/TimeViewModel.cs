@@ -79,9 +79,9 @@ namespace DorneZa.SimLauncherX.ViewModel
             });
             Messenger.Default.Register<SimConnectStatusChangedMessage>(this, (message) =>
             {
-                // Writes the field directly, so the IsConnected setter does not run. This handler
-                // never stops the freeze timer and never raises a change notification.
-                isConnected = message.SimStatus != SimConnectStatuses.Red;
+                // Goes through the IsConnected setter, so a disconnect stops the freeze and raises
+                // a change notification.
+                IsConnected = message.SimStatus != SimConnectStatuses.Red;
             });
             Messenger.Default.Register<FlyNowMessage>(this, (message) =>
             {
@@ -127,7 +127,12 @@ namespace DorneZa.SimLauncherX.ViewModel
                 if (!isConnected)
                 {
                     freezeTimer.Stop();
-                    FreezeSimulatorTime = false;
+                    if (freezeSimulatorTime)
+                    {
+                        RaisePropertyChanging(FreezeSimulatorTimePropertyName);
+                        freezeSimulatorTime = false;
+                        RaisePropertyChanged(FreezeSimulatorTimePropertyName);
+                    }
                 }
                 RaisePropertyChanged(IsConnectedPropertyName);
             }
