@@ -187,11 +187,12 @@ namespace DorneZa.SimLauncherX.ViewModel
 
         if (selectedFlight != null &&
             selectedFlight.Weather != null &&
-            selectedFlight.Weather.WeatherType == WeatherTypes.Theme)
+            selectedFlight.Weather.WeatherType == WeatherTypes.Theme &&
+            weatherThemes != null)
         {
           // Themes are matched by Title because the flight holds its own WeatherTheme instance.
-          // This throws if weatherThemes is null, for example after RecreatingDatabaseMessage and
-          // before the themes are loaded again. It gives null when no theme has that title.
+          // If weatherThemes is null, for example after RecreatingDatabaseMessage and before the
+          // themes are loaded again, the selection is cleared. It gives null when no theme has that title.
           SelectedWeatherTheme = weatherThemes.FirstOrDefault(x => x.Title == selectedFlight.Weather.WeatherTheme.Title);
         }
         else
