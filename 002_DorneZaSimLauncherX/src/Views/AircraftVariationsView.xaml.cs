@@ -107,37 +107,47 @@ namespace DorneZa.SimLauncherX.Views
           if (dlg.ShowDialog() == CommonFileDialogResult.Ok)
           {
             // The grid is written out as CSV first and re-imported, so the spreadsheet model gets
-            // the same columns and values the grid shows; the temporary file is only deleted when
-            // the export gets that far without throwing.
+            // the same columns and values the grid shows; the temporary file is deleted whether or
+            // not the export succeeds.
             var tempFileName = Path.GetTempFileName();
-            using (var w = new StreamWriter(tempFileName, false))
+            try
             {
-              w.Write(xRadGridView.ToCsv());
-              w.Close();
-            }
-            // HasHeaderRow keeps the grid's column headers as the first row instead of reading
-            // them as data.
-            IWorkbookFormatProvider importer = new CsvFormatProvider
-            {
-              Settings =
+              using (var w = new StreamWriter(tempFileName, false))
               {
-                Delimiter = ',',
-                HasHeaderRow = true
+                w.Write(xRadGridView.ToCsv());
+                w.Close();
               }
-            };
-            Workbook workbook;
-            using (var stream = new FileStream(tempFileName, FileMode.Open))
-            {
-              workbook = importer.Import(stream);
-            }
+              // HasHeaderRow keeps the grid's column headers as the first row instead of reading
+              // them as data.
+              IWorkbookFormatProvider importer = new CsvFormatProvider
+              {
+                Settings =
+                {
+                  Delimiter = ',',
+                  HasHeaderRow = true
+                }
+              };
+              Workbook workbook;
+              using (var stream = new FileStream(tempFileName, FileMode.Open))
+              {
+                workbook = importer.Import(stream);
+              }
 
-            IWorkbookFormatProvider fileFormatProvider = new XlsxFormatProvider();
-            // FileMode.Create overwrites an existing file of the same name picked in the dialog.
-            using (var stream = new FileStream(dlg.FileName, FileMode.Create))
-            {
-              fileFormatProvider.Export(workbook, stream);
+              IWorkbookFormatProvider fileFormatProvider = new XlsxFormatProvider();
+              // FileMode.Create overwrites an existing file of the same name picked in the dialog.
+              using (var stream = new FileStream(dlg.FileName, FileMode.Create))
+              {
+                fileFormatProvider.Export(workbook, stream);
+              }
             }
-            File.Delete(tempFileName);
+            catch (Exception ex)
+            {
+              logger.Error($"Export of aircraft list to Excel failed: {ex}");
+            }
+            finally
+            {
+              File.Delete(tempFileName);
+            }
           }
         });
       Messenger.Default.Register<ShowAllAircraftVariationsMessage>(this,
