@@ -478,6 +478,10 @@ namespace DorneZa.SimLauncherX.Views
                         this.chart.CaptureMouse();
                         this.chart.MouseMove += this.ChartWaypointDragAltitude;
                     }
+                    else
+                    {
+                        this.draggedWaypoint = null;
+                    }
                 }
             }
         }
