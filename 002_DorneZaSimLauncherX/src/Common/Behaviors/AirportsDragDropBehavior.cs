@@ -120,10 +120,18 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 
             // Stored but not read anywhere in this class.
             this.GridViewRowHeight = 25.5;
-            // Plain += here, so each repeated enable adds another RowLoaded and RowUnloaded
-            // subscription, and CleanUp never removes them.
+            // Row handlers are added here and removed by CleanUp.
+            this.associatedObject.RowLoaded -= this.AssociatedObjectRowLoaded;
+            this.associatedObject.RowUnloaded -= this.AssociatedObjectRowUnloaded;
             this.associatedObject.RowLoaded += this.AssociatedObjectRowLoaded;
             this.associatedObject.RowUnloaded += this.AssociatedObjectRowUnloaded;
+
+            // Rows already loaded before a re-enable get their drag-start handler back.
+            foreach (GridViewRow row in this.associatedObject.ChildrenOfType<GridViewRow>())
+            {
+                DragDropManager.RemoveDragInitializeHandler(row, this.OnRowDragInitialize);
+                DragDropManager.AddDragInitializeHandler(row, this.OnRowDragInitialize);
+            }
         }
 
         private void AssociatedObjectRowUnloaded(object sender, RowUnloadedEventArgs e)
@@ -203,6 +211,12 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
         protected virtual void CleanUp()
         {
             this.UnsubscribeFromDragDropEvents();
+            this.associatedObject.RowLoaded -= this.AssociatedObjectRowLoaded;
+            this.associatedObject.RowUnloaded -= this.AssociatedObjectRowUnloaded;
+            foreach (GridViewRow row in this.associatedObject.ChildrenOfType<GridViewRow>())
+            {
+                DragDropManager.RemoveDragInitializeHandler(row, this.OnRowDragInitialize);
+            }
         }
 
         private void SubscribeToDragDropEvents()
