@@ -1,6 +1,6 @@
 namespace DorneZa.SimLauncherX.Common.Behaviors
 {
-    using System.Collections.Generic;
+    using System.Runtime.CompilerServices;
     using System.Windows;
     using System.Windows.Input;
 
@@ -45,11 +45,11 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
         }
 
         /// <summary>
-        /// Keyed by element and never pruned, so each element that was ever enabled stays
-        /// referenced by this static map for the life of the process.
+        /// Static, with elements held weakly: an entry lives only as long as its element is
+        /// otherwise reachable.
         /// </summary>
-        private static Dictionary<FrameworkElement, AirportDragDropBehavior> instances =
-            new Dictionary<FrameworkElement, AirportDragDropBehavior>();
+        private static ConditionalWeakTable<FrameworkElement, AirportDragDropBehavior> instances =
+            new ConditionalWeakTable<FrameworkElement, AirportDragDropBehavior>();
 
         /// <summary>
         /// Gets the is enabled.
@@ -100,13 +100,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 
         private static AirportDragDropBehavior GetAttachedBehavior(FrameworkElement control)
         {
-            if (!instances.ContainsKey(control))
-            {
-                instances[control] = new AirportDragDropBehavior();
-                instances[control].AssociatedObject = control;
-            }
-
-            return instances[control];
+            return instances.GetValue(control, c => new AirportDragDropBehavior { AssociatedObject = c });
         }
 
         protected virtual void Initialize()

@@ -1,6 +1,6 @@
 using DorneZa.SimLauncherX.Model;
 using DorneZa.SimLauncherX.ViewModel;
-using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
 using Telerik.Windows.DragDrop;
@@ -30,10 +30,10 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
         }
 
         /// <summary>
-        /// Static and never pruned: entries stay for every element ever enabled, and the dictionary
-        /// keeps those elements reachable.
+        /// Static, with elements held weakly: an entry lives only as long as its element is
+        /// otherwise reachable.
         /// </summary>
-        private static Dictionary<FrameworkElement, ParkingDragDropBehavior> instances = new Dictionary<FrameworkElement, ParkingDragDropBehavior>();
+        private static ConditionalWeakTable<FrameworkElement, ParkingDragDropBehavior> instances = new ConditionalWeakTable<FrameworkElement, ParkingDragDropBehavior>();
 
         public static bool GetIsEnabled(DependencyObject obj)
         {
@@ -67,13 +67,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 
         private static ParkingDragDropBehavior GetAttachedBehavior(FrameworkElement control)
         {
-            if (!instances.ContainsKey(control))
-            {
-                instances[control] = new ParkingDragDropBehavior();
-                instances[control].AssociatedObject = control;
-            }
-
-            return instances[control];
+            return instances.GetValue(control, c => new ParkingDragDropBehavior { AssociatedObject = c });
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 #region Using statements
 
-using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
 using Telerik.Windows.DragDrop;
@@ -31,9 +31,10 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 
         /// <summary>
         /// One behaviour per element. Reusing it lets unsubscribing remove exactly the handlers
-        /// that were added.
+        /// that were added. Elements are held weakly: an entry lives only as long as its element
+        /// is otherwise reachable.
         /// </summary>
-        private static Dictionary<FrameworkElement, RunwayDragDropBehavior> instances;
+        private static ConditionalWeakTable<FrameworkElement, RunwayDragDropBehavior> instances;
 
         #region Dependency properties
 
@@ -42,7 +43,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 
         static RunwayDragDropBehavior()
         {
-            instances = new Dictionary<FrameworkElement, RunwayDragDropBehavior>();
+            instances = new ConditionalWeakTable<FrameworkElement, RunwayDragDropBehavior>();
         }
 
         public static bool GetIsEnabled(DependencyObject obj)
@@ -77,12 +78,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 
         private static RunwayDragDropBehavior GetAttachedBehavior(FrameworkElement control)
         {
-            if (!instances.ContainsKey(control))
-            {
-                instances[control] = new RunwayDragDropBehavior();
-                instances[control].AssociatedObject = control;
-            }
-            return instances[control];
+            return instances.GetValue(control, c => new RunwayDragDropBehavior { AssociatedObject = c });
         }
 
         #endregion

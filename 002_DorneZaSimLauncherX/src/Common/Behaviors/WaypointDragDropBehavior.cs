@@ -1,7 +1,7 @@
 using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.Model;
 using DorneZa.SimLauncherX.ViewModel;
-using System.Collections.Generic;
+using System.Runtime.CompilerServices;
 using System.Windows;
 using System.Windows.Input;
 using System.Windows.Interactivity;
@@ -34,9 +34,10 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 
         /// <summary>
         /// Holds one behavior per element, so toggling IsEnabled always subscribes and unsubscribes
-        /// the same handler delegates on that element.
+        /// the same handler delegates on that element. Elements are held weakly: an entry lives
+        /// only as long as its element is otherwise reachable.
         /// </summary>
-        private static Dictionary<FrameworkElement, WaypointDragDropBehavior> instances;
+        private static ConditionalWeakTable<FrameworkElement, WaypointDragDropBehavior> instances;
 
         public static readonly DependencyProperty IsEnabledProperty =
             DependencyProperty.RegisterAttached("IsEnabled", typeof(bool), typeof(WaypointDragDropBehavior),
@@ -44,7 +45,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 
         static WaypointDragDropBehavior()
         {
-            instances = new Dictionary<FrameworkElement, WaypointDragDropBehavior>();
+            instances = new ConditionalWeakTable<FrameworkElement, WaypointDragDropBehavior>();
         }
 
         public static bool GetIsEnabled(DependencyObject obj)
@@ -82,12 +83,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 
         private static WaypointDragDropBehavior GetAttachedBehavior(FrameworkElement control)
         {
-            if (!instances.ContainsKey(control))
-            {
-                instances[control] = new WaypointDragDropBehavior();
-                instances[control].AssociatedObject = control;
-            }
-            return instances[control];
+            return instances.GetValue(control, c => new WaypointDragDropBehavior { AssociatedObject = c });
         }
 
         protected virtual void Initialize()
