@@ -447,7 +447,8 @@ namespace DorneZa.Utilities
             double dbl = ns.Substring(1).ToDouble();
             double min = d.TrimEnd('\'').ToDouble();
 
-            return (dbl + (min / 60)) * (((ll.Substring(0, 1) == "E") || (ll.Substring(0, 1) == "N")) ? 1 : -1);
+            string hemisphere = ll.Substring(0, 1).ToUpperInvariant();
+            return (dbl + (min / 60)) * (((hemisphere == "E") || (hemisphere == "N")) ? 1 : -1);
         }
 
         public static bool TryGoogleLatitudeToDouble(string googleString, out double latitude)
