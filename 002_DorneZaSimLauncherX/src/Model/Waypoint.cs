@@ -774,7 +774,7 @@ namespace DorneZa.SimLauncherX.Model
         /// </summary>
         public void Save(SimIniData f, string section, int waypointNumber)
         {
-            f.Write(section, string.Format("waypoint.{0}", waypointNumber), string.Format("{0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}", this.Region, this.ident, this.AirportId, this.IcaoId,
+            f.Write(section, string.Format("waypoint.{0}", waypointNumber), string.Format(System.Globalization.CultureInfo.InvariantCulture, "{0}, {1}, {2}, {3}, {4}, {5}, {6}, {7}, {8}", this.Region, this.ident, this.AirportId, this.IcaoId,
                 this.type.ToString(), this.LatitudeToString(location.Latitude),
                 this.LongitudeToString(location.Longitude), Math.Round(location.Altitude*3.2808399, 2),
                 this.airwayId));

@@ -1746,7 +1746,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                             sw.WriteLine("Time,FPS,VAS,CPU,GPU,GPU Memory,Latitude,Longitude,Altitude,Heading,Ground speed, Annotation");
                             foreach (FpsRecord fpsRecord in fpsPoints)
                             {
-                                string data = String.Format("{0:F1},{1:F1},{2:F2},{3:F1},{4:F1},{5:F1}",
+                                string data = String.Format(CultureInfo.InvariantCulture, "{0:F1},{1:F1},{2:F2},{3:F1},{4:F1},{5:F1}",
                                     fpsRecord.Time,
                                     fpsRecord.Fps, 
                                     fpsRecord.VirtualMemory,
@@ -2175,7 +2175,7 @@ namespace DorneZa.SimLauncherX.ViewModel
 
                 foreach (FpsRecord fpsRecord in fpsPoints)
                 {
-                    string data = String.Format("{0:F1},{1:F1},{2:F2},{3:F1},{4:F1},{5:F1}",
+                    string data = String.Format(CultureInfo.InvariantCulture, "{0:F1},{1:F1},{2:F2},{3:F1},{4:F1},{5:F1}",
                         fpsRecord.Time,
                         fpsRecord.Fps, 
                         fpsRecord.VirtualMemory,

@@ -369,7 +369,7 @@ namespace DorneZa.Utilities
 
         public string ToFlightPlanString()
         {
-            return LatitudeToString("F2") + ", " + LongitudeToString("F2") + ", " + string.Format("{0:F2}", AltitudeInFeet);
+            return LatitudeToString("F2") + ", " + LongitudeToString("F2") + ", " + string.Format(CultureInfo.InvariantCulture, "{0:F2}", AltitudeInFeet);
         }
 
         #region static methods
@@ -396,7 +396,7 @@ namespace DorneZa.Utilities
                 min -= 60;
             }
 
-            return (int)deg + "°" + " " + (int)min + "' " + sec.ToString(format) + @"""";
+            return (int)deg + "°" + " " + (int)min + "' " + sec.ToString(format, CultureInfo.InvariantCulture) + @"""";
         }
 
         public static string DegrMinFromDouble(double ll)
@@ -405,7 +405,7 @@ namespace DorneZa.Utilities
             double deg = Math.Floor(ll);
             double min = Math.Round((ll - deg) * 60, 2);
 
-            return (int)deg + "°" + " " + min + "' ";
+            return (int)deg + "°" + " " + min.ToString(CultureInfo.InvariantCulture) + "' ";
         }
 
         public static double DegrMinSecToDouble(string ll)
