@@ -388,9 +388,9 @@ public class AircraftVariation : ObservableINotifyDataErrorInfoObject , System.C
                     return;
                 }
 
-                RaisePropertyChanging(IsActiveVariationPropertyName);
+                OnPropertyChanging(IsActiveVariationPropertyName);
                 isActiveVariation = value;
-                RaisePropertyChanged(IsActiveVariationPropertyName);
+                OnPropertyChanged(IsActiveVariationPropertyName);
             }
         }
 
@@ -467,14 +467,14 @@ public class AircraftVariation : ObservableINotifyDataErrorInfoObject , System.C
                     return;
                 }
 
-                RaisePropertyChanging(TailNumberColorProxyPropertyName);
+                OnPropertyChanging(TailNumberColorProxyPropertyName);
                 this.tailNumberColorProxy = value;
                 // WPF Color.ToString gives "#AARRGGBB"; characters 3 to 8 are RRGGBB. For example,
                 // #FF1A2B3C is stored as "0x1A2B3C00". The field is written directly, so no
                 // TailNumberColor notification is raised, but Save still writes the new value.
                 this.tailNumberColor = "0x" + value.ToString().Substring(3, 6) + "00";
 
-                RaisePropertyChanged(TailNumberColorProxyPropertyName);
+                OnPropertyChanged(TailNumberColorProxyPropertyName);
             }
         }
 
@@ -926,9 +926,9 @@ public class AircraftVariation : ObservableINotifyDataErrorInfoObject , System.C
                     return;
                 }
 
-                RaisePropertyChanging(VSpeedsPropertyName);
+                OnPropertyChanging(VSpeedsPropertyName);
                 vspeeds = value;
-                RaisePropertyChanged(VSpeedsPropertyName);
+                OnPropertyChanged(VSpeedsPropertyName);
             }
         }
 
@@ -1452,9 +1452,7 @@ public class AircraftVariation : ObservableINotifyDataErrorInfoObject , System.C
         public event PropertyChangingEventHandler PropertyChanging;
 
         /// <summary>
-        /// The Persistent properties notify through these events, while IsActiveVariation,
-        /// TailNumberColorProxy and VSpeeds use the base class's RaisePropertyChanging and
-        /// RaisePropertyChanged.
+        /// Every property notifies through these events, which the bindings listen to.
         /// </summary>
         protected virtual void OnPropertyChanging(string propertyName)
         {

@@ -431,7 +431,7 @@ namespace DorneZa.SimLauncherX.Model
         // Reference comparison, so assigning the same instance again sends no messages.
         if (publisher == value) return;
 
-        RaisePropertyChanging(PublisherPropertyName);
+        OnPropertyChanging(PublisherPropertyName);
 
         // Remove this airport from the old publisher
         if (publisher != null)
@@ -465,7 +465,7 @@ namespace DorneZa.SimLauncherX.Model
         // Send message indicating publisher was changed
         Messenger.Default.Send(new PublisherChangedMessage(this));
 
-        RaisePropertyChanged(PublisherPropertyName);
+        OnPropertyChanged(PublisherPropertyName);
       }
     }
 
@@ -488,9 +488,9 @@ namespace DorneZa.SimLauncherX.Model
       {
         if (canEditPublisher == value) return;
 
-        RaisePropertyChanging(CanEditPublisherPropertyName);
+        OnPropertyChanging(CanEditPublisherPropertyName);
         canEditPublisher = value;
-        RaisePropertyChanged(CanEditPublisherPropertyName);
+        OnPropertyChanged(CanEditPublisherPropertyName);
       }
     }
 
@@ -535,9 +535,9 @@ namespace DorneZa.SimLauncherX.Model
       {
         if (publisherDisplayName == value) return;
 
-        RaisePropertyChanging(PublisherDisplayNamePropertyName);
+        OnPropertyChanging(PublisherDisplayNamePropertyName);
         publisherDisplayName = value;
-        RaisePropertyChanged(PublisherDisplayNamePropertyName);
+        OnPropertyChanged(PublisherDisplayNamePropertyName);
       }
     }
 
@@ -561,9 +561,9 @@ namespace DorneZa.SimLauncherX.Model
       {
         if (iconColor == value) return;
 
-        RaisePropertyChanging(IconColorPropertyName);
+        OnPropertyChanging(IconColorPropertyName);
         iconColor = value;
-        RaisePropertyChanged(IconColorPropertyName);
+        OnPropertyChanged(IconColorPropertyName);
       }
     }
 
@@ -587,9 +587,9 @@ namespace DorneZa.SimLauncherX.Model
       {
         if (isFiltered == value) return;
 
-        RaisePropertyChanging(IsFilteredPropertyName);
+        OnPropertyChanging(IsFilteredPropertyName);
         isFiltered = value;
-        RaisePropertyChanged(IsFilteredPropertyName);
+        OnPropertyChanged(IsFilteredPropertyName);
       }
     }
 
@@ -643,12 +643,12 @@ namespace DorneZa.SimLauncherX.Model
       {
         // Unlike MetarDecoded and Taf, there is no equality check here. Every assignment raises
         // both notifications and sends MetarChangedMessage, even when the text is unchanged.
-        RaisePropertyChanging(MetarPropertyName);
+        OnPropertyChanging(MetarPropertyName);
         metar = value;
         // The message is marshalled to the UI thread because the setter runs after an await, on
         // whatever thread resumes the fetch.
         DispatcherHelper.CheckBeginInvokeOnUI(() => Messenger.Default.Send(new MetarChangedMessage(this, metar)));
-        RaisePropertyChanged(MetarPropertyName);
+        OnPropertyChanged(MetarPropertyName);
       }
     }
 
@@ -674,10 +674,10 @@ namespace DorneZa.SimLauncherX.Model
         // message and raises no events.
         if (string.Compare(metarDecoded, value) == 0) return;
 
-        RaisePropertyChanging(MetarDecodedPropertyName);
+        OnPropertyChanging(MetarDecodedPropertyName);
         metarDecoded = value;
         DispatcherHelper.CheckBeginInvokeOnUI(() => Messenger.Default.Send(new MetarDecodedChangedMessage(this, metarDecoded)));
-        RaisePropertyChanged(MetarDecodedPropertyName);
+        OnPropertyChanged(MetarDecodedPropertyName);
       }
     }
 
@@ -701,10 +701,10 @@ namespace DorneZa.SimLauncherX.Model
       {
         if (string.Compare(taf, value) == 0) return;
 
-        RaisePropertyChanging(TafPropertyName);
+        OnPropertyChanging(TafPropertyName);
         taf = value;
         DispatcherHelper.CheckBeginInvokeOnUI(() => Messenger.Default.Send(new TafChangedMessage(this, taf)));
-        RaisePropertyChanged(TafPropertyName);
+        OnPropertyChanged(TafPropertyName);
       }
     }
 

@@ -179,7 +179,7 @@ namespace DorneZa.SimLauncherX.Model
     public void RefreshBindings()
     {
       // An empty property name tells bindings that every property of this object has changed.
-      this.RaisePropertyChanged(string.Empty);
+      this.OnPropertyChanged(string.Empty);
     }
 
     private Grid BasicToolTip

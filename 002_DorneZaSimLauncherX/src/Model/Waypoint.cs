@@ -356,9 +356,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(CruisingAltitudPropertyName);
+                OnPropertyChanging(CruisingAltitudPropertyName);
                 this.cruisingAltitude = value;
-                RaisePropertyChanged(CruisingAltitudPropertyName);
+                OnPropertyChanged(CruisingAltitudPropertyName);
             }
         }
 
@@ -398,9 +398,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(JetAirwaysPropertyName);
+                OnPropertyChanging(JetAirwaysPropertyName);
                 this.jetAirways = value;
-                RaisePropertyChanged(JetAirwaysPropertyName);
+                OnPropertyChanged(JetAirwaysPropertyName);
             }
         }
 
@@ -421,14 +421,14 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(JetAirwayPropertyName);
+                OnPropertyChanging(JetAirwayPropertyName);
                 // airwayId must be updated before Validate, because Validate checks airwayId
                 // rather than jetAirway. The two fields are kept equal by this setter only.
                 this.jetAirway = value;
                 this.airwayId = this.jetAirway;
                 this.Validate();
                 this.IsDirty = true;
-                RaisePropertyChanged(JetAirwayPropertyName);
+                OnPropertyChanged(JetAirwayPropertyName);
             }
         }
 
@@ -462,9 +462,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(VictorAirwaysPropertyName);
+                OnPropertyChanging(VictorAirwaysPropertyName);
                 this.victorAirways = value;
-                RaisePropertyChanged(VictorAirwaysPropertyName);
+                OnPropertyChanged(VictorAirwaysPropertyName);
             }
         }
 
@@ -485,14 +485,14 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(VictorAirwayPropertyName);
+                OnPropertyChanging(VictorAirwayPropertyName);
                 // airwayId must be updated before Validate, because Validate checks airwayId
                 // rather than victorAirway.
                 this.victorAirway = value;
                 this.airwayId = this.victorAirway;
                 this.Validate();
                 this.IsDirty = true;
-                RaisePropertyChanged(VictorAirwayPropertyName);
+                OnPropertyChanged(VictorAirwayPropertyName);
             }
         }
 
@@ -513,7 +513,7 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(IsSelectedPropertyName);
+                OnPropertyChanging(IsSelectedPropertyName);
                 this.isSelected = value;
                 // Both actions are routed through the dispatcher so this setter can run off the UI
                 // thread. The map effect is only queued when a map element exists.
@@ -522,7 +522,7 @@ namespace DorneZa.SimLauncherX.Model
                 {
                     DispatcherHelper.CheckBeginInvokeOnUI(() => this.SetMapElementEffect());
                 }
-                RaisePropertyChanged(IsSelectedPropertyName);
+                OnPropertyChanged(IsSelectedPropertyName);
             }
         }
 
@@ -546,9 +546,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(HasBeenVisitedPropertyName);
+                OnPropertyChanging(HasBeenVisitedPropertyName);
                 this.hasBeenVisited = value;
-                RaisePropertyChanged(HasBeenVisitedPropertyName);
+                OnPropertyChanged(HasBeenVisitedPropertyName);
             }
         }
 
@@ -568,9 +568,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(CalculateFuelPropertyName);
+                OnPropertyChanging(CalculateFuelPropertyName);
                 this.calculateFuel = value;
-                RaisePropertyChanged(CalculateFuelPropertyName);
+                OnPropertyChanged(CalculateFuelPropertyName);
             }
         }
 
@@ -799,9 +799,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(AirwayIdPropertyName);
+                OnPropertyChanging(AirwayIdPropertyName);
                 this.airwayId = value;
-                RaisePropertyChanged(AirwayIdPropertyName);
+                OnPropertyChanged(AirwayIdPropertyName);
             }
         }
 
@@ -824,7 +824,7 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(AltitudePropertyName);
+                OnPropertyChanging(AltitudePropertyName);
                 this.altitude = value;
                 this.Validate();
                 this.IsDirty = true;
@@ -834,7 +834,7 @@ namespace DorneZa.SimLauncherX.Model
                 {
                     this.parentFlightPlan.CalculateRoute();
                 }
-                RaisePropertyChanged(AltitudePropertyName);
+                OnPropertyChanged(AltitudePropertyName);
             }
         }
 
@@ -853,9 +853,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(IdentPropertyName);
+                OnPropertyChanging(IdentPropertyName);
                 this.ident = value;
-                RaisePropertyChanged(IdentPropertyName);
+                OnPropertyChanged(IdentPropertyName);
             }
         }
 
@@ -882,7 +882,7 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(LocationPropertyName);
+                OnPropertyChanging(LocationPropertyName);
                 this.location = value;
                 this.Latitude = this.location.Latitude;
                 this.Longitude = this.location.Longitude;
@@ -896,7 +896,7 @@ namespace DorneZa.SimLauncherX.Model
                 // Elevation is multiplied by 3.2808399, metres to feet. For example, 100 becomes
                 // 328.08.
                 this.GroundLevel = Dem.GetElevation(this.location) * 3.2808399;
-                RaisePropertyChanged(LocationPropertyName);
+                OnPropertyChanged(LocationPropertyName);
             }
         }
 
@@ -965,9 +965,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(MefPropertyName);
+                OnPropertyChanging(MefPropertyName);
                 this.mef = value;
-                RaisePropertyChanged(MefPropertyName);
+                OnPropertyChanged(MefPropertyName);
             }
         }
 
@@ -990,9 +990,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(GroundLevelPropertyName);
+                OnPropertyChanging(GroundLevelPropertyName);
                 this.groundLevel = value;
-                RaisePropertyChanged(GroundLevelPropertyName);
+                OnPropertyChanged(GroundLevelPropertyName);
             }
         }
 
@@ -1020,7 +1020,7 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(FrequencyPropertyName);
+                OnPropertyChanging(FrequencyPropertyName);
                 this.frequency = value;
                 // FrequencyText is derived from the current type, so the type must be set before
                 // the frequency. Otherwise the wrong unit, or an empty text, is kept until the
@@ -1040,7 +1040,7 @@ namespace DorneZa.SimLauncherX.Model
                         break;
                 }
 
-                RaisePropertyChanged(FrequencyPropertyName);
+                OnPropertyChanged(FrequencyPropertyName);
             }
         }
 
@@ -1059,9 +1059,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(FrequencyTextPropertyName);
+                OnPropertyChanging(FrequencyTextPropertyName);
                 this.frequencyText = value;
-                RaisePropertyChanged(FrequencyTextPropertyName);
+                OnPropertyChanged(FrequencyTextPropertyName);
             }
         }
 
@@ -1080,9 +1080,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(MapElementPropertyName);
+                OnPropertyChanging(MapElementPropertyName);
                 this.mapElement = value;
-                RaisePropertyChanged(MapElementPropertyName);
+                OnPropertyChanged(MapElementPropertyName);
             }
         }
 
@@ -1101,9 +1101,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(LegWindPropertyName);
+                OnPropertyChanging(LegWindPropertyName);
                 this.legWind = value;
-                RaisePropertyChanged(LegWindPropertyName);
+                OnPropertyChanged(LegWindPropertyName);
             }
         }
 
@@ -1286,9 +1286,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(AltitudeMinimumPropertyName);
+                OnPropertyChanging(AltitudeMinimumPropertyName);
                 this.altitudeMinimum = value;
-                RaisePropertyChanged(AltitudeMinimumPropertyName);
+                OnPropertyChanged(AltitudeMinimumPropertyName);
             }
         }
 
@@ -1307,9 +1307,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(HeadingFromPreviousPropertyName);
+                OnPropertyChanging(HeadingFromPreviousPropertyName);
                 this.headingFromPrevious = value;
-                RaisePropertyChanged(HeadingFromPreviousPropertyName);
+                OnPropertyChanged(HeadingFromPreviousPropertyName);
             }
         }
 
@@ -1328,9 +1328,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(DistanceFromPreviousPropertyName);
+                OnPropertyChanging(DistanceFromPreviousPropertyName);
                 this.distanceFromPrevious = value;
-                RaisePropertyChanged(DistanceFromPreviousPropertyName);
+                OnPropertyChanged(DistanceFromPreviousPropertyName);
             }
         }
 
@@ -1349,9 +1349,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(LegTimePropertyName);
+                OnPropertyChanging(LegTimePropertyName);
                 this.legTime = value;
-                RaisePropertyChanged(LegTimePropertyName);
+                OnPropertyChanged(LegTimePropertyName);
             }
         }
 
@@ -1370,9 +1370,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(TotalTimePropertyName);
+                OnPropertyChanging(TotalTimePropertyName);
                 this.totalTime = value;
-                RaisePropertyChanged(TotalTimePropertyName);
+                OnPropertyChanged(TotalTimePropertyName);
             }
         }
 
@@ -1391,9 +1391,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(LegFuelPropertyName);
+                OnPropertyChanging(LegFuelPropertyName);
                 this.legFuel = value;
-                RaisePropertyChanged(LegFuelPropertyName);
+                OnPropertyChanged(LegFuelPropertyName);
             }
         }
 
@@ -1412,9 +1412,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(TotalFuelPropertyName);
+                OnPropertyChanging(TotalFuelPropertyName);
                 this.totalFuel = value;
-                RaisePropertyChanged(TotalFuelPropertyName);
+                OnPropertyChanged(TotalFuelPropertyName);
             }
         }
 
@@ -1436,9 +1436,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(TotalDistancePropertyName);
+                OnPropertyChanging(TotalDistancePropertyName);
                 this.totalDistance = value;
-                RaisePropertyChanged(TotalDistancePropertyName);
+                OnPropertyChanged(TotalDistancePropertyName);
             }
         }
 
@@ -1458,9 +1458,9 @@ namespace DorneZa.SimLauncherX.Model
                     return;
                 }
 
-                RaisePropertyChanging(RouteTypePropertyName);
+                OnPropertyChanging(RouteTypePropertyName);
                 this.routeType = value;
-                RaisePropertyChanged(RouteTypePropertyName);
+                OnPropertyChanged(RouteTypePropertyName);
             }
         }
 
@@ -1619,8 +1619,8 @@ namespace DorneZa.SimLauncherX.Model
         #region Persistent Properties
 
         /// <summary>
-        /// Persistent properties raise this class's own PropertyChanging and PropertyChanged events
-        /// rather than going through RaisePropertyChanging and RaisePropertyChanged.
+        /// Persistent properties, like the others, raise this class's own PropertyChanging and
+        /// PropertyChanged events, which the bindings listen to.
         /// </summary>
         public virtual string IcaoId
         {
