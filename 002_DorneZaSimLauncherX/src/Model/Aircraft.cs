@@ -263,7 +263,9 @@ namespace DorneZa.SimLauncherX.Model
 
         public void ChangeSimVariation(string title)
         {
-            // An unchanged title skips the lookup and all change notifications.
+            // Trimmed as in the constructor. An unchanged title skips the lookup and all change
+            // notifications.
+            title = title?.Trim(' ', '\t');
             if (this.title == title) return;
 
             logger.Trace("Simulator aircraft: {0}", string.IsNullOrWhiteSpace(title) ? "none" : title);
