@@ -389,7 +389,7 @@ namespace DorneZa.SimLauncherX.Model
 
 		public override int GetHashCode()
     {
-      return base.GetHashCode();
+      return this.IcaoId == null ? 0 : this.IcaoId.GetHashCode();
     }
 
 		public override bool Equals(object obj)
