@@ -234,24 +234,27 @@ namespace DorneZa.SimLauncherX.Model.Services
                 }
                 else
                 {
+                    // The dialog answer is handled in a callback, after the caller has moved on
+                    // to the next flight.
+                    Flight dirtyFlight = currentFlight;
                     ConfirmDialog.Confirm(
-                        $"Flight '{currentFlight.Title}' has unsaved changes. Do you want to save changes?",
-                        OnConfirmSaveChanges);
+                        $"Flight '{dirtyFlight.Title}' has unsaved changes. Do you want to save changes?",
+                        (s, e) => OnConfirmSaveChanges(dirtyFlight, e));
                 }
             }
         }
 
-        private void OnConfirmSaveChanges(object sender, WindowClosedEventArgs e)
+        private void OnConfirmSaveChanges(Flight flight, WindowClosedEventArgs e)
         {
             // DialogResult is a nullable bool; only an explicit yes saves. Closing the dialog any
             // other way reloads the flight and drops the edits.
             if (e.DialogResult == true)
             {
-                if (!currentFlight.Save(true))
-                    AlertDialog.Alert($"Unable to save flight '{currentFlight.Title}'. Please check the SimLauncherX.log file");
+                if (!flight.Save(true))
+                    AlertDialog.Alert($"Unable to save flight '{flight.Title}'. Please check the SimLauncherX.log file");
             }
             else
-                currentFlight.Reload();
+                flight.Reload();
         }
 
         public FlightService()
