@@ -22,9 +22,9 @@ namespace DorneZa.SimLauncherX.Model.Services
     {
         public async Task WeatherLoadAsync(Weather weather)
         {
-            // Awaiting InvokeAsync with an async lambda completes once the lambda returns its
-            // task, at its first await. Callers may resume before the weather mode has been sent.
-            await DispatcherHelper.UIDispatcher.InvokeAsync(async () =>
+            // InvokeAsync hands back the lambda's task, which is awaited as well, so callers
+            // resume only after the weather mode has been sent.
+            await await DispatcherHelper.UIDispatcher.InvokeAsync(async () =>
             {
                 // Weather, heading, Kollsman and GPS coupling need isConnected and no open dialog.
                 // Location, position and altitude check status != SimConnectStatuses.Red

@@ -49,10 +49,9 @@ namespace DorneZa.SimLauncherX.Model.Services
         /// <returns>Task for use with async</returns>
         public async Task TuneRadioAsync(RadioType radio, Double frequency, Boolean showMessage = true)
         {
-            // All SimConnect calls run on the UI dispatcher. InvokeAsync with an async lambda
-            // completes once the lambda reaches its first await, so the outer await does not wait
-            // for the event to be transmitted.
-            await DispatcherHelper.UIDispatcher.InvokeAsync(async () =>
+            // All SimConnect calls run on the UI dispatcher. InvokeAsync hands back the lambda's
+            // task, which is awaited as well, so this waits for the event to be transmitted.
+            await await DispatcherHelper.UIDispatcher.InvokeAsync(async () =>
             {
                 // Do not try to set anything if requirements are not met
                 if (this.simConnect == null || !this.isConnected || this.isInDialogMode || Double.IsNaN(frequency))
