@@ -783,9 +783,9 @@ namespace DorneZa.SimLauncherX.ViewModel
                                                 }
                                                 );
 
-            await this.simConnectService.WeatherLoadAsync(this.selectedFlight.Weather);
-
             this.weatherThemeTimer.Stop();
+
+            await this.simConnectService.WeatherLoadAsync(this.selectedFlight.Weather);
         }
         #endregion
 

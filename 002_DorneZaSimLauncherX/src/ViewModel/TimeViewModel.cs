@@ -317,14 +317,13 @@ namespace DorneZa.SimLauncherX.ViewModel
                     // load it.
                     temporaryFlight.Save(true);
 
+                    // Stop the timer before the load, so later ticks do not repeat it while the
+                    // simulator loads the flight.
+                    simTimeTimerElapsedSeconds = 0;
+                    simTimeTimer.Stop();
+
                     // Load the temporary flight
                     await simConnectService.FlightLoadAsync(temporaryFlight);
-
-                    // Stop the timer
-                    simTimeTimerElapsedSeconds = 0;
-                    // Stops only after the load has been requested. Until then, later ticks can
-                    // repeat the attempt.
-                    simTimeTimer.Stop();
                 }
             };
         }
