@@ -42,7 +42,7 @@ namespace DorneZa.SimLauncherX.ViewModel
       ObservableCollection<MapPolyline> userAircraftTrail = new ObservableCollection<MapPolyline>();
       TiledProvider tileProvider = OpenStreetMapProvider;
       bool footerVisible = true;
-      Visibility scaleVisibility = Visibility.Hidden;
+      Visibility scaleVisibility = Visibility.Visible;
       bool flightAircraftVisible = true;
       bool userAircraftVisible = true;
       double rangeRingRange = 10;
