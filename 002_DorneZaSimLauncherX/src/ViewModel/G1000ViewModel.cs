@@ -815,16 +815,25 @@ namespace DorneZa.SimLauncherX.ViewModel
         {
             // Blocks the timer refresh until the simulator has taken the event.
             this.sendingData = true;
-            await this.simConnectService.TransmitEventAsync(e, (uint)data, "", false);
-
-            // Calling Start on a running DispatcherTimer restarts its interval. This gives the
-            // simulator a full 3 seconds before the next refresh reads its values back.
-            if (this.instrumentsTimer.IsEnabled)
+            try
             {
-                this.instrumentsTimer.Start();
-            }
+                await this.simConnectService.TransmitEventAsync(e, (uint)data, "", false);
 
-            this.sendingData = false;
+                // Calling Start on a running DispatcherTimer restarts its interval. This gives the
+                // simulator a full 3 seconds before the next refresh reads its values back.
+                if (this.instrumentsTimer.IsEnabled)
+                {
+                    this.instrumentsTimer.Start();
+                }
+            }
+            catch (Exception ex)
+            {
+                logger.Error("Sending event to simulator failed: " + ex);
+            }
+            finally
+            {
+                this.sendingData = false;
+            }
         }
 
         private VSpeedsDialog vSpeedsDialog;
@@ -1007,8 +1016,10 @@ namespace DorneZa.SimLauncherX.ViewModel
             Messenger.Default.Register<VSpeedsChangedMessage>(this, (VSpeedsChangedMessage message) =>
             {
                 // Rebuilds the scales only when the edited V-speeds belong to the displayed
-                // aircraft's variation, matched by title.
-                if (message.Variation.Title == this.selectedAircraft.Variation.Title)
+                // aircraft's variation, matched by title, and only when an aircraft with a variation
+                // is selected.
+                if (this.selectedAircraft != null && this.selectedAircraft.Variation != null &&
+                    message.Variation.Title == this.selectedAircraft.Variation.Title)
                 {
                     this.ConfigureInstruments(this.selectedAircraft.Variation);
                 }
