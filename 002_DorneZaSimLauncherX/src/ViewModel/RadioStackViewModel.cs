@@ -2248,15 +2248,24 @@ namespace DorneZa.SimLauncherX.ViewModel
                 {
                     // sendingData makes the timer skip ticks until the send completes.
                     sendingData = true;
-                    await simConnectService.TuneRadioAsync(radioType, frequency, false);
-                    // Start on a running DispatcherTimer begins the interval again, so the next
-                    // poll comes a full 3 seconds after the send.
-                    if (radioTimer.IsEnabled)
+                    try
                     {
-                        radioTimer.Start();
+                        await simConnectService.TuneRadioAsync(radioType, frequency, false);
+                        // Start on a running DispatcherTimer begins the interval again, so the next
+                        // poll comes a full 3 seconds after the send.
+                        if (radioTimer.IsEnabled)
+                        {
+                            radioTimer.Start();
+                        }
                     }
-
-                    sendingData = false;
+                    catch (Exception ex)
+                    {
+                        logger.Error("Sending event to simulator failed: " + ex);
+                    }
+                    finally
+                    {
+                        sendingData = false;
+                    }
                 }
             }
         }
@@ -2507,15 +2516,24 @@ namespace DorneZa.SimLauncherX.ViewModel
                 if (isConnected)
                 {
                     sendingData = true;
-                    // The transponder is tuned through the same radio call as the frequencies; the
-                    // last flag is true only for this one.
-                    await simConnectService.TuneRadioAsync(RadioType.Xpndr, transponderCode, true);
-                    if (radioTimer.IsEnabled)
+                    try
                     {
-                        radioTimer.Start();
+                        // The transponder is tuned through the same radio call as the frequencies;
+                        // the last flag is true only for this one.
+                        await simConnectService.TuneRadioAsync(RadioType.Xpndr, transponderCode, true);
+                        if (radioTimer.IsEnabled)
+                        {
+                            radioTimer.Start();
+                        }
                     }
-
-                    sendingData = false;
+                    catch (Exception ex)
+                    {
+                        logger.Error("Sending event to simulator failed: " + ex);
+                    }
+                    finally
+                    {
+                        sendingData = false;
+                    }
                 }
             }
         }
@@ -2768,13 +2786,22 @@ namespace DorneZa.SimLauncherX.ViewModel
         private async Task TransmitEventAsync(EVENTS e, int data)
         {
             sendingData = true;
-            await simConnectService.TransmitEventAsync(e, (uint)data, "", false);
-            if (radioTimer.IsEnabled)
+            try
             {
-                radioTimer.Start();
+                await simConnectService.TransmitEventAsync(e, (uint)data, "", false);
+                if (radioTimer.IsEnabled)
+                {
+                    radioTimer.Start();
+                }
             }
-
-            sendingData = false;
+            catch (Exception ex)
+            {
+                logger.Error("Sending event to simulator failed: " + ex);
+            }
+            finally
+            {
+                sendingData = false;
+            }
         }
         #endregion
 
