@@ -1734,65 +1734,74 @@ namespace DorneZa.SimLauncherX.ViewModel
                     {                                                
                         // The xlsx is produced by writing a temporary CSV with a header, importing
                         // it through the CSV provider, and exporting the workbook. The temporary
-                        // file is deleted afterwards.
+                        // file is deleted whether or not that succeeds.
                         string fileName = Path.GetTempFileName();
 
-                        // Write temporary .csv file
-                        using (StreamWriter sw = new StreamWriter(fileName, false))
+                        try
                         {
-                            Messenger.Default.Send(new BusyChangedMessage(this, true, "Saving FPS measurement. Please wait ..."));
-
-                            // This header is consumed by HasHeaderRow = true below.
-                            sw.WriteLine("Time,FPS,VAS,CPU,GPU,GPU Memory,Latitude,Longitude,Altitude,Heading,Ground speed, Annotation");
-                            foreach (FpsRecord fpsRecord in fpsPoints)
+                            // Write temporary .csv file
+                            using (StreamWriter sw = new StreamWriter(fileName, false))
                             {
-                                string data = String.Format(CultureInfo.InvariantCulture, "{0:F1},{1:F1},{2:F2},{3:F1},{4:F1},{5:F1}",
-                                    fpsRecord.Time,
-                                    fpsRecord.Fps, 
-                                    fpsRecord.VirtualMemory,
-                                    fpsRecord.CpuUsage,
-                                    fpsRecord.GpuLoad,
-                                    fpsRecord.GpuMemoryLoad);
-                                if (fpsRecord.Location != null && !fpsRecord.Location.IsZero())
+                                Messenger.Default.Send(new BusyChangedMessage(this, true, "Saving FPS measurement. Please wait ..."));
+
+                                // This header is consumed by HasHeaderRow = true below.
+                                sw.WriteLine("Time,FPS,VAS,CPU,GPU,GPU Memory,Latitude,Longitude,Altitude,Heading,Ground speed, Annotation");
+                                foreach (FpsRecord fpsRecord in fpsPoints)
                                 {
-                                    data = String.Join(",", data,
-                                    fpsRecord.Location.ToDecimalString());
-                                }
-                                else
-                                {
-                                    data = String.Join(",", data, "0,0,0");
-                                }
+                                    string data = String.Format(CultureInfo.InvariantCulture, "{0:F1},{1:F1},{2:F2},{3:F1},{4:F1},{5:F1}",
+                                        fpsRecord.Time,
+                                        fpsRecord.Fps, 
+                                        fpsRecord.VirtualMemory,
+                                        fpsRecord.CpuUsage,
+                                        fpsRecord.GpuLoad,
+                                        fpsRecord.GpuMemoryLoad);
+                                    if (fpsRecord.Location != null && !fpsRecord.Location.IsZero())
+                                    {
+                                        data = String.Join(",", data,
+                                        fpsRecord.Location.ToDecimalString());
+                                    }
+                                    else
+                                    {
+                                        data = String.Join(",", data, "0,0,0");
+                                    }
                                 
-                                data = String.Join(",", data,
-                                    fpsRecord.Heading.ToString("F0"), fpsRecord.GroundSpeed.ToString("F0"));
+                                    data = String.Join(",", data,
+                                        fpsRecord.Heading.ToString("F0"), fpsRecord.GroundSpeed.ToString("F0"));
 
-                                if (fpsRecord.Annotation != null)
-                                {
-                                    data = String.Join(",", data, fpsRecord.Annotation);
+                                    if (fpsRecord.Annotation != null)
+                                    {
+                                        data = String.Join(",", data, fpsRecord.Annotation);
+                                    }
+
+                                    sw.WriteLine(data);
                                 }
 
-                                sw.WriteLine(data);
+                                Messenger.Default.Send(new BusyChangedMessage(this, false));
                             }
 
-                            Messenger.Default.Send(new BusyChangedMessage(this, false));
+                            IWorkbookFormatProvider formatProvider = new CsvFormatProvider() { Settings = { Delimiter = ',', HasHeaderRow = true } };
+
+                            Workbook wb;
+
+                            using (FileStream fileStream = new FileStream(fileName, FileMode.Open))
+                            {
+                                wb = formatProvider.Import(fileStream);
+                            }
+
+                            formatProvider = new XlsxFormatProvider();
+                            using (Stream output = new FileStream(saveFileDialog.FileName, FileMode.Create))
+                            {
+                                formatProvider.Export(wb, output);
+                            }
                         }
-
-                        IWorkbookFormatProvider formatProvider = new CsvFormatProvider() { Settings = { Delimiter = ',', HasHeaderRow = true } };
-
-                        Workbook wb;
-
-                        using (FileStream fileStream = new FileStream(fileName, FileMode.Open))
+                        catch (Exception ex)
                         {
-                            wb = formatProvider.Import(fileStream);
+                            logger.Error($"Saving FPS measurement to Excel failed: {ex}");
                         }
-
-                        formatProvider = new XlsxFormatProvider();
-                        using (Stream output = new FileStream(saveFileDialog.FileName, FileMode.Create))
+                        finally
                         {
-                            formatProvider.Export(wb, output);
+                            File.Delete(fileName);
                         }
-                        
-                        File.Delete(fileName);
                     }
                 },
                     () => fpsPoints.Any() && (RunningState == RunningStates.Stopped || paused)));

@@ -137,38 +137,46 @@ namespace DorneZa.SimLauncherX.Views
 
                 // The grid is first written out as comma-separated text to a temporary file, then
                 // read back into a workbook and saved as xlsx. This is how the visible grid
-                // content reaches an Excel file.
+                // content reaches an Excel file. The temporary file is deleted whether or not the
+                // export succeeds.
                 var tempFile = Path.GetTempFileName();
 
-                using (var sw = new StreamWriter(tempFile, false))
+                try
                 {
-                    sw.Write(xRadGridViewAirports.ToCsv());
+                    using (var sw = new StreamWriter(tempFile, false))
+                    {
+                        sw.Write(xRadGridViewAirports.ToCsv());
+                    }
+
+                    // The import settings must match the text written above: a comma delimiter, with
+                    // the first line treated as column headers.
+                    IWorkbookFormatProvider formatProvider = new CsvFormatProvider
+                    {
+                        Settings = { Delimiter = ',', HasHeaderRow = true }
+                    };
+
+                    Telerik.Windows.Documents.Spreadsheet.Model.Workbook wb;
+                    using (var fileStream = new FileStream(tempFile, FileMode.Open))
+                    {
+                        wb = formatProvider.Import(fileStream);
+                    }
+
+                    // The same variable is reused for the xlsx writer. FileMode.Create overwrites a
+                    // file the user picked in the dialog.
+                    formatProvider = new XlsxFormatProvider();
+                    using (var stream = new FileStream(saveFileDialog.FileName, FileMode.Create))
+                    {
+                        formatProvider.Export(wb, stream);
+                    }
                 }
-
-                // The import settings must match the text written above: a comma delimiter, with
-                // the first line treated as column headers.
-                IWorkbookFormatProvider formatProvider = new CsvFormatProvider
+                catch (Exception ex)
                 {
-                    Settings = { Delimiter = ',', HasHeaderRow = true }
-                };
-
-                Telerik.Windows.Documents.Spreadsheet.Model.Workbook wb;
-                using (var fileStream = new FileStream(tempFile, FileMode.Open))
-                {
-                    wb = formatProvider.Import(fileStream);
+                    logger.Error($"Export of airports to Excel failed: {ex}");
                 }
-
-                // The same variable is reused for the xlsx writer. FileMode.Create overwrites a
-                // file the user picked in the dialog.
-                formatProvider = new XlsxFormatProvider();
-                using (var stream = new FileStream(saveFileDialog.FileName, FileMode.Create))
+                finally
                 {
-                    formatProvider.Export(wb, stream);
+                    File.Delete(tempFile);
                 }
-
-                // The temporary file is removed only after the xlsx has been written, since the
-                // workbook was read from it.
-                File.Delete(tempFile);
             });
         }
 
