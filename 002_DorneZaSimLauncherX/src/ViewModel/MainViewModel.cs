@@ -1611,7 +1611,7 @@ namespace DorneZa.SimLauncherX.ViewModel {
 
         RaisePropertyChanging(IsRadioStackOnlyCheckedPropertyName);
         this.isRadioStackOnlyChecked = value;
-        PaneOnlyVisible              = this.isMapOnlyChecked || this.isInstrumentsOnlyChecked || this.isRadioStackOnlyChecked;
+        PaneOnlyVisible              = this.isMapOnlyChecked || this.isInstrumentsOnlyChecked || this.isRadioStackOnlyChecked || this.isG1000OnlyChecked;
         RaisePropertyChanged(IsRadioStackOnlyCheckedPropertyName);
       }
     }
