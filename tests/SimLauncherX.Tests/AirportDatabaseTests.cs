@@ -50,7 +50,7 @@ namespace SimLauncherX.Tests
         }
 
         // The rebuild reads the layers of scenery.cfg, the aircraft of fsx.cfg (each fuel tank keeps its type) and Cameras.cfg
-        // (a camera without InitialZoom gets 0); a restart reads it back.
+        // (a camera without InitialZoom gets 0; the rotation is InitialPbh, the translation InitialXyz); a restart reads it back.
         [Fact]
         public void RebuildFillsTheDatabaseFromTheSimulatorFolder()
         {
@@ -96,6 +96,8 @@ namespace SimLauncherX.Tests
                 Assert.Equal(Path.DirectorySeparatorChar + Path.Combine("simobjects", "airplanes", "c172", "aircraft.cfg"), db.AircraftTypes.Single().CfgFile);
                 Assert.Equal(new object[] { "{11111111-2222-3333-4444-555555555555}", 0.6, "{66666666-7777-8888-9999-000000000000}", 0.0 },
                     db.Cameras.Where(x => x.IsDefault).OrderBy(x => x.Title).SelectMany(x => new object[] { x.Guid, x.InitialZoom }));
+                var cockpit = db.Cameras.Single(x => x.Title == "Cockpit");
+                Assert.Equal(new[] { "10, 0, 0", "0, 0.5, 1" }, new[] { cockpit.Rotation, cockpit.Translation });
                 Assert.Equal(Enum.GetValues(typeof(FuelTankTypes)).Length, db.FuelTankTypes.Count());
                 var tanks = db.AircraftTypes.Single().FuelTanks.OrderBy(x => x.UsableCapacity).ToList();
                 Assert.Equal(new[] { FuelTankTypes.Leftmain, FuelTankTypes.Rightmain }, tanks.Select(x => x.FuelTankTypeId).ToArray());
@@ -122,6 +124,21 @@ namespace SimLauncherX.Tests
                 Assert.Equal(new[] { "22", "27", "4", "9" }, db.Runways.Where(x => x.AirportId == "AAAA").Select(x => x.RunwayId).OrderBy(x => x));
                 Assert.Equal(new[] { "24", "6" }, db.Runways.Where(x => x.AirportId == "BBBB").Select(x => x.RunwayId).OrderBy(x => x));
             });
+        }
+
+        // The Exclude of a higher layer (read lower-cased) removes the lower layers' airports in its area.
+        [Fact]
+        public void ExcludeOfAHigherLayerRemovesTheLowerLayersAirportsInItsArea()
+        {
+            string sim = NewSimulator();
+            File.AppendAllText(Path.Combine(sim, "scenery.cfg"), "Exclude=N53 0.0,E004 0.0,N52 0.0,E006 0.0,objects\n");
+            WriteBgl(Path.Combine(sim, "layer1", "scenery", "base.bgl"), Section(0x03,
+                AirportRecord("GONE", 52.5, 5, "Excluded", RunwayRecord(9, 0, 27, 0, null, 52.5, 5, 900)),
+                AirportRecord("STAY", 50, 5, "Kept", RunwayRecord(9, 0, 27, 0, null, 50, 5, 900))));
+            DatabaseService service = Rebuild(sim);
+            Assert.True(DatabaseService.DatabaseReady, service.FatalError);
+
+            ReadBack(db => Assert.Equal(new[] { "STAY" }, db.Airports.Select(x => x.IcaoId)));
         }
 
         [Fact]
@@ -180,7 +197,8 @@ namespace SimLauncherX.Tests
                 "\n[fuel]\nLeftMain=-1,-5,0,20,1\nRightMain=-1,5,0,25,1\n");
             Directory.CreateDirectory(Path.Combine(sim, "simobjects", "airplanes", "c172", "panel"));
             File.WriteAllText(Path.Combine(sim, "simobjects", "airplanes", "c172", "panel", "panel.cfg"), "");
-            File.WriteAllText(Path.Combine(sim, "Cameras.cfg"), "[CameraDefinition.001]\nTitle=Cockpit\nGuid={11111111-2222-3333-4444-555555555555}\nInitialZoom=0.6\n\n" +
+            File.WriteAllText(Path.Combine(sim, "Cameras.cfg"), "[CameraDefinition.001]\nTitle=Cockpit\nGuid={11111111-2222-3333-4444-555555555555}\nInitialZoom=0.6\n" +
+                "InitialXyz=0, 0.5, 1\nInitialPbh=10, 0, 0\n\n" +
                 "[CameraDefinition.002]\nTitle=Tower\nGuid={66666666-7777-8888-9999-000000000000}\n");
             return sim;
         }

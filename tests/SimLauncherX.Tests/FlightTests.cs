@@ -219,6 +219,32 @@ namespace SimLauncherX.Tests
             }
         }
 
+        // A description's line breaks are written as "\n", which the load turns back; a save that cannot reopen the file
+        // leaves the flight dirty.
+        [Fact]
+        public void ADescriptionWithALineBreakIsSavedAndAFailedSaveKeepsTheFlightDirty()
+        {
+            AddAircraft();
+            var file = WriteFlight("10.0.61472");
+            var flight = new Flight(profile, file);
+            flight.Description = "Line one\r\nLine two";
+            Assert.True(flight.Save());
+            Assert.Equal("Line one\nLine two", new Flight(profile, file).Description);
+
+            flight.Description = "Edited";
+            File.Delete(file);
+            Assert.False(flight.Save());
+            Assert.True(flight.IsDirty);
+        }
+
+        // The simulator's title with spaces or a tab around it still names the variation in the database.
+        [Fact]
+        public void ASimulatorTitleWithSpacesAroundItFindsItsVariation()
+        {
+            AddAircraft();
+            Assert.True(new Aircraft(profile, " Cessna Skyhawk 172SP Paint1\t").IsInDatabase);
+        }
+
         // J10: the variations view edits the flight's variation, commits the database, then writes aircraft.cfg.
         [Fact]
         public void AVariationsTailNumberIsWrittenToAircraftCfg()

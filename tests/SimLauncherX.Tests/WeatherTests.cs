@@ -190,6 +190,7 @@ namespace SimLauncherX.Tests
                 Assert.Equal(new[] { 250d, 20, -10 }, new[] { london[1].WindHeading, london[1].WindSpeed, london[1].Temperature });
                 // The layers above the last block take its values.
                 Assert.All(london.Skip(2), x => Assert.Equal(new[] { 260d, 30, -20 }, new[] { x.WindHeading, x.WindSpeed, x.Temperature }));
+                Assert.Equal("EGLL 011220Z 27015G25KT 9999 FEW030 M05/M10 Q1016", MapViewModel.WeatherStations[0].Metar);
                 var seattle = MapViewModel.WeatherStations[1];
                 Assert.Equal("KSEA 011220Z VRB03KT 10SM FEW050 12/08 A3001", seattle.Metar);
                 Assert.Equal(new[] { 0d, 3, 12 }, new[] { seattle.WeatherData[0].WindHeading, seattle.WeatherData[0].WindSpeed, seattle.WeatherData[0].Temperature });
