@@ -179,7 +179,7 @@ namespace DorneZa.SimLauncherX.Model
     public void RefreshBindings()
     {
       // An empty property name tells bindings that every property of this object has changed.
-      this.RaisePropertyChanged(string.Empty);
+      this.OnPropertyChanged(string.Empty);
     }
 
     private Grid BasicToolTip
@@ -389,7 +389,7 @@ namespace DorneZa.SimLauncherX.Model
 
 		public override int GetHashCode()
     {
-      return base.GetHashCode();
+      return this.IcaoId == null ? 0 : this.IcaoId.GetHashCode();
     }
 
 		public override bool Equals(object obj)

@@ -77,7 +77,7 @@ namespace DorneZa.SimLauncherX.ViewModel
             {
                 // Switching source reloads the aircraft and instruments from the new source. It
                 // also starts or stops the simulator refresh timer.
-                this.RaisePropertyChanging(G1000ViewModel.InstrumentsControlFlightPropertyName);
+                this.RaisePropertyChanging(G1000ViewModel.G1000ControlsFlightPropertyName);
                 this.g1000ControlsFlight = value;
 
                 Aircraft aircraft;
@@ -121,11 +121,11 @@ namespace DorneZa.SimLauncherX.ViewModel
                     this.RaisePropertyChanged("IndicatedAirspeedFlight");
                 }
 
-                this.RaisePropertyChanged(G1000ViewModel.InstrumentsControlFlightPropertyName);
+                this.RaisePropertyChanged(G1000ViewModel.G1000ControlsFlightPropertyName);
             }
         }
 
-        public const string InstrumentsControlFlightPropertyName = "InstrumentsControlFlight";
+        public const string G1000ControlsFlightPropertyName = "G1000ControlsFlight";
 
         public const string IsConnectedPropertyName = "IsConnected";
 
@@ -253,9 +253,12 @@ namespace DorneZa.SimLauncherX.ViewModel
                 this.RaisePropertyChanging(G1000ViewModel.AlertTextPropertyName);
                 // Null or blank input falls back to "ALERTS", so the soft key never goes blank.
                 this.alertText = string.IsNullOrWhiteSpace(value) ? "ALERTS" : value;
-                // Slot 11 is the ALERTS soft key. This writes to whatever menu is current at the
-                // moment of the call.
-                this.menu[11].Text = this.alertText;
+                // Slot 11 is the ALERTS soft key on every PFD menu; the MFD menus hold a blank
+                // key, CHKLIST or EMERGENCY there.
+                if (this.showPfd)
+                {
+                    this.menu[11].Text = this.alertText;
+                }
                 this.RaisePropertyChanged(G1000ViewModel.AlertTextPropertyName);
             }
         }
@@ -812,16 +815,25 @@ namespace DorneZa.SimLauncherX.ViewModel
         {
             // Blocks the timer refresh until the simulator has taken the event.
             this.sendingData = true;
-            await this.simConnectService.TransmitEventAsync(e, (uint)data, "", false);
-
-            // Calling Start on a running DispatcherTimer restarts its interval. This gives the
-            // simulator a full 3 seconds before the next refresh reads its values back.
-            if (this.instrumentsTimer.IsEnabled)
+            try
             {
-                this.instrumentsTimer.Start();
-            }
+                await this.simConnectService.TransmitEventAsync(e, (uint)data, "", false);
 
-            this.sendingData = false;
+                // Calling Start on a running DispatcherTimer restarts its interval. This gives the
+                // simulator a full 3 seconds before the next refresh reads its values back.
+                if (this.instrumentsTimer.IsEnabled)
+                {
+                    this.instrumentsTimer.Start();
+                }
+            }
+            catch (Exception ex)
+            {
+                logger.Error("Sending event to simulator failed: " + ex);
+            }
+            finally
+            {
+                this.sendingData = false;
+            }
         }
 
         private VSpeedsDialog vSpeedsDialog;
@@ -1004,8 +1016,10 @@ namespace DorneZa.SimLauncherX.ViewModel
             Messenger.Default.Register<VSpeedsChangedMessage>(this, (VSpeedsChangedMessage message) =>
             {
                 // Rebuilds the scales only when the edited V-speeds belong to the displayed
-                // aircraft's variation, matched by title.
-                if (message.Variation.Title == this.selectedAircraft.Variation.Title)
+                // aircraft's variation, matched by title, and only when an aircraft with a variation
+                // is selected.
+                if (this.selectedAircraft != null && this.selectedAircraft.Variation != null &&
+                    message.Variation.Title == this.selectedAircraft.Variation.Title)
                 {
                     this.ConfigureInstruments(this.selectedAircraft.Variation);
                 }

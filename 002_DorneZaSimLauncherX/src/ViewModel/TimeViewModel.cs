@@ -79,9 +79,9 @@ namespace DorneZa.SimLauncherX.ViewModel
             });
             Messenger.Default.Register<SimConnectStatusChangedMessage>(this, (message) =>
             {
-                // Writes the field directly, so the IsConnected setter does not run. This handler
-                // never stops the freeze timer and never raises a change notification.
-                isConnected = message.SimStatus != SimConnectStatuses.Red;
+                // Goes through the IsConnected setter, so a disconnect stops the freeze and raises
+                // a change notification.
+                IsConnected = message.SimStatus != SimConnectStatuses.Red;
             });
             Messenger.Default.Register<FlyNowMessage>(this, (message) =>
             {
@@ -127,7 +127,12 @@ namespace DorneZa.SimLauncherX.ViewModel
                 if (!isConnected)
                 {
                     freezeTimer.Stop();
-                    FreezeSimulatorTime = false;
+                    if (freezeSimulatorTime)
+                    {
+                        RaisePropertyChanging(FreezeSimulatorTimePropertyName);
+                        freezeSimulatorTime = false;
+                        RaisePropertyChanged(FreezeSimulatorTimePropertyName);
+                    }
                 }
                 RaisePropertyChanged(IsConnectedPropertyName);
             }
@@ -312,14 +317,13 @@ namespace DorneZa.SimLauncherX.ViewModel
                     // load it.
                     temporaryFlight.Save(true);
 
+                    // Stop the timer before the load, so later ticks do not repeat it while the
+                    // simulator loads the flight.
+                    simTimeTimerElapsedSeconds = 0;
+                    simTimeTimer.Stop();
+
                     // Load the temporary flight
                     await simConnectService.FlightLoadAsync(temporaryFlight);
-
-                    // Stop the timer
-                    simTimeTimerElapsedSeconds = 0;
-                    // Stops only after the load has been requested. Until then, later ticks can
-                    // repeat the attempt.
-                    simTimeTimer.Stop();
                 }
             };
         }

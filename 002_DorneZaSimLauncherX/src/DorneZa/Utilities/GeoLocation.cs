@@ -364,12 +364,12 @@ namespace DorneZa.Utilities
 
         public string ToDecimalString()
         {
-            return string.Format("{0:F15},{1:F15},{2:F1}", Latitude, Longitude, Altitude);
+            return string.Format(CultureInfo.InvariantCulture, "{0:F15},{1:F15},{2:F1}", Latitude, Longitude, Altitude);
         }
 
         public string ToFlightPlanString()
         {
-            return LatitudeToString("F2") + ", " + LongitudeToString("F2") + ", " + string.Format("{0:F2}", AltitudeInFeet);
+            return LatitudeToString("F2") + ", " + LongitudeToString("F2") + ", " + string.Format(CultureInfo.InvariantCulture, "{0:F2}", AltitudeInFeet);
         }
 
         #region static methods
@@ -396,7 +396,7 @@ namespace DorneZa.Utilities
                 min -= 60;
             }
 
-            return (int)deg + "°" + " " + (int)min + "' " + sec.ToString(format) + @"""";
+            return (int)deg + "°" + " " + (int)min + "' " + sec.ToString(format, CultureInfo.InvariantCulture) + @"""";
         }
 
         public static string DegrMinFromDouble(double ll)
@@ -405,7 +405,7 @@ namespace DorneZa.Utilities
             double deg = Math.Floor(ll);
             double min = Math.Round((ll - deg) * 60, 2);
 
-            return (int)deg + "°" + " " + min + "' ";
+            return (int)deg + "°" + " " + min.ToString(CultureInfo.InvariantCulture) + "' ";
         }
 
         public static double DegrMinSecToDouble(string ll)
@@ -447,7 +447,8 @@ namespace DorneZa.Utilities
             double dbl = ns.Substring(1).ToDouble();
             double min = d.TrimEnd('\'').ToDouble();
 
-            return (dbl + (min / 60)) * (((ll.Substring(0, 1) == "E") || (ll.Substring(0, 1) == "N")) ? 1 : -1);
+            string hemisphere = ll.Substring(0, 1).ToUpperInvariant();
+            return (dbl + (min / 60)) * (((hemisphere == "E") || (hemisphere == "N")) ? 1 : -1);
         }
 
         public static bool TryGoogleLatitudeToDouble(string googleString, out double latitude)
@@ -641,9 +642,9 @@ namespace DorneZa.Utilities
                 double f2 = Math.Tan(Math.PI / 4 + lat2 / 2);
                 double f3 = Math.Tan(Math.PI / 4 + lat3 / 2);
                 lon3 = ((lon2 - lon1) * Math.Log(f3) + lon1 * Math.Log(f2) - lon2 * Math.Log(f1)) / Math.Log(f2 / f1);
-                // When the latitudes are equal, Log(f2/f1) is 0 and the division gives infinity,
-                // so the plain longitude mean is used instead.
-                if (Double.IsInfinity(lon3))
+                // When the latitudes are equal, Log(f2/f1) is 0 and the division gives infinity
+                // or NaN, so the plain longitude mean is used instead.
+                if (Double.IsInfinity(lon3) || Double.IsNaN(lon3))
                 {
                     lon3 = (lon1 + lon2) / 2;
                 }
