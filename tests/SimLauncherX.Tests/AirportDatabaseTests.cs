@@ -24,7 +24,7 @@ namespace SimLauncherX.Tests
             typeof(Messenger).GetField("_isCleanupRegistered", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Messenger.Default, true);
         }
 
-        // Issue 4's round trip: an airport with its runways and parking saved, read back by a new context.
+        // Round trip: an airport with its runways and parking saved, read back by a new context.
         [Fact]
         public void AirportWithRunwaysAndParkingsIsReadBackByIcao()
         {

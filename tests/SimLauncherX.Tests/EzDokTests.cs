@@ -11,7 +11,7 @@ using Xunit;
 namespace SimLauncherX.Tests
 {
     /// <summary>
-    /// EzDok cameras (J11): the universal camera section of an aircraft.cfg made in a temporary simulator folder.
+    /// EzDok cameras: the universal camera section of an aircraft.cfg made in a temporary simulator folder.
     /// </summary>
     public class EzDokTests : IDisposable
     {

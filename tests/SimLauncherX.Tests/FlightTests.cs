@@ -21,7 +21,7 @@ namespace SimLauncherX.Tests
     }
 
     /// <summary>
-    /// Flights (J06–J10) and flight plans (J20) on .FLT and .PLN files made in a temporary folder,
+    /// Flights and flight plans on .FLT and .PLN files made in a temporary folder,
     /// with the flight's aircraft in a database made by the test.
     /// </summary>
     [Collection("Flights")]
@@ -131,7 +131,7 @@ namespace SimLauncherX.Tests
             Assert.Equal(0, fuel.Fuel[FuelTankTypes.Rightmain]);
         }
 
-        // J09: the presets go down to cold and dark, which the engines' sections then hold.
+        // The presets go down to cold and dark, which the engines' sections then hold.
         [Fact]
         public void ColdAndDarkWritesTheSwitchesOff()
         {
@@ -183,7 +183,7 @@ namespace SimLauncherX.Tests
             return cfg;
         }
 
-        // J06: every key of the file keeps its value but the one edited; keys the program does not know stay.
+        // Every key of the file keeps its value but the one edited; keys the program does not know stay.
         [Fact]
         public void AFlightSavedWithOneEditedKeyKeepsTheRestOfTheFile()
         {
@@ -245,7 +245,7 @@ namespace SimLauncherX.Tests
             Assert.True(new Aircraft(profile, " Cessna Skyhawk 172SP Paint1\t").IsInDatabase);
         }
 
-        // J10: the variations view edits the flight's variation, commits the database, then writes aircraft.cfg.
+        // The variations view edits the flight's variation, commits the database, then writes aircraft.cfg.
         [Fact]
         public void AVariationsTailNumberIsWrittenToAircraftCfg()
         {
@@ -331,7 +331,7 @@ namespace SimLauncherX.Tests
             Messenger.Default.Unregister(service);
         }
 
-        // J20: the flight plans view attaches a copy of the plan as the flight's requested ATC plan; the flights view drops it.
+        // The flight plans view attaches a copy of the plan as the flight's requested ATC plan; the flights view drops it.
         [Fact]
         public void APlanAttachedToAFlightIsSavedAsItsRequestedAtcPlanAndDropped()
         {

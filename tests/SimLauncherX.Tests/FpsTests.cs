@@ -18,7 +18,7 @@ using Xunit;
 namespace SimLauncherX.Tests
 {
     /// <summary>
-    /// The FPS measurement (J27): its CSV files and buckets through FpsViewModel's own code, and SimProcess on a process
+    /// The FPS measurement: its CSV files and buckets through FpsViewModel's own code, and SimProcess on a process
     /// of this machine. The view model's constructor cannot run under Mono (its trail of map lines is a WPF shape, whose
     /// type Mono's WindowsBase cannot load): its code runs on an instance made without it, with the fields the
     /// constructor's initialisers set.

@@ -28,8 +28,8 @@ namespace SimLauncherX.Tests
     }
 
     /// <summary>
-    /// The map's jobs that run without a window: the layer sources' region queries (J14) and the
-    /// placemarks file (J16).
+    /// The map's jobs that run without a window: the layer sources' region queries and the
+    /// placemarks file.
     /// </summary>
     [Collection("Map")]
     public class MapTests
@@ -112,7 +112,7 @@ namespace SimLauncherX.Tests
             }
         }
 
-        // J17: a .kml made by the test, and the same packed in a .kmz, read as the map's OpenKmlFileMessage reads them
+        // A .kml made by the test, and the same packed in a .kmz, read as the map's OpenKmlFileMessage reads them
         // (KmlFile, KmlReader): the point placemark and the line; another extension is not opened. (The layer MapView
         // fills cannot be checked: ItemsControl.Items is null in the plain WPF stand-in.)
         [Fact]
@@ -143,7 +143,7 @@ namespace SimLauncherX.Tests
             Assert.Null(KmlFile.Open(Path.ChangeExtension(kml, ".txt")));
         }
 
-        // J26: "Move aircraft to here" of the map's context menu sends the right-clicked point to the simulator, which
+        // "Move aircraft to here" of the map's context menu sends the right-clicked point to the simulator, which
         // then reports its aircraft there.
         [Fact]
         public void MoveAircraftToHereMovesTheSimulatorsAircraft()

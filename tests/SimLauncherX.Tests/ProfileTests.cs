@@ -16,7 +16,7 @@ using Xunit;
 namespace SimLauncherX.Tests
 {
     /// <summary>
-    /// Profiles (J02), applying a profile (J04), editing scenery.cfg (J21) and merging it (J03), on a
+    /// Profiles, applying a profile, editing scenery.cfg and merging it, on a
     /// simulator folder and profile files made in a temporary folder.
     /// </summary>
     public class ProfileTests : IDisposable
@@ -181,7 +181,7 @@ namespace SimLauncherX.Tests
             return Write(name, lines.ToArray());
         }
 
-        // J21 as the scenery.cfg view's commands do it: reload, fix duplicates (no layer keeps an error), add a folder, move up,
+        // As the scenery.cfg view's commands do it: reload, fix duplicates (no layer keeps an error), add a folder, move up,
         // save, reload.
         [Fact]
         public async Task SceneryLayersAreAddedMovedSavedAndReloaded()
@@ -216,7 +216,7 @@ namespace SimLauncherX.Tests
             Assert.Contains("Area.01", File.ReadAllText(file + ".SimLauncherX_Backup.cfg"));
         }
 
-        // J03: ProfileService.UpdateProfiles(Simulator) asks before merging; its answer's action is called here.
+        // ProfileService.UpdateProfiles(Simulator) asks before merging; its answer's action is called here.
         [Fact]
         public async Task TheStartUpMergeAddsTheLayersAddedOnTheSimulatorSide()
         {

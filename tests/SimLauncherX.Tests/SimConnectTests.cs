@@ -97,7 +97,7 @@ namespace SimLauncherX.Tests
             });
         }
 
-        // J25: connect, restart and disconnect, each told by a status message.
+        // Connect, restart and disconnect, each told by a status message.
         [Fact]
         public void StartConnectsRestartReconnectsStopDisconnects()
         {
@@ -119,7 +119,7 @@ namespace SimLauncherX.Tests
             });
         }
 
-        // J26: COM1 goes out as the BCD the simulator reads (0x1830 for 118.30); the aircraft's radio stack reads it back.
+        // COM1 goes out as the BCD the simulator reads (0x1830 for 118.30); the aircraft's radio stack reads it back.
         [Fact]
         public void TuningCom1IsReadBackFromTheSimulator()
         {

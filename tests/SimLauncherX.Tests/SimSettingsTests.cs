@@ -8,7 +8,7 @@ using Xunit;
 namespace SimLauncherX.Tests
 {
     /// <summary>
-    /// Detection of the installed simulators (J01) through the registry keys ProfileService names, in the
+    /// Detection of the installed simulators through the registry keys ProfileService names, in the
     /// current user's registry of this test run (UserSettingsFolder).
     /// </summary>
     public class SimSettingsTests : IDisposable

@@ -116,7 +116,7 @@ namespace SimLauncherX.Tests
             Assert.Equal("simprocess start,0", await client.SendString("simprocess start,no such process", 5));
         }
 
-        // J35: a wrong address or port is an error of the listener, and MainViewModel's ChangeIpAddressCommand stays
+        // A wrong address or port is an error of the listener, and MainViewModel's ChangeIpAddressCommand stays
         // disabled until the edit is valid.
         [Fact]
         public void WrongAddressOrPortIsAnErrorAndCannotBeSaved()

@@ -13,7 +13,7 @@ namespace SimLauncherX.Tests
 {
     public class TextEditorTests
     {
-        // J30: saving an edited file keeps what it held in the editor's *.SimLauncherX_Backup.* copy and clears the
+        // Saving an edited file keeps what it held in the editor's *.SimLauncherX_Backup.* copy and clears the
         // unsaved mark. TextEditorWindow's constructor needs its XAML (the view model is its DataContext), which the
         // WPF stand-in does not load: the test makes the window without it and answers for it with the document.
         [Fact]

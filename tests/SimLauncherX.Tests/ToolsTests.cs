@@ -12,7 +12,7 @@ using Xunit;
 namespace SimLauncherX.Tests
 {
     /// <summary>
-    /// The Tools menu of the main window (J29) on a simulator folder made in a temporary folder. Its jobs are private
+    /// The Tools menu of the main window on a simulator folder made in a temporary folder. Its jobs are private
     /// methods of MainViewModel behind ToolsCommand; the view model's constructor builds windows and asks for WPF's
     /// design mode, which Mono cannot, so the command runs on a view model made without it, given the current profile
     /// and connection status the constructor's messages would give it.

@@ -27,7 +27,7 @@ namespace SimLauncherX.Tests
     }
 
     /// <summary>
-    /// Weather (J19): an airport's METAR, decoded METAR and TAF fetched through the addresses of the settings from the
+    /// Weather: an airport's METAR, decoded METAR and TAF fetched through the addresses of the settings from the
     /// stand-in weather server, started on a free loopback port over files made in a temporary folder; the map's
     /// stations read from an ActiveSky snapshot.
     /// </summary>
