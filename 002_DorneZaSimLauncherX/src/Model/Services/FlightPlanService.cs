@@ -134,11 +134,9 @@ namespace DorneZa.SimLauncherX.Model.Services
 
         private void OnConfirmSaveChanges(FlightPlan flightPlan, Telerik.Windows.Controls.WindowClosedEventArgs e)
         {
-            bool? dialogResult = e.DialogResult;
-            bool valueOrDefault = true;
             // Only an explicit true result saves; false or a dialog closed without a result (null)
             // reloads the plan from disk, dropping the edits.
-            if (dialogResult.GetValueOrDefault() == valueOrDefault && dialogResult.HasValue)
+            if (e.DialogResult == true)
             {
                 if (!flightPlan.Save())
                 {
