@@ -189,8 +189,8 @@ namespace DorneZa.SimLauncherX.Views
             // set ordered by ICAO code.
             ClearAllFilters();
             xRadGridViewAirports.SortDescriptors.Clear();
-            // The member name must match the Airport property name exactly as written, "IcoaId".
-            xRadGridViewAirports.SortDescriptors.Add(new SortDescriptor { Member = "IcoaId", SortDirection = System.ComponentModel.ListSortDirection.Ascending });
+            // The member name must match the Airport property name exactly as written, "IcaoId".
+            xRadGridViewAirports.SortDescriptors.Add(new SortDescriptor { Member = "IcaoId", SortDirection = System.ComponentModel.ListSortDirection.Ascending });
         }
 
         /// <summary>
