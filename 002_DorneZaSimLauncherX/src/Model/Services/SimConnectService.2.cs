@@ -862,7 +862,7 @@ namespace DorneZa.SimLauncherX.Model.Services
         /// <summary>
         /// Clears the whole traffic collection without touching the id dictionary.
         /// </summary>
-        static void drv()
+        static void ClearAiAircraft()
         {
             aiAircraft.Clear();
         }
