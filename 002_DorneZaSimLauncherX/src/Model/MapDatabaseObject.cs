@@ -48,12 +48,12 @@ namespace DorneZa.SimLauncherX.Model
             set { country = value; }
         }
 
-        private String fegion = String.Empty;
+        private String region = String.Empty;
 
         public String Region
         {
-            get { return fegion; }
-            set { fegion = value; }
+            get { return region; }
+            set { region = value; }
         }
 
         private MapDatabaseObjectType type;
