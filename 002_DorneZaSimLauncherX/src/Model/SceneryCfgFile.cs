@@ -356,11 +356,11 @@ namespace DorneZa.SimLauncherX.Model
 
             // Runs after every layer has merged, so these fixed coordinates for KMRZ are final and
             // no layer can override them.
-            var ksfo = airports.FirstOrDefault(x => x.IcaoId == "KMRZ");
-            if (ksfo != null)
+            var kmrz = airports.FirstOrDefault(x => x.IcaoId == "KMRZ");
+            if (kmrz != null)
             {
-                ksfo.Latitude = 36.58993;
-                ksfo.Longitude = -121.847906;
+                kmrz.Latitude = 36.58993;
+                kmrz.Longitude = -121.847906;
             }
 
             logger.Trace($"Processing {ilss.Count} ILS's");
