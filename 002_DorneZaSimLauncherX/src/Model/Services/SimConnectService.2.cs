@@ -39,10 +39,10 @@ namespace DorneZa.SimLauncherX.Model.Services
 
             try
             {
-                // Only request 0 is handled here; other request ids fall through untouched. One
+                // Only PLANE_DATA is handled here; other request ids fall through untouched. One
                 // callback arrives per object, so the user's aircraft and every
                 // computer-controlled aircraft pass through this same path.
-                if (data.dwRequestID == 0)
+                if (data.dwRequestID == (uint)REQUESTS.PLANE_DATA)
                 {
                     Aircraft aircraft;
                     // The payload is kept in a field, so later steps in this callback read the
