@@ -149,11 +149,10 @@ namespace DorneZa.SimLauncherX.Model
                     this.PayloadStations.Add(new PayloadStation(stationName, buffer));
                     i++;
                 }
-                double tmp;
                 // All three coordinates start at 0 and stay 0 when the key is missing or has fewer
                 // than three fields. A non-number reads as 0: "1.5,x,3" sets X to 1.5, Y to 0
                 // and Z to 3.
-                this.referencePositionX = this.referencePositionY = this.referencePositionZ = tmp = 0;
+                this.referencePositionX = this.referencePositionY = this.referencePositionZ = 0;
                 try
                 {
                     buffer = aircraftCfg.Read<string>("weight_and_balance", "reference_datum_position");
@@ -175,7 +174,7 @@ namespace DorneZa.SimLauncherX.Model
 
                 // Same rules as the reference datum: every coordinate defaults to 0, and a
                 // non-number reads as 0.
-                this.emptyWeightCenterOfGravityPositionX = this.emptyWeightCenterOfGravityPositionY = this.emptyWeightCenterOfGravityPositionZ = tmp = 0;
+                this.emptyWeightCenterOfGravityPositionX = this.emptyWeightCenterOfGravityPositionY = this.emptyWeightCenterOfGravityPositionZ = 0;
                 try
                 {
                     buffer = aircraftCfg.Read<string>("weight_and_balance", "empty_weight_cg_position");

@@ -382,7 +382,6 @@ namespace DorneZa.SimLauncherX.Model {
 				}
 				this.aircraft.Save(isdata);
 				this.weather.Save(isdata, this.profile);
-				var opStateChanged = this.weather.WeatherType;
 				// The PMDG panel state is handled only after the flight file is written. A save
 				// with resetIsDirty false, as used by SaveToTemp, forces the panel-state files to
 				// be overwritten.

@@ -2916,7 +2916,6 @@ namespace DorneZa.SimLauncherX.Model.Common
                 {
                     // Lowercasing makes ".EXE" and ".Bat" pass. The extension check runs only
                     // after existence and location have passed.
-                    string fileName = Path.GetFileName(startupProgram.ToLower());
                     string fileExtension = Path.GetExtension(startupProgram.ToLower());
                     if (!fileExtension.Equals(@".exe") && !fileExtension.Equals(@".bat"))
                     {
