@@ -237,7 +237,7 @@ namespace DorneZa.SimLauncherX.Model
         {
             // Stored in thousandths of a metre; the factor 3.2808399 converts to feet, for example
             // 1,000,000 gives about 3280.84.
-            return (Int32)(reader.ReadInt32()) * 3.2808399 / 1000;
+            return reader.ReadInt32() * 3.2808399 / 1000;
         }
 
         public static String IcaoDecode(uint u, Boolean shiftRight = true)

@@ -96,7 +96,7 @@ namespace DorneZa.SimLauncherX.Model
                     Int32 nPts = 0;
                     for (Int32 i = 0; i < NrSubSections; i++)
                     {
-                        nPts += (int)subSections[i].NrRecords;
+                        nPts += subSections[i].NrRecords;
                     }
 
                     for (Int32 i = 0; i < nPts; i++)

@@ -967,7 +967,7 @@ namespace DorneZa.SimLauncherX.Model
         {
             // The id must be an IntIdentity; any other type throws InvalidCastException.
             global::Telerik.OpenAccess.RT.OID.IntIdentity oID = ((global::Telerik.OpenAccess.RT.OID.IntIdentity)(id));
-            this.id = ((int)(oID.getKey()));
+            this.id = oID.getKey();
         }
         
 		[global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Never)]

@@ -1954,7 +1954,7 @@ namespace DorneZa.SimLauncherX.Model
                     int field = OpenAccessEnhancedInheritedFieldCount + 1 /*airportId*/;
                     if (!local.IsLoaded(owner, field))
                     {
-                        return (string)local.GetStringField(owner, field, owner.airportId);
+                        return local.GetStringField(owner, field, owner.airportId);
                     }
                 }
             }
@@ -2016,7 +2016,7 @@ namespace DorneZa.SimLauncherX.Model
                     int field = OpenAccessEnhancedInheritedFieldCount + 3 /*filename*/;
                     if (!local.IsLoaded(owner, field))
                     {
-                        return (string)local.GetStringField(owner, field, owner.filename);
+                        return local.GetStringField(owner, field, owner.filename);
                     }
                 }
             }
@@ -2048,7 +2048,7 @@ namespace DorneZa.SimLauncherX.Model
                     int field = OpenAccessEnhancedInheritedFieldCount + 4 /*icaoId*/;
                     if (!local.IsLoaded(owner, field))
                     {
-                        return (string)local.GetStringField(owner, field, owner.icaoId);
+                        return local.GetStringField(owner, field, owner.icaoId);
                     }
                 }
             }
@@ -2102,7 +2102,7 @@ namespace DorneZa.SimLauncherX.Model
                     int field = OpenAccessEnhancedInheritedFieldCount + 6 /*latitude*/;
                     if (!local.IsLoaded(owner, field))
                     {
-                        return (double)local.GetField<double>(owner, field, owner.latitude);
+                        return local.GetField<double>(owner, field, owner.latitude);
                     }
                 }
             }
@@ -2134,7 +2134,7 @@ namespace DorneZa.SimLauncherX.Model
                     int field = OpenAccessEnhancedInheritedFieldCount + 7 /*longitude*/;
                     if (!local.IsLoaded(owner, field))
                     {
-                        return (double)local.GetField<double>(owner, field, owner.longitude);
+                        return local.GetField<double>(owner, field, owner.longitude);
                     }
                 }
             }
@@ -2166,7 +2166,7 @@ namespace DorneZa.SimLauncherX.Model
                     int field = OpenAccessEnhancedInheritedFieldCount + 8 /*magneticVariation*/;
                     if (!local.IsLoaded(owner, field))
                     {
-                        return (double)local.GetField<double>(owner, field, owner.magneticVariation);
+                        return local.GetField<double>(owner, field, owner.magneticVariation);
                     }
                 }
             }
@@ -2198,7 +2198,7 @@ namespace DorneZa.SimLauncherX.Model
                     int field = OpenAccessEnhancedInheritedFieldCount + 9 /*region*/;
                     if (!local.IsLoaded(owner, field))
                     {
-                        return (string)local.GetStringField(owner, field, owner.region);
+                        return local.GetStringField(owner, field, owner.region);
                     }
                 }
             }
