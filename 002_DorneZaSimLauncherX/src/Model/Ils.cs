@@ -321,7 +321,7 @@ namespace DorneZa.SimLauncherX.Model
         /// </summary>
         public object ToPolygon()
         {
-            var length = (Range > 0 ? Range : 10) * 1852;
+            var length = (Range > 0 ? Range : 10) * Constants.NMILE_TO_METER;
             var course = (LocalizerHeading + 180) % 360;
             var polygon = new MapPolygon { Fill = new SolidColorBrush(Color.FromArgb(64, 255, 0, 255)), Stroke = Brushes.Magenta, StrokeThickness = 1, Tag = this };
             polygon.Points.Add(new Location(Latitude, Longitude));

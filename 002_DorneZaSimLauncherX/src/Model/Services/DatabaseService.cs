@@ -342,7 +342,7 @@ namespace DorneZa.SimLauncherX.Model.Services
                     Region = string.Empty,
                     Type = MapDatabaseObjectType.Airport,
                     Tag = x,
-                    Distance = GeoLocation.Distance(x.Latitude, x.Longitude, mapCenter.Latitude, mapCenter.Longitude) / 1852
+                    Distance = GeoLocation.Distance(x.Latitude, x.Longitude, mapCenter.Latitude, mapCenter.Longitude) / Constants.NMILE_TO_METER
                 }).ToList();
 
                 obj.AddRange(ctx.Vors.Where(x => x.IcaoId.ToLower().Contains(icaoId) || x.Name.ToLower().Contains(icaoId)).Select(x => new MapDatabaseObject
@@ -355,7 +355,7 @@ namespace DorneZa.SimLauncherX.Model.Services
                     Region = x.Region,
                     Type = MapDatabaseObjectType.Vor,
                     Tag = x,
-                    Distance = GeoLocation.Distance(x.Latitude, x.Longitude, mapCenter.Latitude, mapCenter.Longitude) / 1852
+                    Distance = GeoLocation.Distance(x.Latitude, x.Longitude, mapCenter.Latitude, mapCenter.Longitude) / Constants.NMILE_TO_METER
                 }));
 
                 obj.AddRange(ctx.Ndbs.Where(x => x.IcaoId.ToLower().Contains(icaoId) || x.Name.ToLower().Contains(icaoId)).Select(x => new MapDatabaseObject
@@ -368,7 +368,7 @@ namespace DorneZa.SimLauncherX.Model.Services
                     Region = x.Region,
                     Type = MapDatabaseObjectType.Ndb,
                     Tag = x,
-                    Distance = GeoLocation.Distance(x.Latitude, x.Longitude, mapCenter.Latitude, mapCenter.Longitude) / 1852
+                    Distance = GeoLocation.Distance(x.Latitude, x.Longitude, mapCenter.Latitude, mapCenter.Longitude) / Constants.NMILE_TO_METER
                 }));
 
                 obj.AddRange(ctx.Waypoints.Where(x => x.IcaoId.ToLower().Contains(icaoId)).Select(x => new MapDatabaseObject
@@ -381,7 +381,7 @@ namespace DorneZa.SimLauncherX.Model.Services
                     Region = x.Region,
                     Type = MapDatabaseObjectType.Waypoint,
                     Tag = x,
-                    Distance = GeoLocation.Distance(x.Latitude, x.Longitude, mapCenter.Latitude, mapCenter.Longitude) / 1852
+                    Distance = GeoLocation.Distance(x.Latitude, x.Longitude, mapCenter.Latitude, mapCenter.Longitude) / Constants.NMILE_TO_METER
                 }));
 
                 if (placemarks != null) obj.AddRange(placemarks.Where(x => x.Id.ToLower().Contains(icaoId)).Select(x => new MapDatabaseObject()
@@ -394,7 +394,7 @@ namespace DorneZa.SimLauncherX.Model.Services
                     Region = string.Empty,
                     Type = MapDatabaseObjectType.Placemark,
                     Tag = x,
-                    Distance = GeoLocation.Distance(x.Latitude, x.Longitude, mapCenter.Latitude, mapCenter.Longitude) / 1852
+                    Distance = GeoLocation.Distance(x.Latitude, x.Longitude, mapCenter.Latitude, mapCenter.Longitude) / Constants.NMILE_TO_METER
                 }));
                 return obj;
 
