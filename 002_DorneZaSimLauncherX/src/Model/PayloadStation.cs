@@ -204,7 +204,7 @@ namespace DorneZa.SimLauncherX.Model
       name = p.name;
       load = p.load;
       loadInPounds = p.load;
-      loadInKilograms = p.load*0.453592;
+      loadInKilograms = p.load*FuelTank.KilogramsPerPound;
       positionX = p.positionX;
       positionY = p.positionY;
       positionZ = p.positionZ;
@@ -236,7 +236,7 @@ namespace DorneZa.SimLauncherX.Model
         
         loadInPounds = value;
         Load = value;
-        LoadInKilograms = value * 0.453592;
+        LoadInKilograms = value * FuelTank.KilogramsPerPound;
 
         changingLoadInPounds = false;
         OnPropertyChanged(LoadInPoundsPropertyName);
@@ -268,7 +268,7 @@ namespace DorneZa.SimLauncherX.Model
         changingLoadInKilograms = true;
 
         loadInKilograms = value;
-         LoadInPounds = value / 0.453592;
+         LoadInPounds = value / FuelTank.KilogramsPerPound;
 
         changingLoadInKilograms = false;
         OnPropertyChanged(LoadInKilogramsPropertyName);
