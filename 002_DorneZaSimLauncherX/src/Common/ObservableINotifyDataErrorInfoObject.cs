@@ -16,15 +16,15 @@ namespace DorneZa.SimLauncherX.Common
   {
     private static Logger logger = LogManager.GetCurrentClassLogger();
     /// <summary>
-    /// SetErrors, ClearErrors and the reads in GetErrors and HasErrors all take sync1, so the
+    /// SetErrors, ClearErrors and the reads in GetErrors and HasErrors all take errorsLock, so the
     /// dictionary is never changed while another of them runs.
     /// </summary>
-    private object sync1 = new object();
+    private object errorsLock = new object();
 
     /// <summary>
     /// Error container
     /// </summary>
-    protected Dictionary<string, List<string>> emb = new Dictionary<string, List<string>>();
+    protected Dictionary<string, List<string>> errorsByProperty = new Dictionary<string, List<string>>();
 
     /// <summary>
     /// Gets the errors.
@@ -35,7 +35,7 @@ namespace DorneZa.SimLauncherX.Common
     {
       List<string> propertyErrors = new List<string>();
 
-      lock (sync1)
+      lock (errorsLock)
       {
         // A null or empty name asks for object-level errors, so all messages are flattened as
         // "Property: message".
@@ -43,7 +43,7 @@ namespace DorneZa.SimLauncherX.Common
         {
           if (this.HasErrors)
           {
-            foreach (var propertyErrorList in emb)
+            foreach (var propertyErrorList in errorsByProperty)
             {
               foreach (var message in propertyErrorList.Value)
               {
@@ -55,11 +55,11 @@ namespace DorneZa.SimLauncherX.Common
           return propertyErrors;
         }
 
-        if (emb.ContainsKey(propertyName))
+        if (errorsByProperty.ContainsKey(propertyName))
         {
           // The stored list itself is returned, so a caller that changes it changes the tracked
           // errors too.
-          return emb[propertyName];
+          return errorsByProperty[propertyName];
         }
         else
         {
@@ -88,9 +88,9 @@ namespace DorneZa.SimLauncherX.Common
     {
       get
       {
-        lock (sync1)
+        lock (errorsLock)
         {
-          return emb.Any();
+          return errorsByProperty.Any();
         }
       }
     }
@@ -107,23 +107,23 @@ namespace DorneZa.SimLauncherX.Common
     /// <param name="propertyErrors">The property errors.</param>
     public void SetErrors(string propertyName, List<string> propertyErrors)
     {
-      if (emb == null || String.IsNullOrWhiteSpace(propertyName))
+      if (errorsByProperty == null || String.IsNullOrWhiteSpace(propertyName))
       {
         return;
       }
 
       try
       {
-        lock (sync1)
+        lock (errorsLock)
         {
           // Removing first and adding only a non-empty list means an empty or null list clears the
           // property.
-          emb.Remove(propertyName);
+          errorsByProperty.Remove(propertyName);
 
           if (propertyErrors != null && propertyErrors.Any())
           {
             // The caller's list is kept as given, not copied.
-            emb.Add(propertyName, propertyErrors);
+            errorsByProperty.Add(propertyName, propertyErrors);
           }
 
           if (ErrorsChanged != null)
@@ -151,17 +151,17 @@ namespace DorneZa.SimLauncherX.Common
     {
       try
       {
-        lock (sync1)
+        lock (errorsLock)
         {
           // A blank name clears every property, and the event then goes out with that same blank
           // name, which tells bindings the whole object changed.
           if (String.IsNullOrWhiteSpace(propertyName))
           {
-            emb.Clear();
+            errorsByProperty.Clear();
           }
           else
           {
-            emb.Remove(propertyName);
+            errorsByProperty.Remove(propertyName);
           }
 
           if (ErrorsChanged != null)

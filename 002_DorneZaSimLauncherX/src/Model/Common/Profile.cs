@@ -207,7 +207,7 @@ namespace DorneZa.SimLauncherX.Model.Common
             Profile profile = (Profile)this.MemberwiseClone();
             // The clone gets its own error dictionary. Otherwise MemberwiseClone would leave both
             // profiles filling the same one.
-            profile.emb = new Dictionary<string, List<string>>();
+            profile.errorsByProperty = new Dictionary<string, List<string>>();
             // A blank or whitespace name keeps the source profile's name, so the clone compares
             // equal to its source under Equals and ==.
             profile.name = string.IsNullOrWhiteSpace(name) ? this.name:name;

@@ -563,7 +563,7 @@ namespace DorneZa.SimLauncherX.Model.Common
         public SimSettings Clone()
         {
             SimSettings other = (SimSettings)MemberwiseClone();
-            other.emb = new Dictionary<string, List<string>>(emb);
+            other.errorsByProperty = new Dictionary<string, List<string>>(errorsByProperty);
             other.aerosoftAirports = new Dictionary<string, string>(aerosoftAirports);
             other.ftxAirports = new Dictionary<FtxRegionValues, string>(ftxAirports);
             other.isDirty = false;
