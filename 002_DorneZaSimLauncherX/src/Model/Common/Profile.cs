@@ -37,7 +37,7 @@ namespace DorneZa.SimLauncherX.Model.Common
         /// start of a line.
         /// </summary>
         private string commentDelimiter = @"(;|//|^_|^-)";
-        public const string EazyDokInstalledPropertyName = "EzDokInstalled";
+        public const string EzDokInstalledPropertyName = "EzDokInstalled";
         private bool ezDokInstalled = false;
         public const string HasEzDokWorldCameraPropertyName = "HasEzDokWorldCamera";
         private bool hasEzDokWorldCamera = false;
@@ -244,11 +244,11 @@ namespace DorneZa.SimLauncherX.Model.Common
                     return;
                 }
 
-                RaisePropertyChanging(EazyDokInstalledPropertyName);
+                RaisePropertyChanging(EzDokInstalledPropertyName);
                 ezDokInstalled = value;
 
                 // Notify observers that the property has changed
-                RaisePropertyChanged(EazyDokInstalledPropertyName);
+                RaisePropertyChanged(EzDokInstalledPropertyName);
             }
         }
 
