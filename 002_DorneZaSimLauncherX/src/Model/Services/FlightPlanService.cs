@@ -196,11 +196,11 @@ namespace DorneZa.SimLauncherX.Model.Services
                     // others.
                     flightPlans = await Task.Run(() =>
                     {
-                        var fileInfos = Directory.EnumerateFiles(profile.FlightPlansPath, "*.pln", SearchOption.TopDirectoryOnly);
+                        var fileNames = Directory.EnumerateFiles(profile.FlightPlansPath, "*.pln", SearchOption.TopDirectoryOnly);
                         var x = new Collection<FlightPlan>();
-                        logger.Trace("Loading {0} flight plans from folder: {1}", fileInfos.Count(), profile.FlightPlansPath);
-                        Progress progress = new Progress(fileInfos.Count(), "Loading {0} flight plans");
-                        foreach (var fileName in fileInfos)
+                        logger.Trace("Loading {0} flight plans from folder: {1}", fileNames.Count(), profile.FlightPlansPath);
+                        Progress progress = new Progress(fileNames.Count(), "Loading {0} flight plans");
+                        foreach (var fileName in fileNames)
                         {
                             try
                             {
