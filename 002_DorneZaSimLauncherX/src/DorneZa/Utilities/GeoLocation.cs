@@ -788,12 +788,12 @@ namespace DorneZa.Utilities
 
         public Grid GetUserAircraftToolTip()
         {
-            // noSim is true whenever the status is not Red, and in that case the live user
+            // simConnected is true whenever the status is not Red, and in that case the live user
             // aircraft is read.
-            bool noSim = SimConnectService.simConnectService.Status != SimConnectStatuses.Red;
+            bool simConnected = SimConnectService.simConnectService.Status != SimConnectStatuses.Red;
 
             DorneZa.SimLauncherX.Model.Aircraft aircraft = null;
-            if (noSim)
+            if (simConnected)
             {
                 aircraft = SimConnectService.simConnectService.UserAircraft;
             }
