@@ -491,32 +491,32 @@ namespace DorneZa.Utilities
         }
 
         /// <summary>
-        /// The out parameter holds a longitude despite its name; it takes two or three degree
-        /// digits and a W or E suffix.
+        /// The out parameter holds a longitude; it takes two or three degree digits and a W or E
+        /// suffix.
         /// </summary>
-        public static bool TryGoogleLongitudeToDouble(string googleString, out double latitude)
+        public static bool TryGoogleLongitudeToDouble(string googleString, out double longitude)
         {
             bool success = false;
-            latitude = 0d;
+            longitude = 0d;
             double dbl = 0d;
             try
             {
                 string s = Regex.Match(googleString, @"^[0-9]{2,3}°").Value;
                 if (!string.IsNullOrWhiteSpace(s) && double.TryParse(s.TrimEnd('°'), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out dbl) && dbl >= -180 && dbl <= 180)
                 {
-                    latitude = dbl;
+                    longitude = dbl;
                     s = Regex.Match(googleString, @"°[0-9]{1,2}'").Value;
                     if (!string.IsNullOrWhiteSpace(s) && double.TryParse(s.Substring(1, s.Length - 2), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out dbl) && dbl >= 0 && dbl < 60)
                     {
-                        latitude += dbl / 60;
+                        longitude += dbl / 60;
                         s = Regex.Match(googleString, @"'.+""[WE]").Value;
                         if (!string.IsNullOrWhiteSpace(s))
                         {
                             double polarity = s.EndsWith("E") ? 1 : -1;
                             if (double.TryParse(s.Substring(1, s.Length - 3), NumberStyles.AllowDecimalPoint, CultureInfo.InvariantCulture, out dbl) && dbl >= 0 && dbl < 60)
                             {
-                                latitude += dbl / 3600;
-                                latitude = latitude * polarity;
+                                longitude += dbl / 3600;
+                                longitude = longitude * polarity;
                                 success = true;
                             }
                         }
