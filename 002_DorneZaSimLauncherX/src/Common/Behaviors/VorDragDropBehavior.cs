@@ -152,15 +152,15 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 
             // The Tag must hold a Vor, otherwise this cast throws. A null Tag passes through as a
             // null dragged item.
-            Vor draggedFlight = (Vor)source.Tag;
-            indicationViewModel.CurrentDraggedItem = draggedFlight;
+            Vor draggedVor = (Vor)source.Tag;
+            indicationViewModel.CurrentDraggedItem = draggedVor;
             // The preview always starts out in the not-droppable state.
             indicationViewModel.CanDrop = false;
             
             IDragPayload payload = DragDropPayloadManager.GeneratePayload(null);
             // Drop targets read the payload by these key strings, so the keys must match on both
             // sides.
-            payload.SetData("DraggedData", draggedFlight);
+            payload.SetData("DraggedData", draggedVor);
             payload.SetData("DropDetails", indicationViewModel);
 
             e.Data = payload;
