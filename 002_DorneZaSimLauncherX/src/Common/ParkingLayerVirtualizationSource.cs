@@ -30,9 +30,9 @@ namespace DorneZa.SimLauncherX.Common
         try
         {
           // The query is lazy and runs when the map enumerates it, outside this try block.
-          IEnumerable<Model.Parking> visibleNdbs = DatabaseService.GetContext().Parkings.Where(x => x.Latitude >= currentRegion.South && x.Latitude <= currentRegion.North && x.Longitude >= currentRegion.West && x.Longitude <= currentRegion.East);
+          IEnumerable<Model.Parking> visibleParkings = DatabaseService.GetContext().Parkings.Where(x => x.Latitude >= currentRegion.South && x.Latitude <= currentRegion.North && x.Longitude >= currentRegion.West && x.Longitude <= currentRegion.East);
 
-          eventArgs.CompleteItemsRequest(visibleNdbs);
+          eventArgs.CompleteItemsRequest(visibleParkings);
         }
         catch (Exception exception)
         {
