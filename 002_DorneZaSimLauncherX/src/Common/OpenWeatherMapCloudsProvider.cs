@@ -15,8 +15,8 @@ namespace DorneZa.SimLauncherX.Common
 
         public OpenWeatherMapCloudsProvider()
         {
-            var mapQuestTileSource = new OpenWeatherMapCloudsTileSource();
-            this.MapSources.Add(mapQuestTileSource.UniqueId, mapQuestTileSource);
+            var tileSource = new OpenWeatherMapCloudsTileSource();
+            this.MapSources.Add(tileSource.UniqueId, tileSource);
             IsTileCachingEnabled = false;
         }
     }
@@ -75,8 +75,8 @@ namespace DorneZa.SimLauncherX.Common
 
         public OpenWeatherMapPrecipitationProvider()
         {
-            var mapQuestTileSource = new OpenWeatherMapCloudsTileSource();
-            this.MapSources.Add(mapQuestTileSource.UniqueId, mapQuestTileSource);
+            var tileSource = new OpenWeatherMapCloudsTileSource();
+            this.MapSources.Add(tileSource.UniqueId, tileSource);
             IsTileCachingEnabled = false;
         }
     }
@@ -93,8 +93,8 @@ namespace DorneZa.SimLauncherX.Common
 
         public OpenWeatherMapPressureContourProvider()
         {
-            var mapQuestTileSource = new OpenWeatherMapPressureContourTileSource();
-            this.MapSources.Add(mapQuestTileSource.UniqueId, mapQuestTileSource);
+            var tileSource = new OpenWeatherMapPressureContourTileSource();
+            this.MapSources.Add(tileSource.UniqueId, tileSource);
             IsTileCachingEnabled = false;
         }
     }
@@ -111,8 +111,8 @@ namespace DorneZa.SimLauncherX.Common
 
         public OpenWeatherMapRainProvider()
         {
-            var mapQuestTileSource = new OpenWeatherMapRainTileSource();
-            this.MapSources.Add(mapQuestTileSource.UniqueId, mapQuestTileSource);
+            var tileSource = new OpenWeatherMapRainTileSource();
+            this.MapSources.Add(tileSource.UniqueId, tileSource);
             IsTileCachingEnabled = false;
         }
     }
@@ -162,8 +162,8 @@ namespace DorneZa.SimLauncherX.Common
 
         public OpenWeatherMapSnowProvider()
         {
-            var mapQuestTileSource = new OpenWeatherMapSnowTileSource();
-            this.MapSources.Add(mapQuestTileSource.UniqueId, mapQuestTileSource);
+            var tileSource = new OpenWeatherMapSnowTileSource();
+            this.MapSources.Add(tileSource.UniqueId, tileSource);
             IsTileCachingEnabled = false;
         }
     }
@@ -213,8 +213,8 @@ namespace DorneZa.SimLauncherX.Common
 
         public OpenWeatherMapTemperatureProvider()
         {
-            var mapQuestTileSource = new OpenWeatherMapTemperatureTileSource();
-            this.MapSources.Add(mapQuestTileSource.UniqueId, mapQuestTileSource);
+            var tileSource = new OpenWeatherMapTemperatureTileSource();
+            this.MapSources.Add(tileSource.UniqueId, tileSource);
             IsTileCachingEnabled = false;
         }
     }
@@ -264,8 +264,8 @@ namespace DorneZa.SimLauncherX.Common
 
         public OpenWeatherMapWindProvider()
         {
-            var mapQuestTileSource = new OpenWeatherMapWindTileSource();
-            this.MapSources.Add(mapQuestTileSource.UniqueId, mapQuestTileSource);
+            var tileSource = new OpenWeatherMapWindTileSource();
+            this.MapSources.Add(tileSource.UniqueId, tileSource);
             IsTileCachingEnabled = false;
         }
     }
