@@ -72,25 +72,25 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 		private void RadContextMenu_Opening(object sender, RadRoutedEventArgs e)
 		{
 			RadContextMenu menu = (RadContextMenu) sender;
-			var cell = menu.GetClickedElement<GridViewRow>();
-			if (cell != null)
+			var row = menu.GetClickedElement<GridViewRow>();
+			if (row != null)
 			{
-				var grid = cell.ParentOfType<RadGridView>();
+				var grid = row.ParentOfType<RadGridView>();
 				if (grid != null)
 				{
 					// The grid's DataContext must be a DllExeViewModel, otherwise this line
 					// throws.
 					dllExeFile = (grid.DataContext as DllExeViewModel).DllExeFile;
-					dllExeEntry = cell.Item as DllExeEntry;
+					dllExeEntry = row.Item as DllExeEntry;
 
 					// Selects the clicked row so the user sees which entry the command will act
 					// on.
-					grid.SelectedItem = cell.Item;
+					grid.SelectedItem = row.Item;
 
-					var x = menu.GetClickedElement<GridViewCell>();
-					if (x != null)
+					var cell = menu.GetClickedElement<GridViewCell>();
+					if (cell != null)
 					{
-						x.IsCurrent = true;
+						cell.IsCurrent = true;
 					}
 				}
 			}
