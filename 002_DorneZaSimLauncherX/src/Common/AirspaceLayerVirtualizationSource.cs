@@ -206,23 +206,23 @@ namespace DorneZa.SimLauncherX.Common
                                     SweepDirection = point.Type == BoundaryPointTypes.ArcCw ? System.Windows.Media.SweepDirection.Clockwise : System.Windows.Media.SweepDirection.Counterclockwise
                                 };
                                 // Create arc (bulge) of path
-                                double @decimal = GeoLocation.Bearing(startLocation, endLocation) - GeoLocation.Bearing(midPoint, originLocation);
+                                double bearingDifference = GeoLocation.Bearing(startLocation, endLocation) - GeoLocation.Bearing(midPoint, originLocation);
                                 // The bearing difference is wrapped into the range -180 to 180.
                                 // For example, 350 - 10 = 340 wraps to -20.
-                                if (@decimal < -180)
+                                if (bearingDifference < -180)
                                 {
-                                    @decimal += 360;
+                                    bearingDifference += 360;
                                 }
 
-                                if (@decimal > 180)
+                                if (bearingDifference > 180)
                                 {
-                                    @decimal -= 360;
+                                    bearingDifference -= 360;
                                 }
 
                                 // The sign of the wrapped bearing difference picks the large or
                                 // small arc for a clockwise sweep. A counter-clockwise sweep
                                 // inverts that choice.
-                                arcSegment.IsLargeArc = @decimal > 0;
+                                arcSegment.IsLargeArc = bearingDifference > 0;
                                 if (point.Type == BoundaryPointTypes.ArcCcw)
                                 {
                                     arcSegment.IsLargeArc = !arcSegment.IsLargeArc;
