@@ -387,11 +387,11 @@ namespace DorneZa.SimLauncherX.Common
             }
             // First throws if no tagged rectangle exists. The callers run this only after the
             // mouse-down handler has added one.
-            var selectionRectangleInDesignTime = chart.ChildrenOfType<FrameworkElement>().First(r => Equals(r.Tag, SelectionRectangleTag));
-            Canvas.SetLeft(selectionRectangleInDesignTime, selectionRectangle.X);
-            Canvas.SetTop(selectionRectangleInDesignTime, top);
-            selectionRectangleInDesignTime.Width = selectionRectangle.Width;
-            selectionRectangleInDesignTime.Height = chart.PlotAreaClip.Height;
+            var selectionRectangleElement = chart.ChildrenOfType<FrameworkElement>().First(r => Equals(r.Tag, SelectionRectangleTag));
+            Canvas.SetLeft(selectionRectangleElement, selectionRectangle.X);
+            Canvas.SetTop(selectionRectangleElement, top);
+            selectionRectangleElement.Width = selectionRectangle.Width;
+            selectionRectangleElement.Height = chart.PlotAreaClip.Height;
         }
 
         private static void UpdateDataPointsInSelectionRectangle(RadCartesianChart chart)
