@@ -29,15 +29,15 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
             // Width 0 hides the icon column, since the items have no icons.
             contextMenu.IconColumnWidth = 0;
 
-            RadMenuItem addMessageItem = new RadMenuItem();
-            addMessageItem.Header = "Edit";
-            addMessageItem.Command = EditAnnotationCommand;
-            contextMenu.Items.Add(addMessageItem);
+            RadMenuItem menuItem = new RadMenuItem();
+            menuItem.Header = "Edit";
+            menuItem.Command = EditAnnotationCommand;
+            contextMenu.Items.Add(menuItem);
 
-            addMessageItem = new RadMenuItem();
-            addMessageItem.Header = "Delete";
-            addMessageItem.Command = DeleteAnnotationCommand;
-            contextMenu.Items.Add(addMessageItem);
+            menuItem = new RadMenuItem();
+            menuItem.Header = "Delete";
+            menuItem.Command = DeleteAnnotationCommand;
+            contextMenu.Items.Add(menuItem);
         }
 
         protected override void OnAttached()
