@@ -91,9 +91,9 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 
 			if ((item != null) && (row != null))
 			{
-				Helipad location = row.DataContext as Helipad;
+				Helipad helipad = row.DataContext as Helipad;
 
-				if (location != null)
+				if (helipad != null)
 				{
 					// Items are matched by their header text, so renaming the header in the menu
 					// definition silently disables the action.
@@ -102,7 +102,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 					switch (clickedItem)
 					{
 						case "Add EZdok world camera":
-							Messenger.Default.Send(new AddEzDokWorldCameraMessage(this, location.Location));
+							Messenger.Default.Send(new AddEzDokWorldCameraMessage(this, helipad.Location));
 							break;
 					}
 				}
