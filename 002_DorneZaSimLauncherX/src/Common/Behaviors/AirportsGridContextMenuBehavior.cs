@@ -24,7 +24,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
         /// Backing dependency property.
         /// </summary>
         public static readonly DependencyProperty ContextmenuPropery = DependencyProperty.RegisterAttached(
-            "ContextMenu", typeof(FrameworkElement), typeof(AirportsGridContextMenuBehavior), new PropertyMetadata(OnIsEnabledPropertyChanged));
+            "ContextMenu", typeof(FrameworkElement), typeof(AirportsGridContextMenuBehavior), new PropertyMetadata(OnContextMenuPropertyChanged));
 
         private readonly RadGridView gridView;
         private readonly FrameworkElement contextMenu;
@@ -41,7 +41,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
             return (FrameworkElement)dependencyObject.GetValue(ContextmenuPropery);
         }
 
-        public static void OnIsEnabledPropertyChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
+        public static void OnContextMenuPropertyChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
         {
             RadGridView gridView = dependencyObject as RadGridView;
             // A null or non-FrameworkElement value attaches nothing. A cast to RadContextMenu

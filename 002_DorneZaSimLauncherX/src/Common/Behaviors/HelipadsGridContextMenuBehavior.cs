@@ -18,7 +18,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 	public class HelipadsGridContextMenuBehavior
 	{
 		public static readonly DependencyProperty ContextmenuPropery =
-			DependencyProperty.RegisterAttached("ContextMenu", typeof(FrameworkElement), typeof(HelipadsGridContextMenuBehavior), new PropertyMetadata(OnIsEnabledPropertyChanged));
+			DependencyProperty.RegisterAttached("ContextMenu", typeof(FrameworkElement), typeof(HelipadsGridContextMenuBehavior), new PropertyMetadata(OnContextMenuPropertyChanged));
 
 		public static void SetContextMenu(DependencyObject dependencyObject, FrameworkElement contextmenu)
 		{
@@ -34,7 +34,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
 		/// Each non-null assignment creates a new handler instance. Assigning the same menu twice
 		/// makes its events run twice.
 		/// </summary>
-		public static void OnIsEnabledPropertyChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
+		public static void OnContextMenuPropertyChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
 		{
 			FrameworkElement contextMenu = e.NewValue as FrameworkElement;
 

@@ -29,7 +29,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
                 "ContextMenu",
                 typeof(FrameworkElement),
                 typeof(ParkingsGridContextMenuBehavior),
-                new PropertyMetadata(OnIsEnabledPropertyChanged)
+                new PropertyMetadata(OnContextMenuPropertyChanged)
                 );
 
         /// <summary>
@@ -55,7 +55,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
         /// Creates a new behavior on every non-null value change. Each instance stays alive through
         /// its event subscriptions, so setting the value repeatedly stacks handlers.
         /// </summary>
-        public static void OnIsEnabledPropertyChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
+        public static void OnContextMenuPropertyChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
         {
             RadGridView grid = dependencyObject as RadGridView;
             FrameworkElement contextmenu = e.NewValue as FrameworkElement;

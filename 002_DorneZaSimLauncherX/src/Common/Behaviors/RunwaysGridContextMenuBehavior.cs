@@ -29,7 +29,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
         /// </summary>
         public static readonly DependencyProperty ContextmenuPropery =
           DependencyProperty.RegisterAttached("ContextMenu", typeof(FrameworkElement), typeof(RunwaysGridContextMenuBehavior),
-              new PropertyMetadata(OnIsEnabledPropertyChanged));
+              new PropertyMetadata(OnContextMenuPropertyChanged));
         public static void SetContextMenu(DependencyObject dependencyObject, FrameworkElement contextmenu)
         {
             dependencyObject.SetValue(ContextmenuPropery, contextmenu);
@@ -39,7 +39,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
         {
             return (FrameworkElement)dependencyObject.GetValue(ContextmenuPropery);
         }
-        public static void OnIsEnabledPropertyChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
+        public static void OnContextMenuPropertyChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
         {
             var grid = dependencyObject as RadGridView;
             var contextmenu = e.NewValue as FrameworkElement;

@@ -32,7 +32,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
         /// </summary>
         public static readonly DependencyProperty ContextmenuPropery =
             DependencyProperty.RegisterAttached("ContextMenu", typeof(FrameworkElement), typeof(WaypointsGridContextMenuBehavior),
-            new PropertyMetadata(OnIsEnabledPropertyChanged));
+            new PropertyMetadata(OnContextMenuPropertyChanged));
 
         public static void SetContextMenu(DependencyObject dependencyObject, FrameworkElement contextmenu)
         {
@@ -49,7 +49,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
         /// only by the event handlers it hooks on the menu. Setting the property again adds a
         /// second set of handlers.
         /// </summary>
-        public static void OnIsEnabledPropertyChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
+        public static void OnContextMenuPropertyChanged(DependencyObject dependencyObject, DependencyPropertyChangedEventArgs e)
         {
             RadGridView gridView = dependencyObject as RadGridView;
             FrameworkElement contextMenu = e.NewValue as FrameworkElement;
