@@ -1,7 +1,5 @@
-using System;
 using System.Windows;
 using System.Windows.Controls.Primitives;
-using System.Windows.Input;
 using System.Windows.Interactivity;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
@@ -49,28 +47,28 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
     {
       IlsRadioContextMenuBehavior.contextMenu = new RadContextMenu();
       IlsRadioContextMenuBehavior.contextMenu.IconColumnWidth = 0.0;
-      int index1 = IlsRadioContextMenuBehavior.contextMenu.Items.Add((object) new RadMenuItem()
+      IlsRadioContextMenuBehavior.contextMenu.Items.Add(new RadMenuItem()
       {
-        Header = (object) "Tune NAV-1",
-        Command = (ICommand) this.TuneNav1Command
+        Header = "Tune NAV-1",
+        Command = this.TuneNav1Command
       });
-      int index2 = IlsRadioContextMenuBehavior.contextMenu.Items.Add((object) new RadMenuItem()
+      IlsRadioContextMenuBehavior.contextMenu.Items.Add(new RadMenuItem()
       {
-        Header = (object) "Tune NAV-2",
-        Command = (ICommand) this.TuneNav2Command
+        Header = "Tune NAV-2",
+        Command = this.TuneNav2Command
       });
-      int index3 = IlsRadioContextMenuBehavior.contextMenu.Items.Add((object) new RadMenuItem()
+      IlsRadioContextMenuBehavior.contextMenu.Items.Add(new RadMenuItem()
       {
-        Header = (object) "Set course on NAV-1",
-        Command = (ICommand) this.TuneVor1Command
+        Header = "Set course on NAV-1",
+        Command = this.TuneVor1Command
       });
-      int index4 = IlsRadioContextMenuBehavior.contextMenu.Items.Add((object) new RadMenuItem()
+      IlsRadioContextMenuBehavior.contextMenu.Items.Add(new RadMenuItem()
       {
-        Header = (object) "Set course on NAV-2",
-        Command = (ICommand) this.TuneVor2Command
+        Header = "Set course on NAV-2",
+        Command = this.TuneVor2Command
       });
       IlsRadioContextMenuBehavior.contextMenu.Placement = PlacementMode.MousePoint;
-      ((IMessenger) Messenger.Default).Register<RadioStackControlsFlightMessage>((object) this, (Action<RadioStackControlsFlightMessage>) (message =>
+      Messenger.Default.Register<RadioStackControlsFlightMessage>(this, message =>
       {
         this.radioStackControlsFlight = message.RadioStackControlsFlight;
         if (this.radioStackControlsFlight)
@@ -81,9 +79,9 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
           this.SetRadioAvailability(FlightService.CurrentAircraft.Variation);
         }
         else
-          ((IMessenger) Messenger.Default).Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage((object) this, new Action<AircraftVariation>(this.SetRadioAvailability)));
-      }));
-      ((IMessenger) Messenger.Default).Send<RequestRadioStackControlsFlightMessage>(new RequestRadioStackControlsFlightMessage((object) this, (Action<bool>) (b => this.radioStackControlsFlight = b)));
+          Messenger.Default.Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage(this, this.SetRadioAvailability));
+      });
+      Messenger.Default.Send<RequestRadioStackControlsFlightMessage>(new RequestRadioStackControlsFlightMessage(this, b => this.radioStackControlsFlight = b));
       // Until a reply arrives the flag stays false, so the simulator aircraft is queried by
       // default.
       if (this.radioStackControlsFlight)
@@ -92,33 +90,33 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
           this.SetRadioAvailability(FlightService.CurrentAircraft.Variation);
       }
       else
-        ((IMessenger) Messenger.Default).Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage((object) this, new Action<AircraftVariation>(this.SetRadioAvailability)));
-      ((IMessenger) Messenger.Default).Register<SimConnectStatusChangedMessage>((object) this, (Action<SimConnectStatusChangedMessage>) (message =>
+        Messenger.Default.Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage(this, this.SetRadioAvailability));
+      Messenger.Default.Register<SimConnectStatusChangedMessage>(this, message =>
       {
         // Connection state only matters when availability is taken from the simulator aircraft.
         if (this.radioStackControlsFlight)
           return;
         if (message.SimStatus == SimConnectStatuses.Green)
-          ((IMessenger) Messenger.Default).Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage((object) this, new Action<AircraftVariation>(this.SetRadioAvailability)));
+          Messenger.Default.Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage(this, this.SetRadioAvailability));
         else
-          this.SetRadioAvailability((AircraftVariation) null);
-      }));
-      ((IMessenger) Messenger.Default).Register<FlightChangedMessage>((object) this, (Action<FlightChangedMessage>) (message =>
+          this.SetRadioAvailability(null);
+      });
+      Messenger.Default.Register<FlightChangedMessage>(this, message =>
       {
         if (!this.radioStackControlsFlight || FlightService.CurrentAircraft == null)
           return;
         this.SetRadioAvailability(FlightService.CurrentAircraft.Variation);
-      }));
-      ((IMessenger) Messenger.Default).Register<AircraftVariationChangedMessage>((object) this, (Action<AircraftVariationChangedMessage>) (message =>
+      });
+      Messenger.Default.Register<AircraftVariationChangedMessage>(this, message =>
       {
         // A change to a non-simulator aircraft refreshes from the flight; a change to the
         // simulator aircraft re-requests it, and each case applies only in its own mode.
         if (this.radioStackControlsFlight && !message.IsSimAircraft)
-          this.SetRadioAvailability(FlightService.CurrentAircraft != null ? FlightService.CurrentAircraft.Variation : (AircraftVariation) null);
+          this.SetRadioAvailability(FlightService.CurrentAircraft != null ? FlightService.CurrentAircraft.Variation : null);
         if (this.radioStackControlsFlight || !message.IsSimAircraft)
           return;
-        ((IMessenger) Messenger.Default).Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage((object) this, new Action<AircraftVariation>(this.SetRadioAvailability)));
-      }));
+        Messenger.Default.Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage(this, this.SetRadioAvailability));
+      });
     }
 
     /// <summary>
@@ -137,13 +135,13 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
       base.OnAttached();
       // Points the element at the shared static menu, so the menu shows whichever instance
       // constructed it last.
-      RadContextMenu.SetContextMenu((DependencyObject) this.AssociatedObject, IlsRadioContextMenuBehavior.contextMenu);
+      RadContextMenu.SetContextMenu(this.AssociatedObject, IlsRadioContextMenuBehavior.contextMenu);
     }
 
     protected override void OnDetaching()
     {
       base.OnDetaching();
-      RadContextMenu.SetContextMenu((DependencyObject) this.AssociatedObject, (RadContextMenu) null);
+      RadContextMenu.SetContextMenu(this.AssociatedObject, null);
     }
 
     public RelayCommand TuneNav1Command
@@ -152,7 +150,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
       {
         // Reads the ILS from the element's Tag at click time, so the Tag must hold an Ils or the
         // cast throws.
-        return this.tuneNav1Command ?? (this.tuneNav1Command = new RelayCommand((Action) (() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage((object) this, RadioType.Nav1, ((Ils) this.AssociatedObject.Tag).Frequency))), (Func<bool>) (() => IlsRadioContextMenuBehavior.aircraftHasNav1)));
+        return this.tuneNav1Command ?? (this.tuneNav1Command = new RelayCommand(() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage(this, RadioType.Nav1, ((Ils) this.AssociatedObject.Tag).Frequency)), () => IlsRadioContextMenuBehavior.aircraftHasNav1));
       }
     }
 
@@ -160,7 +158,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
     {
       get
       {
-        return this.tuneNav1StandbyCommand ?? (this.tuneNav1StandbyCommand = new RelayCommand((Action) (() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage((object) this, RadioType.Nav1Standby, ((Ils) this.AssociatedObject.Tag).Frequency))), (Func<bool>) (() => IlsRadioContextMenuBehavior.aircraftHasNav1Standby)));
+        return this.tuneNav1StandbyCommand ?? (this.tuneNav1StandbyCommand = new RelayCommand(() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage(this, RadioType.Nav1Standby, ((Ils) this.AssociatedObject.Tag).Frequency)), () => IlsRadioContextMenuBehavior.aircraftHasNav1Standby));
       }
     }
 
@@ -168,7 +166,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
     {
       get
       {
-        return this.tuneNav2Command ?? (this.tuneNav2Command = new RelayCommand((Action) (() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage((object) this, RadioType.Nav2, ((Ils) this.AssociatedObject.Tag).Frequency))), (Func<bool>) (() => IlsRadioContextMenuBehavior.aircraftHasNav2)));
+        return this.tuneNav2Command ?? (this.tuneNav2Command = new RelayCommand(() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage(this, RadioType.Nav2, ((Ils) this.AssociatedObject.Tag).Frequency)), () => IlsRadioContextMenuBehavior.aircraftHasNav2));
       }
     }
 
@@ -176,7 +174,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
     {
       get
       {
-        return this.tuneNav2StandbyCommand ?? (this.tuneNav2StandbyCommand = new RelayCommand((Action) (() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage((object) this, RadioType.Nav2Standby, ((Ils) this.AssociatedObject.Tag).Frequency))), (Func<bool>) (() => IlsRadioContextMenuBehavior.aircraftHasNav2Standby)));
+        return this.tuneNav2StandbyCommand ?? (this.tuneNav2StandbyCommand = new RelayCommand(() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage(this, RadioType.Nav2Standby, ((Ils) this.AssociatedObject.Tag).Frequency)), () => IlsRadioContextMenuBehavior.aircraftHasNav2Standby));
       }
     }
 
@@ -186,7 +184,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
       {
         // Sends the localizer heading rather than a frequency; it shares NAV-1 availability
         // because the course is set on that receiver.
-        return this.tuneVor1Command ?? (this.tuneVor1Command = new RelayCommand((Action) (() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage((object) this, RadioType.Vor1, ((Ils) this.AssociatedObject.Tag).LocalizerHeading))), (Func<bool>) (() => IlsRadioContextMenuBehavior.aircraftHasNav1)));
+        return this.tuneVor1Command ?? (this.tuneVor1Command = new RelayCommand(() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage(this, RadioType.Vor1, ((Ils) this.AssociatedObject.Tag).LocalizerHeading)), () => IlsRadioContextMenuBehavior.aircraftHasNav1));
       }
     }
 
@@ -195,7 +193,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
       get
       {
         // Uses NAV-2 availability, as this course belongs to the NAV-2 receiver.
-        return this.tuneVor2Command ?? (this.tuneVor2Command = new RelayCommand((Action) (() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage((object) this, RadioType.Vor2, ((Ils) this.AssociatedObject.Tag).LocalizerHeading))), (Func<bool>) (() => IlsRadioContextMenuBehavior.aircraftHasNav2)));
+        return this.tuneVor2Command ?? (this.tuneVor2Command = new RelayCommand(() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage(this, RadioType.Vor2, ((Ils) this.AssociatedObject.Tag).LocalizerHeading)), () => IlsRadioContextMenuBehavior.aircraftHasNav2));
       }
     }
   }

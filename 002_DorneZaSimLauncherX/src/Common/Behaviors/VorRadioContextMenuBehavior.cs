@@ -1,7 +1,5 @@
-using System;
 using System.Windows;
 using System.Windows.Controls.Primitives;
-using System.Windows.Input;
 using System.Windows.Interactivity;
 using GalaSoft.MvvmLight.Command;
 using GalaSoft.MvvmLight.Messaging;
@@ -46,32 +44,32 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
     {
       VorRadioContextMenuBehavior.contextMenu = new RadContextMenu();
       VorRadioContextMenuBehavior.contextMenu.IconColumnWidth = 0.0;
-      int index1 = VorRadioContextMenuBehavior.contextMenu.Items.Add((object) new RadMenuItem()
+      VorRadioContextMenuBehavior.contextMenu.Items.Add(new RadMenuItem()
       {
-        Header = (object) "Add to flight plan",
-        Command = (ICommand) this.AddToFlightPlanCommand
+        Header = "Add to flight plan",
+        Command = this.AddToFlightPlanCommand
       });
-      int index2 = VorRadioContextMenuBehavior.contextMenu.Items.Add((object) new RadMenuItem()
+      VorRadioContextMenuBehavior.contextMenu.Items.Add(new RadMenuItem()
       {
-        Header = (object) "Tune NAV-1",
-        Command = (ICommand) this.TuneNav1Command
+        Header = "Tune NAV-1",
+        Command = this.TuneNav1Command
       });
-      int index3 = VorRadioContextMenuBehavior.contextMenu.Items.Add((object) new RadMenuItem()
+      VorRadioContextMenuBehavior.contextMenu.Items.Add(new RadMenuItem()
       {
-        Header = (object) "Tune NAV-1 standby",
-        Command = (ICommand) this.TuneNav1StandbyCommand
+        Header = "Tune NAV-1 standby",
+        Command = this.TuneNav1StandbyCommand
       });
-      int index4 = VorRadioContextMenuBehavior.contextMenu.Items.Add((object) new RadMenuItem()
+      VorRadioContextMenuBehavior.contextMenu.Items.Add(new RadMenuItem()
       {
-        Header = (object) "Tune NAV-2",
-        Command = (ICommand) this.TuneNav2Command
+        Header = "Tune NAV-2",
+        Command = this.TuneNav2Command
       });
-      int index5 = VorRadioContextMenuBehavior.contextMenu.Items.Add((object) new RadMenuItem()
+      VorRadioContextMenuBehavior.contextMenu.Items.Add(new RadMenuItem()
       {
-        Header = (object) "Tune NAV-2 standby",
-        Command = (ICommand) this.TuneNav2StandbyCommand
+        Header = "Tune NAV-2 standby",
+        Command = this.TuneNav2StandbyCommand
       });
-      ((IMessenger) Messenger.Default).Register<RadioStackControlsFlightMessage>((object) this, (Action<RadioStackControlsFlightMessage>) (message =>
+      Messenger.Default.Register<RadioStackControlsFlightMessage>(this, message =>
       {
         this.radioStackControlsFlight = message.RadioStackControlsFlight;
         if (this.radioStackControlsFlight)
@@ -81,41 +79,41 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
           this.SetRadioAvailability(FlightService.CurrentAircraft.Variation);
         }
         else
-          ((IMessenger) Messenger.Default).Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage((object) this, new Action<AircraftVariation>(this.SetRadioAvailability)));
-      }));
-      ((IMessenger) Messenger.Default).Send<RequestRadioStackControlsFlightMessage>(new RequestRadioStackControlsFlightMessage((object) this, (Action<bool>) (b => this.radioStackControlsFlight = b)));
+          Messenger.Default.Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage(this, this.SetRadioAvailability));
+      });
+      Messenger.Default.Send<RequestRadioStackControlsFlightMessage>(new RequestRadioStackControlsFlightMessage(this, b => this.radioStackControlsFlight = b));
       if (this.radioStackControlsFlight)
       {
         if (FlightService.CurrentAircraft != null)
           this.SetRadioAvailability(FlightService.CurrentAircraft.Variation);
       }
       else
-        ((IMessenger) Messenger.Default).Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage((object) this, new Action<AircraftVariation>(this.SetRadioAvailability)));
-      ((IMessenger) Messenger.Default).Register<SimConnectStatusChangedMessage>((object) this, (Action<SimConnectStatusChangedMessage>) (message =>
+        Messenger.Default.Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage(this, this.SetRadioAvailability));
+      Messenger.Default.Register<SimConnectStatusChangedMessage>(this, message =>
       {
         // Ignored while availability follows the flight's aircraft.
         if (this.radioStackControlsFlight)
           return;
         if (message.SimStatus == SimConnectStatuses.Green)
-          ((IMessenger) Messenger.Default).Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage((object) this, new Action<AircraftVariation>(this.SetRadioAvailability)));
+          Messenger.Default.Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage(this, this.SetRadioAvailability));
         else
-          this.SetRadioAvailability((AircraftVariation) null);
-      }));
-      ((IMessenger) Messenger.Default).Register<FlightChangedMessage>((object) this, (Action<FlightChangedMessage>) (message =>
+          this.SetRadioAvailability(null);
+      });
+      Messenger.Default.Register<FlightChangedMessage>(this, message =>
       {
         if (!this.radioStackControlsFlight || FlightService.CurrentAircraft == null)
           return;
         this.SetRadioAvailability(FlightService.CurrentAircraft.Variation);
-      }));
-      ((IMessenger) Messenger.Default).Register<AircraftVariationChangedMessage>((object) this, (Action<AircraftVariationChangedMessage>) (message =>
+      });
+      Messenger.Default.Register<AircraftVariationChangedMessage>(this, message =>
       {
         // Each branch reacts only to the aircraft source the current mode uses.
         if (this.radioStackControlsFlight && !message.IsSimAircraft)
-          this.SetRadioAvailability(FlightService.CurrentAircraft != null ? FlightService.CurrentAircraft.Variation : (AircraftVariation) null);
+          this.SetRadioAvailability(FlightService.CurrentAircraft != null ? FlightService.CurrentAircraft.Variation : null);
         if (this.radioStackControlsFlight || !message.IsSimAircraft)
           return;
-        ((IMessenger) Messenger.Default).Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage((object) this, new Action<AircraftVariation>(this.SetRadioAvailability)));
-      }));
+        Messenger.Default.Send<RequestUserAircraftVariationMessage>(new RequestUserAircraftVariationMessage(this, this.SetRadioAvailability));
+      });
     }
 
     /// <summary>
@@ -132,7 +130,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
     protected override void OnAttached()
     {
       base.OnAttached();
-      RadContextMenu.SetContextMenu((DependencyObject) this.AssociatedObject, VorRadioContextMenuBehavior.contextMenu);
+      RadContextMenu.SetContextMenu(this.AssociatedObject, VorRadioContextMenuBehavior.contextMenu);
       // Captured once on attach; a Tag that is not a Vor leaves this null, and later commands then
       // fail on its members.
       this.vor = this.AssociatedObject.Tag as Vor;
@@ -141,7 +139,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
     protected override void OnDetaching()
     {
       base.OnDetaching();
-      RadContextMenu.SetContextMenu((DependencyObject) this.AssociatedObject, (RadContextMenu) null);
+      RadContextMenu.SetContextMenu(this.AssociatedObject, null);
     }
 
     public RelayCommand TuneNav1Command
@@ -149,7 +147,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
       get
       {
         // Uses the Vor captured at attach time, not the Tag's current value.
-        return this.tuneNav1Command ?? (this.tuneNav1Command = new RelayCommand((Action) (() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage((object) this, RadioType.Nav1, this.vor.Frequency))), (Func<bool>) (() => VorRadioContextMenuBehavior.aircraftHasNav1)));
+        return this.tuneNav1Command ?? (this.tuneNav1Command = new RelayCommand(() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage(this, RadioType.Nav1, this.vor.Frequency)), () => VorRadioContextMenuBehavior.aircraftHasNav1));
       }
     }
 
@@ -157,7 +155,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
     {
       get
       {
-        return this.tuneNav1StandbyCommand ?? (this.tuneNav1StandbyCommand = new RelayCommand((Action) (() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage((object) this, RadioType.Nav1Standby, this.vor.Frequency))), (Func<bool>) (() => VorRadioContextMenuBehavior.aircraftHasNav1Standby)));
+        return this.tuneNav1StandbyCommand ?? (this.tuneNav1StandbyCommand = new RelayCommand(() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage(this, RadioType.Nav1Standby, this.vor.Frequency)), () => VorRadioContextMenuBehavior.aircraftHasNav1Standby));
       }
     }
 
@@ -165,7 +163,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
     {
       get
       {
-        return this.tuneNav2Command ?? (this.tuneNav2Command = new RelayCommand((Action) (() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage((object) this, RadioType.Nav2, this.vor.Frequency))), (Func<bool>) (() => VorRadioContextMenuBehavior.aircraftHasNav2)));
+        return this.tuneNav2Command ?? (this.tuneNav2Command = new RelayCommand(() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage(this, RadioType.Nav2, this.vor.Frequency)), () => VorRadioContextMenuBehavior.aircraftHasNav2));
       }
     }
 
@@ -173,7 +171,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
     {
       get
       {
-        return this.tuneNav2StandbyCommand ?? (this.tuneNav2StandbyCommand = new RelayCommand((Action) (() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage((object) this, RadioType.Nav2Standby, this.vor.Frequency))), (Func<bool>) (() => VorRadioContextMenuBehavior.aircraftHasNav2Standby)));
+        return this.tuneNav2StandbyCommand ?? (this.tuneNav2StandbyCommand = new RelayCommand(() => Messenger.Default.Send<TuneRadioMessage>(new TuneRadioMessage(this, RadioType.Nav2Standby, this.vor.Frequency)), () => VorRadioContextMenuBehavior.aircraftHasNav2Standby));
       }
     }
 
@@ -182,7 +180,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
       get
       {
         // Has no CanExecute, so the item stays enabled even with no radios.
-        return this.addToFlightPlanCommand ?? (this.addToFlightPlanCommand = new RelayCommand((Action) (() => Messenger.Default.Send<AddToFlightPlanMessage>(new AddToFlightPlanMessage((object) this, this.vor)))));
+        return this.addToFlightPlanCommand ?? (this.addToFlightPlanCommand = new RelayCommand(() => Messenger.Default.Send<AddToFlightPlanMessage>(new AddToFlightPlanMessage(this, this.vor))));
       }
     }
   }
