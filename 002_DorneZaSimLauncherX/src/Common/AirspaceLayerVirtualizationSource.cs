@@ -121,7 +121,7 @@ namespace DorneZa.SimLauncherX.Common
                     IEnumerable<Boundary> visibleBoundaries = DatabaseService.GetContext().Boundaries.Where(x => x.Type == this.boundaryType && 
                         (((x.MinimumLatitude + x.MaximumLatitude) / 2) >= currentRegion.South && ((x.MinimumLatitude + x.MaximumLatitude) / 2) <= currentRegion.North &&
                         ((x.MinimumLongitude + x.MaximumLongitude) / 2) >= currentRegion.West && ((x.MinimumLongitude + x.MaximumLongitude) / 2) <= currentRegion.East))
-                        .OrderByDescending(x => x.MinimumAltitude) as IEnumerable<Boundary>;
+                        .OrderByDescending(x => x.MinimumAltitude);
 
                     // Complete the item request
                     eventArgs.CompleteItemsRequest(this.GetItems(visibleBoundaries));

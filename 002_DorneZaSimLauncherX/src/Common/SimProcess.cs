@@ -552,7 +552,7 @@ namespace DorneZa.SimLauncherX.Common
                         var lines = data.Split(new char[] { ',' });
                         if (lines.Length > 1)
                         {
-                            var p = lines[1].DeSerializeFromString<SimProcess>() as SimProcess;
+                            var p = lines[1].DeSerializeFromString<SimProcess>();
                             if (p != null)
                             {
                                 GpuLoad = p.gpuLoad;

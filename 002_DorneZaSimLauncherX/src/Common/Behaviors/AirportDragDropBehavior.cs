@@ -35,7 +35,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
         {
             get
             {
-                return (FrameworkElement)this.associatedObject;
+                return this.associatedObject;
             }
 
             set

@@ -45,7 +45,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
         {
             get
             {
-                return (RadGridView)this.associatedObject;
+                return this.associatedObject;
             }
 
             set

@@ -102,7 +102,7 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
                     map.CaptureMouse();
                     MapView.DraggedElement = originalSource;
                     Point point = e.GetPosition(map);
-                    Location location = (Location)MapLayer.GetLocation(originalSource);
+                    Location location = MapLayer.GetLocation(originalSource);
                     MapView.StartLocation = Location.GetCoordinates(map, point);
                     MapView.ShiftPoint = location.GetPoint(map);
                     // ShiftPoint ends up as the marker's screen position minus the press position,
