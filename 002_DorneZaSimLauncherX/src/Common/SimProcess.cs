@@ -527,9 +527,7 @@ namespace DorneZa.SimLauncherX.Common
                             {
                                 // Percent of all cores; for example 2 s of CPU time over 1 s on 4
                                 // cores gives 2 / (4 * 1) * 100 = 50.
-                                double cpuUsage = (this.totalProcessorTime - this.previousTotalProcessorTime).TotalSeconds / (Environment.ProcessorCount * elapsedSeconds) * 100;
-                                    
-                                this.CpuUsage = cpuUsage;
+                                this.CpuUsage = (this.totalProcessorTime - this.previousTotalProcessorTime).TotalSeconds / (Environment.ProcessorCount * elapsedSeconds) * 100;
                             }
                         }
 
