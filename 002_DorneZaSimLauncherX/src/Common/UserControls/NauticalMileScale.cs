@@ -3,6 +3,7 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Media;
 using System.Windows.Shapes;
+using DorneZa.Utilities;
 
 namespace DorneZa.SimLauncherX.Common.UserControls
 {
@@ -34,7 +35,7 @@ namespace DorneZa.SimLauncherX.Common.UserControls
         /// </summary>
         public static double NauticalMilesPerPixel(double latitude, int zoomLevel)
         {
-            return Math.Cos(latitude * Math.PI / 180) * 2 * Math.PI * 6378137 / (256 * Math.Pow(2, zoomLevel)) / 1852;
+            return Math.Cos(latitude * Math.PI / 180) * 2 * Math.PI * 6378137 / (256 * Math.Pow(2, zoomLevel)) / Constants.NMILE_TO_METER;
         }
 
         /// <summary>
