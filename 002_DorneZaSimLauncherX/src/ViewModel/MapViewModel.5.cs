@@ -588,10 +588,10 @@ namespace DorneZa.SimLauncherX.ViewModel
                      if (newActiveSkyTime != activeSkyTime)
                      {
                         // A copy of the list is enumerated because the loop replaces items in
-                        // flightSkyChecksLayers. Each stale layer is swapped at the same index for
+                        // activeSkyFlightCheckLayers. Each stale layer is swapped at the same index for
                         // a fresh layer with the same altitude, visibility, variation and flight
                         // data.
-                        foreach (var layer in flightSkyChecksLayers.ToList())
+                        foreach (var layer in activeSkyFlightCheckLayers.ToList())
                         {
                            if (layer.SelectedTime.AddHours(-5) != newActiveSkyTime)
                            {
@@ -600,8 +600,8 @@ namespace DorneZa.SimLauncherX.ViewModel
                               newLayer.Visible = layer.Visible;
                               newLayer.VariationIndex = layer.VariationIndex;
                               newLayer.FlightData = layer.FlightData;
-                              flightSkyChecksLayers.Insert(flightSkyChecksLayers.IndexOf(layer), newLayer);
-                              flightSkyChecksLayers.Remove(layer);
+                              activeSkyFlightCheckLayers.Insert(activeSkyFlightCheckLayers.IndexOf(layer), newLayer);
+                              activeSkyFlightCheckLayers.Remove(layer);
                            }
                         }
                      }

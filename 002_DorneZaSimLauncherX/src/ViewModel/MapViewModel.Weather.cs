@@ -18,7 +18,7 @@ namespace DorneZa.SimLauncherX.ViewModel
       ObservableCollection<ActiveSkyWeather> activeSkyCloudLayers = new ObservableCollection<ActiveSkyWeather>();
       ObservableCollection<ActiveSkyWeather> activeSkyPrecipitationLayers = new ObservableCollection<ActiveSkyWeather>();
       ObservableCollection<ActiveSkyWeather> activeSkyCloudStreetLayers = new ObservableCollection<ActiveSkyWeather>();
-      ObservableCollection<ActiveSkyFlightCheckLayer> flightSkyChecksLayers = new ObservableCollection<ActiveSkyFlightCheckLayer>();
+      ObservableCollection<ActiveSkyFlightCheckLayer> activeSkyFlightCheckLayers = new ObservableCollection<ActiveSkyFlightCheckLayer>();
       DateTime activeSkyTime;
       DateTime lastHelperUpdate;
       Visibility visibility = Visibility.Visible;
