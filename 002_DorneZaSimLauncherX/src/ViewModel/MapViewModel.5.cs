@@ -514,23 +514,23 @@ namespace DorneZa.SimLauncherX.ViewModel
             {
                if (WeatherSource == WeatherSources.ActiveSky)
                {
-                  var query =
+                  var activeSkyWeathers =
                      from a in MapHelperClasses
                      where a is ActiveSkyWeather
                      select a;
 
                   // ActiveSky weather helpers are moved to the front of the helper collection,
                   // ahead of all other helpers.
-                  if (query.Any())
+                  if (activeSkyWeathers.Any())
                   {
-                     var query2 =
+                     var otherHelpers =
                         from a in MapHelperClasses
                         where !(a is ActiveSkyWeather)
                         select a;
-                     if (query2.Any())
-                        MapHelperClasses = new ObservableCollection<MapHelper>(query.Concat(query2));
+                     if (otherHelpers.Any())
+                        MapHelperClasses = new ObservableCollection<MapHelper>(activeSkyWeathers.Concat(otherHelpers));
                      else
-                        MapHelperClasses = new ObservableCollection<MapHelper>(query);
+                        MapHelperClasses = new ObservableCollection<MapHelper>(activeSkyWeathers);
                   }
                }
 
@@ -562,7 +562,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                      where a.CloudLayer.FileLocation.Substring(a.CloudLayer.FileLocation.Length - 20, 17) != utcTimeString
                      select a.CloudLayer as WeatherLayer;
 
-                  var query3 =
+                  var precipitationLayers =
                      from a in activeSkyPrecipitationLayers
                      where a.PrecipitationLayer.SelectedTime >= utcTime
                      where a.PrecipitationLayer.SelectedTime.Minute != 0
@@ -570,7 +570,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                      where a.PrecipitationLayer.FileLocation.Substring(a.PrecipitationLayer.FileLocation.Length - 20, 17) != utcTimeString
                      select a.PrecipitationLayer as WeatherLayer;
 
-                  var query4 =
+                  var cloudStreetLayers =
                      from a in ActiveSkyCloudStreetLayers
                      where a.CloudStreetLayer.SelectedTime >= utcTime
                      where a.CloudStreetLayer.SelectedTime.Minute != 0
@@ -578,7 +578,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                      where a.CloudStreetLayer.FileLocation.Substring(a.CloudStreetLayer.FileLocation.Length - 20, 17) != utcTimeString
                      select a.CloudStreetLayer as WeatherLayer;
 
-                  var futureLayers = cloudLayers.Union(query3).Union(query4);
+                  var futureLayers = cloudLayers.Union(precipitationLayers).Union(cloudStreetLayers);
 
                   if (futureLayers.Any())
                   {
