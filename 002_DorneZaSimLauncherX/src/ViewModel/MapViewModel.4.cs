@@ -396,23 +396,23 @@ namespace DorneZa.SimLauncherX.ViewModel
                         // checked again here.
                         if (extension.Equals(".kml") || extension.Equals(".kmz"))
                         {
-                            RadMenuItem rmi = null;
+                            RadMenuItem ftxSubmenu = null;
 
                             // A bundled file chosen through the dialog is not opened directly. Its
                             // submenu item is checked instead, so its Checked handler does the
                             // opening. An item that is already checked stays as it is.
                             if (hasFtxKmlMenuItems && ftxKmlFiles.Contains(fileNameWithPath))
-                                rmi = kmlMenuItems.FirstOrDefault(k => k.IsSubmenuHeader);
+                                ftxSubmenu = kmlMenuItems.FirstOrDefault(k => k.IsSubmenuHeader);
 
-                            if (rmi != null)
+                            if (ftxSubmenu != null)
                             {
-                                RadMenuItem rMi;
+                                RadMenuItem menuItem;
 
-                                foreach (object o in rmi.ItemsSource)
-                                    if ((rMi = o as RadMenuItem) != null)
-                                        if (rMi.Tag as string == fileNameWithPath)
+                                foreach (object o in ftxSubmenu.ItemsSource)
+                                    if ((menuItem = o as RadMenuItem) != null)
+                                        if (menuItem.Tag as string == fileNameWithPath)
                                         {
-                                            rMi.IsChecked = true;
+                                            menuItem.IsChecked = true;
                                             break;
                                         }
                             }
@@ -574,15 +574,15 @@ namespace DorneZa.SimLauncherX.ViewModel
                     // Bundled overlays keep their submenu entries, so they are only unchecked
                     // here. Without that submenu, the entry at index 1 is disabled because no
                     // files remain.
-                    RadMenuItem rmi = hasFtxKmlMenuItems ? kmlMenuItems.FirstOrDefault(k => k.IsSubmenuHeader) : null;
+                    RadMenuItem ftxSubmenu = hasFtxKmlMenuItems ? kmlMenuItems.FirstOrDefault(k => k.IsSubmenuHeader) : null;
 
-                    if (rmi != null)
+                    if (ftxSubmenu != null)
                     {
-                        RadMenuItem rMi;
+                        RadMenuItem menuItem;
 
-                        foreach (object o in rmi.ItemsSource)
-                            if ((rMi = o as RadMenuItem) != null)
-                                rMi.IsChecked = false;
+                        foreach (object o in ftxSubmenu.ItemsSource)
+                            if ((menuItem = o as RadMenuItem) != null)
+                                menuItem.IsChecked = false;
                     }
                     else
                         kmlMenuItems.ElementAt(1).IsEnabled = false;
