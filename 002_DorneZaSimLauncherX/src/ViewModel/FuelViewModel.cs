@@ -363,25 +363,25 @@ namespace DorneZa.SimLauncherX.ViewModel
                 // FuelLoadImage stays in place.
                 if (this.selectedFlight.Aircraft.Variation.AircraftType != null && profileService.CurrentProfile.SimPath != null)
                 {
-                    BitmapImage bi3 = new BitmapImage();
-                    bi3.BeginInit();
+                    BitmapImage image = new BitmapImage();
+                    image.BeginInit();
                     // OnLoad reads the whole file during EndInit, so the bitmap does not keep the
                     // file open afterwards.
-                    bi3.CacheOption = BitmapCacheOption.OnLoad;
+                    image.CacheOption = BitmapCacheOption.OnLoad;
                     // The file name depends only on the category: Plane selects
                     // "img_fuelload_plane.bmp", and every other category selects
                     // "img_fuelload_chopper.bmp". Either file is looked up under "Uires" inside
                     // the profile's SimPath.
-                    bi3.UriSource = new Uri(Path.Combine(profileService.CurrentProfile.SimPath, string.Format(@"Uires\img_fuelload_{0}.bmp", this.selectedFlight.Aircraft.Variation.AircraftType.Category == AircraftCategories.Airplane ? "plane" : "chopper")), UriKind.RelativeOrAbsolute);
-                    bi3.EndInit();
+                    image.UriSource = new Uri(Path.Combine(profileService.CurrentProfile.SimPath, string.Format(@"Uires\img_fuelload_{0}.bmp", this.selectedFlight.Aircraft.Variation.AircraftType.Category == AircraftCategories.Airplane ? "plane" : "chopper")), UriKind.RelativeOrAbsolute);
+                    image.EndInit();
                     // A frozen bitmap can no longer change and can be used from threads other than
                     // the one that created it. Freezing is only attempted when the image allows
                     // it.
-                    if (bi3.CanFreeze)
+                    if (image.CanFreeze)
                     {
-                        bi3.Freeze();
+                        image.Freeze();
                     }
-                    this.FuelLoadImage = bi3;
+                    this.FuelLoadImage = image;
                 }
             }
         }
