@@ -318,11 +318,11 @@ namespace DorneZa.SimLauncherX
             {
                 if(message.IsBusy)
                 {
-                    isBusy++;
+                    busyCount++;
                 }
                 else
                 {
-                    isBusy--;
+                    busyCount--;
                 }
 
                 if(xRadDocking != null)
@@ -336,7 +336,7 @@ namespace DorneZa.SimLauncherX
                             // Tool windows stay disabled while the busy counter is above zero. Two
                             // "busy" messages followed by one "not busy" leave the counter at 1,
                             // so the windows stay disabled until the second "not busy" arrives.
-                            window.IsEnabled = isBusy <= 0;
+                            window.IsEnabled = busyCount <= 0;
                         }
                     }
                 }

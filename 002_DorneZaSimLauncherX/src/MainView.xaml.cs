@@ -31,7 +31,7 @@ namespace DorneZa.SimLauncherX {
             }
         }
         private Window window;
-        private int isBusy;
+        private int busyCount;
         private bool isRibbonMinimized;
         private GalaSoft.MvvmLight.Command.RelayCommand<string> qatClickCommand;
 
