@@ -88,9 +88,8 @@ namespace DorneZa.SimLauncherX.ViewModel
 
                 Messenger.Default.Send<RequestCurrentFlightMessage>(new RequestCurrentFlightMessage(this, (flight) =>
                 {
-                    Flight _f = flight;
                     // Handled as a flight change with no sender.
-                    SetSelectedFlight(new FlightChangedMessage(null, _f));
+                    SetSelectedFlight(new FlightChangedMessage(null, flight));
                 }));
             });
 
