@@ -27,8 +27,6 @@ namespace DorneZa.SimLauncherX
     private async void AttachMenuEvents()
     {
       Version entryVersion = Assembly.GetEntryAssembly().GetName().Version;
-      Version oldVersion;
-      if (!Version.TryParse(Properties.Settings.Default.OldVersion, out oldVersion)) oldVersion = new Version("0.0.0.0");
       this.checkForUpdate = Properties.Settings.Default.CheckForUpdate;
       this.xVersionTextBlock.Text = string.Format("You have version: {0}", entryVersion);
       IsolatedStorageFile isolatedStorageFile = IsolatedStorageFile.GetUserStoreForAssembly();
