@@ -42,10 +42,10 @@ namespace DorneZa.SimLauncherX.ViewModel
         private IFlightService flightService;
         private ISimConnectService simConnectService;
         /// <summary>
-        /// Keep this interval equal to UserAircraftVariationTimerInterval. The elapsed count adds
-        /// that constant on each tick rather than measuring time.
+        /// The interval is UserAircraftVariationTimerInterval, which the elapsed count adds on each
+        /// tick rather than measuring time.
         /// </summary>
-        private DispatcherTimer userAircraftVariationTimer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(2) };
+        private DispatcherTimer userAircraftVariationTimer = new DispatcherTimer { Interval = TimeSpan.FromSeconds(UserAircraftVariationTimerInterval) };
         private ObservableCollection<AircraftVariation> allAircraftVariations;
         private ObservableCollection<AircraftVariation> singleAircraftVariationPerTypeCollection;
         private const int UserAircraftVariationTimerInterval = 2;
