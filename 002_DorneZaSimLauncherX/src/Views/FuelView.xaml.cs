@@ -122,9 +122,9 @@ namespace DorneZa.SimLauncherX.Views
             }
             var aircraft = Vm.SelectedFlight.Aircraft;
             var t = aircraft.Variation.AircraftType;
-            var factor = weightUnit == WeightUnits.Pounds ? 1 : 0.453592;
+            var factor = weightUnit == WeightUnits.Pounds ? 1 : FuelTank.KilogramsPerPound;
             var weightText = weightUnit == WeightUnits.Pounds ? "lb" : "kg";
-            var fuelPounds = aircraft.FuelTanks.Sum(tk => tk.UsableCapacity * tk.PercentageFull / 100) * (t.FuelType == FuelTypes.AvGas ? 6.02 : 6.74);
+            var fuelPounds = aircraft.FuelTanks.Sum(tk => tk.UsableCapacity * tk.PercentageFull / 100) * (t.FuelType == FuelTypes.AvGas ? FuelTank.AvGasPoundsPerGallon : FuelTank.JetAPoundsPerGallon);
             var fuel = aircraft.FuelTanks.Sum(tk => Capacity(tk) * tk.PercentageFull / 100);
             var capacity = aircraft.FuelTanks.Sum(tk => Capacity(tk));
             var payload = aircraft.PayloadStations.Sum(x => x.LoadInPounds);
@@ -168,7 +168,7 @@ namespace DorneZa.SimLauncherX.Views
                 // liter
                 else
                 {
-                    result *= 3.78541;
+                    result *= FuelTank.LitersPerGallon;
                 }
             }
             else
@@ -176,12 +176,12 @@ namespace DorneZa.SimLauncherX.Views
                 // pound
                 if (weightUnit == WeightUnits.Pounds)
                 {
-                    result *= t.FuelType == FuelTypes.AvGas ? 6.02 : 6.74;
+                    result *= t.FuelType == FuelTypes.AvGas ? FuelTank.AvGasPoundsPerGallon : FuelTank.JetAPoundsPerGallon;
                 }
                 // kilogram
                 else
                 {
-                    result *= (t.FuelType == FuelTypes.AvGas ? 6.02 : 6.74) * 0.453592;
+                    result *= (t.FuelType == FuelTypes.AvGas ? FuelTank.AvGasPoundsPerGallon : FuelTank.JetAPoundsPerGallon) * FuelTank.KilogramsPerPound;
                 }
             }
             return result;
@@ -364,7 +364,7 @@ namespace DorneZa.SimLauncherX.Views
             {
                 return;
             }
-            var poundsPerGallon = t.FuelType == FuelTypes.AvGas ? 6.02 : 6.74;
+            var poundsPerGallon = t.FuelType == FuelTypes.AvGas ? FuelTank.AvGasPoundsPerGallon : FuelTank.JetAPoundsPerGallon;
 
             var emptyWeight = t.EmptyWeight;
             // PercentageFull runs from 0 to 100, hence the division by 100. Example: a 40 gal tank
