@@ -207,7 +207,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                // first point is always taken. At 120 kt the threshold is about 61.7 m. A
                // stationary aircraft (ground speed 0) never adds points after the first.
                var count = trailPolygon.Points.Count;
-               if (count == 0 || (groundSpeed > 0 && GeoLocation.Distance(newLocation, trailPolygon.Points[count - 1]) > groundSpeed * 1852 / 3600 && (Location)newLocation != trailPolygon.Points.Last()))
+               if (count == 0 || (groundSpeed > 0 && GeoLocation.Distance(newLocation, trailPolygon.Points[count - 1]) > groundSpeed * Constants.NMILE_TO_METER / 3600 && (Location)newLocation != trailPolygon.Points.Last()))
                {
                   trailPolygon.Points.Add(newLocation);
                   // A new collection is assigned rather than modifying the existing one, so the

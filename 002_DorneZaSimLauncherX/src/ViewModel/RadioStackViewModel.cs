@@ -1701,7 +1701,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                     {
                         // GetDistanceTo returns metres; dividing by 1852 gives nautical miles. For
                         // example, 9260 m is 5 NM.
-                        flightAircraft.Systems.DmeDistance1 = vor1.Location.GetDistanceTo(flightAircraft.FlightData.DateTimeLocation.Location) / 1852.0;
+                        flightAircraft.Systems.DmeDistance1 = vor1.Location.GetDistanceTo(flightAircraft.FlightData.DateTimeLocation.Location) / Constants.NMILE_TO_METER;
 
                         if (dmeNav1)
                         {
@@ -1744,7 +1744,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                     }
                     else
                     {
-                        flightAircraft.Systems.DmeDistance2 = vor2.Location.GetDistanceTo(flightAircraft.FlightData.DateTimeLocation.Location) / 1852.0;
+                        flightAircraft.Systems.DmeDistance2 = vor2.Location.GetDistanceTo(flightAircraft.FlightData.DateTimeLocation.Location) / Constants.NMILE_TO_METER;
 
                         if (!dmeNav1)
                         {
@@ -3455,10 +3455,10 @@ namespace DorneZa.SimLauncherX.ViewModel
                         aircraft.Systems.HsiCdiNeedleValid = true;
                         // Distance to the destination in nautical miles (1852 m each). It picks
                         // the CDI sensitivity and is also used as the run in the vertical angle.
-                        var d = l.GetDistanceTo(flightPlan.DestinationAirport.Location) / 1852.0;
+                        var d = l.GetDistanceTo(flightPlan.DestinationAirport.Location) / Constants.NMILE_TO_METER;
                         // Full-scale CDI deflection in metres: 5 NM when farther than 30 NM out,
                         // 0.3 NM inside 2 NM, and 1 NM in between.
-                        var scaling = (d > 30 ? 5 * 1852 : (d < 2 ? 0.3 * 1852 : 1 * 1852));
+                        var scaling = (d > 30 ? 5 * Constants.NMILE_TO_METER : (d < 2 ? 0.3 * Constants.NMILE_TO_METER : 1 * Constants.NMILE_TO_METER));
 
                         // Item1 is the index of the leg's first waypoint and Item2 the cross-track
                         // distance in metres. Item1 + 1 must stay a valid index, which the

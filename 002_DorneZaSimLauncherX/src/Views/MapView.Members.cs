@@ -810,7 +810,7 @@ namespace DorneZa.SimLauncherX.Views
 
             Location station = nav.Location;
             var course = obs - nav.MagneticVariation;
-            var range = (nav.Range > 0 ? nav.Range : 50) * 1852;
+            var range = (nav.Range > 0 ? nav.Range : 50) * Constants.NMILE_TO_METER;
             MapLayer.SetLocation(center, station);
             radial.Point1 = inverseRadial.Point1 = station;
             radial.Point2 = station.BearingAndDistance(course, range);
@@ -858,7 +858,7 @@ namespace DorneZa.SimLauncherX.Views
             MapLayer.SetLocation(xRangeRingCenter, center);
             xFullRangeText.Text = $"{rangeRingRange:0.#} NM";
             xHalfRangeText.Text = $"{rangeRingRange / 2:0.#} NM";
-            MapLayer.SetLocation(xFullRangeText, center.BearingAndDistance(0, rangeRingRange * 1852));
+            MapLayer.SetLocation(xFullRangeText, center.BearingAndDistance(0, rangeRingRange * Constants.NMILE_TO_METER));
             MapLayer.SetLocation(xHalfRangeText, center.BearingAndDistance(0, rangeRingRange * 926));
             return Task.FromResult(0);
         }
