@@ -20,54 +20,54 @@ namespace DorneZa.SimLauncherX.Views
 		/// Fills the context menu header with the minimum safe altitude and ground height at the
 		/// clicked point, plus the user aircraft line when there is one.
 		/// </summary>
-		private async Task tbMap_MouseRightButtonUpAsync(object sender, MouseButtonEventArgs e)
+		private async Task FillMefMenuItemAsync(object sender, MouseButtonEventArgs e)
 		{
-			var xPosition = (GeoLocation)Location.GetCoordinates(Map, Mouse.GetPosition(Map));
+			var position = (GeoLocation)Location.GetCoordinates(Map, Mouse.GetPosition(Map));
 			// Range rings follow the click only while the ring layer is hidden, so visible rings
 			// keep their centre.
 			if (RangeRingLayer.Visibility == Visibility.Collapsed)
 			{
-				RangeRingCenter = xPosition;
+				RangeRingCenter = position;
 				await BuildRangeRings();
 			}
 
-			var xPanel = new StackPanel();
+			var panel = new StackPanel();
 			// Shared size groups keep the label and value columns aligned with any other grids in
 			// this panel.
-			Grid.SetIsSharedSizeScope(xPanel, true);
-			var xGrid = new Grid();
+			Grid.SetIsSharedSizeScope(panel, true);
+			var grid = new Grid();
 			for (int i = 0; i < 2; i++)
-				xGrid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
+				grid.RowDefinitions.Add(new RowDefinition { Height = new GridLength(1, GridUnitType.Auto) });
 			for (int i = 0; i < 2; i++)
-				xGrid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, i == 0 ? GridUnitType.Auto : GridUnitType.Star), SharedSizeGroup = $"ToolTipColumn_{i.ToString()}" });
+				grid.ColumnDefinitions.Add(new ColumnDefinition { Width = new GridLength(1, i == 0 ? GridUnitType.Auto : GridUnitType.Star), SharedSizeGroup = $"ToolTipColumn_{i.ToString()}" });
 
-			var xTextBlock = new TextBlock { Text = "MEF:", FontWeight = FontWeights.Normal, HorizontalAlignment = HorizontalAlignment.Left, Padding = new Thickness(0, 0, 10, 0) };
-			xGrid.Children.Add(xTextBlock);
-			xTextBlock = new TextBlock { Text = "Ground:", FontWeight = FontWeights.Normal, HorizontalAlignment = HorizontalAlignment.Left, Padding = new Thickness(0, 0, 10, 0) };
-			xTextBlock.SetValue(Grid.RowProperty, 1);
-			xGrid.Children.Add(xTextBlock);
+			var textBlock = new TextBlock { Text = "MEF:", FontWeight = FontWeights.Normal, HorizontalAlignment = HorizontalAlignment.Left, Padding = new Thickness(0, 0, 10, 0) };
+			grid.Children.Add(textBlock);
+			textBlock = new TextBlock { Text = "Ground:", FontWeight = FontWeights.Normal, HorizontalAlignment = HorizontalAlignment.Left, Padding = new Thickness(0, 0, 10, 0) };
+			textBlock.SetValue(Grid.RowProperty, 1);
+			grid.Children.Add(textBlock);
 
 			// The MEF lookup uses the centre of the half-degree cell holding the point, e.g.
 			// latitude 47.3 floors to 47.0 and becomes 47.25.
-			var xMef = Dem.GetMef(Math.Floor(xPosition.Latitude*2)*0.5 + 0.25, Math.Floor(xPosition.Longitude*2)*0.5 + 0.25);
-			xTextBlock = new TextBlock { Text = $"{xMef:F0} ft", FontWeight = FontWeights.Normal, HorizontalAlignment = HorizontalAlignment.Right};
-			xTextBlock.SetValue(Grid.ColumnProperty, 1);
-			xGrid.Children.Add(xTextBlock);
+			var mef = Dem.GetMef(Math.Floor(position.Latitude*2)*0.5 + 0.25, Math.Floor(position.Longitude*2)*0.5 + 0.25);
+			textBlock = new TextBlock { Text = $"{mef:F0} ft", FontWeight = FontWeights.Normal, HorizontalAlignment = HorizontalAlignment.Right};
+			textBlock.SetValue(Grid.ColumnProperty, 1);
+			grid.Children.Add(textBlock);
 			// Elevation is converted from metres to feet, so 1000 m shows as 3281 ft.
-			var xGround = Dem.GetElevation(xPosition.Latitude, xPosition.Longitude) * 3.2808399;
-			xTextBlock = new TextBlock { Text = $"{xGround:F0} ft", FontWeight = FontWeights.Normal, HorizontalAlignment = HorizontalAlignment.Right };
-			xTextBlock.SetValue(Grid.RowProperty, 1);
-			xTextBlock.SetValue(Grid.ColumnProperty, 1);
-			xGrid.Children.Add(xTextBlock);
+			var ground = Dem.GetElevation(position.Latitude, position.Longitude) * 3.2808399;
+			textBlock = new TextBlock { Text = $"{ground:F0} ft", FontWeight = FontWeights.Normal, HorizontalAlignment = HorizontalAlignment.Right };
+			textBlock.SetValue(Grid.RowProperty, 1);
+			textBlock.SetValue(Grid.ColumnProperty, 1);
+			grid.Children.Add(textBlock);
 
-			xPanel.Children.Add(xGrid);
+			panel.Children.Add(grid);
 
 			// Appended below the grid only when a non-null tooltip comes back.
-			var xDelta = xPosition.GetUserAircraftToolTip();
-			if (xDelta != null)
-				xPanel.Children.Add(xDelta);
+			var userAircraftToolTip = position.GetUserAircraftToolTip();
+			if (userAircraftToolTip != null)
+				panel.Children.Add(userAircraftToolTip);
 
-			xMefMenuItem.Header = xPanel;
+			xMefMenuItem.Header = panel;
 			xMefMenuItem.HorizontalAlignment = HorizontalAlignment.Stretch;
 			xMefMenuItem.Margin = new Thickness(0, 5, 0, 5);
 

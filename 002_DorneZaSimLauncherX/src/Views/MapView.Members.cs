@@ -271,7 +271,7 @@ namespace DorneZa.SimLauncherX.Views
 
         private async void MapMouseRightButtonUp(object sender, MouseButtonEventArgs e)
         {
-            await tbMap_MouseRightButtonUpAsync(sender, e);
+            await FillMefMenuItemAsync(sender, e);
         }
 
         private void MapZoomChanging(object sender, EventArgs e)
