@@ -128,7 +128,7 @@ namespace DorneZa.SimLauncherX.Views
         {
             if (Vm != null)
             {
-                Vm.LoadWigits();
+                Vm.LoadWorldCamerasAndWeather();
             }
         }
 
