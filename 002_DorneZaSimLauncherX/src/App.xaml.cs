@@ -63,7 +63,7 @@ namespace DorneZa.SimLauncherX
         }
 
         /// <summary>
-        /// The first commit has no splash window; LoadComplete has nothing to close.
+        /// There is no splash window; LoadComplete has nothing to close.
         /// </summary>
         private class NoSplashScreen : ISplashScreen
         {
