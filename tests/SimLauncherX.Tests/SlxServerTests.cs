@@ -108,6 +108,7 @@ namespace SimLauncherX.Tests
                 await process.Update();
                 Assert.True(process.WorkingSet > 0);
                 Assert.True(process.VirtualMemory >= process.WorkingSet);
+                Assert.Equal(sleep.StartTime, process.StartTime);
             } finally {
                 sleep.Kill();
                 sleep.WaitForExit();

@@ -216,7 +216,6 @@ namespace DorneZa.SimLauncherX.Common
         public const string StartTimePropertyName = "StartTime";
         private DateTime startTime;
 
-        [XmlIgnore]
         public DateTime StartTime
         {
             get
