@@ -131,10 +131,12 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
                 Messenger.Default.Send(new RequestUserAircraftVariationMessage(this, SetRadioAvailability));
             }
 
-            // Only matters when the radios follow the simulator. On Green the simulator aircraft
-            // is requested again; any other status clears all radio flags.
+            // The move-aircraft and EZdok commands read the recorded status. The radio flags only
+            // follow it when the radios follow the simulator: on Green the simulator aircraft is
+            // requested again; any other status clears all radio flags.
             Messenger.Default.Register<SimConnectStatusChangedMessage>(this, delegate(SimConnectStatusChangedMessage message)
             {
+                this.status = message.SimStatus;
                 if (!this.radioStackControlsFlight)
                 {                    
                     if (message.SimStatus == SimConnectStatuses.Green)
@@ -145,9 +147,6 @@ namespace DorneZa.SimLauncherX.Common.Behaviors
                     {
                         SetRadioAvailability(null);
                     }
-                    // The status is only recorded on this branch. The move-aircraft and EZdok
-                    // commands read it.
-                    this.status = message.SimStatus;
                 }
             });
             // A flight change can swap the planned aircraft, so the flags are rebuilt from it when
