@@ -64,7 +64,7 @@ namespace DorneZa.SimLauncherX.Common
     }
 
     /// <summary>
-    /// This provider registers an OpenWeatherMapCloudsTileSource.
+    /// Precipitation overlay in Mercator projection, without tile caching.
     /// </summary>
     internal class OpenWeatherMapPrecipitationProvider : TiledProvider
     {
@@ -75,7 +75,7 @@ namespace DorneZa.SimLauncherX.Common
 
         public OpenWeatherMapPrecipitationProvider()
         {
-            var tileSource = new OpenWeatherMapCloudsTileSource();
+            var tileSource = new MapProviders.OpenWeatherMapPrecipitationTileSource();
             this.MapSources.Add(tileSource.UniqueId, tileSource);
             IsTileCachingEnabled = false;
         }
