@@ -66,40 +66,40 @@ namespace DorneZa.SimLauncherX.Model.Services
                 switch (radio)
                 {
                     case RadioType.Com1:
-                        // Rounds to the nearest 25 kHz step, then scales each step by 2.5 so the
-                        // result feeds FrequencyToBcd. RequestInterval is subtracted before
-                        // rounding, so the step grid is offset by that value.
-                        hz = Convert.ToInt32(Math.Floor(Math.Round((frequency - RequestInterval) / 0.025) * 2.5));
+                        // The leading 100 MHz is dropped, the rest is rounded to the nearest
+                        // 25 kHz step, then each step is scaled by 2.5 so the result feeds
+                        // FrequencyToBcd: for example, 118.30 becomes 1830.
+                        hz = Convert.ToInt32(Math.Floor(Math.Round((frequency - 100) / 0.025) * 2.5));
                         await this.TransmitEventAsync(EVENTS.COM_RADIO_SET, this.FrequencyToBcd(hz), String.Format("Tuning COM 1 to: {0}", frequency.ToString()), showMessage);
                         break;
                     case RadioType.Com1Standby:
-                        hz = Convert.ToInt32(Math.Floor(Math.Round((frequency - RequestInterval) / 0.025) * 2.5));
+                        hz = Convert.ToInt32(Math.Floor(Math.Round((frequency - 100) / 0.025) * 2.5));
                         await this.TransmitEventAsync(EVENTS.COM_STBY_RADIO_SET, this.FrequencyToBcd(hz), String.Format("Tuning COM 1 standby to: {0}", frequency.ToString()), showMessage);
                         break;
                     case RadioType.Com2:
-                        hz = Convert.ToInt32(Math.Floor(Math.Round((frequency - RequestInterval) / 0.025) * 2.5));
+                        hz = Convert.ToInt32(Math.Floor(Math.Round((frequency - 100) / 0.025) * 2.5));
                         await this.TransmitEventAsync(EVENTS.COM2_RADIO_SET, this.FrequencyToBcd(hz), String.Format("Tuning COM 2 to: {0}", frequency.ToString()), showMessage);
                         break;
                     case RadioType.Com2Standby:
-                        hz = Convert.ToInt32(Math.Floor(Math.Round((frequency - RequestInterval) / 0.025) * 2.5));
+                        hz = Convert.ToInt32(Math.Floor(Math.Round((frequency - 100) / 0.025) * 2.5));
                         await this.TransmitEventAsync(EVENTS.COM2_STBY_RADIO_SET, this.FrequencyToBcd(hz), String.Format("Tuning COM 2 standby to: {0}", frequency.ToString()), showMessage);
                         break;
                     case RadioType.Nav1:
                         // NAV radios use 50 kHz steps, so the divisor is 0.05 and each step is
                         // scaled by 5, twice the COM factor.
-                        hz = Convert.ToInt32(Math.Floor(Math.Round((frequency - RequestInterval) / 0.05) * 5));
+                        hz = Convert.ToInt32(Math.Floor(Math.Round((frequency - 100) / 0.05) * 5));
                         await this.TransmitEventAsync(EVENTS.NAV1_RADIO_SET, this.FrequencyToBcd(hz), String.Format("Tuning NAV 1 to: {0}", frequency.ToString()), showMessage);
                         break;
                     case RadioType.Nav1Standby:
-                        hz = Convert.ToInt32(Math.Floor(Math.Round((frequency - RequestInterval) / 0.05) * 5));
+                        hz = Convert.ToInt32(Math.Floor(Math.Round((frequency - 100) / 0.05) * 5));
                         await this.TransmitEventAsync(EVENTS.NAV1_STBY_SET, this.FrequencyToBcd(hz), String.Format("Tuning NAV 1 standby to: {0}", frequency.ToString()), showMessage);
                         break;
                     case RadioType.Nav2:
-                        hz = Convert.ToInt32(Math.Floor(Math.Round((frequency - RequestInterval) / 0.05) * 5));
+                        hz = Convert.ToInt32(Math.Floor(Math.Round((frequency - 100) / 0.05) * 5));
                         await this.TransmitEventAsync(EVENTS.NAV2_RADIO_SET, this.FrequencyToBcd(hz), String.Format("Tuning NAV 2 to: {0}", frequency.ToString()), showMessage);
                         break;
                     case RadioType.Nav2Standby:
-                        hz = Convert.ToInt32(Math.Floor(Math.Round((frequency - RequestInterval) / 0.05) * 5));
+                        hz = Convert.ToInt32(Math.Floor(Math.Round((frequency - 100) / 0.05) * 5));
                         await this.TransmitEventAsync(EVENTS.NAV2_STBY_SET, this.FrequencyToBcd(hz), String.Format("Tuning NAV 2 standby to: {0}", frequency.ToString()), showMessage);
                         break;
                     case RadioType.Vor1:
@@ -113,7 +113,7 @@ namespace DorneZa.SimLauncherX.Model.Services
                         break;
                     case RadioType.Adf1:
                         // ADF keeps one decimal: for example, 352.5 becomes 3525 and then 3525000
-                        // before the BCD conversion. Nothing in this step applies RequestInterval.
+                        // before the BCD conversion. Nothing in this step drops 100 MHz.
                         hz = Convert.ToInt32(frequency * 10) * 1000;
                         await this.TransmitEventAsync(EVENTS.ADF_COMPLETE_SET, this.FrequencyToBcd(hz), String.Format("Tuning ADF 1 to: {0}", frequency.ToString()), showMessage);
                         break;
