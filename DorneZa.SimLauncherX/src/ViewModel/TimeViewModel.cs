@@ -334,7 +334,7 @@ namespace DorneZa.SimLauncherX.ViewModel
             if (simConnectService != null)
             {
                 // Sends the minute of the frozen time, 0 to 59, as an unsigned value.
-                simConnectService.TransmitEventAsync(EVENTS.ZULU_DAY_SET, (uint)freezeTime.Minute, "", false);
+                simConnectService.TransmitEventAsync(EVENTS.ZULU_MINUTES_SET, (uint)freezeTime.Minute, "", false);
             }
         }
     }
