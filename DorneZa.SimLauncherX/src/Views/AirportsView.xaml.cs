@@ -61,18 +61,18 @@ namespace DorneZa.SimLauncherX.Views
             Messenger.Default.Register<SetSelectedHelipadMessage>(this, SetSelectedHelipad);
             Messenger.Default.Register<FlightChangedMessage>(this, message =>
             {
-                // Reset the filter in the airports-grid when the variation changes
-                if (message.NewFlight == null || message.NewFlight.Aircraft == null || message.NewFlight.Aircraft.Variation == null ||
-                    !xRadGridViewAirports.Items.Contains(message.NewFlight.Aircraft.Variation))
+                // The message may arrive off the UI thread, and the grid must be touched on the
+                // dispatcher. The helper runs the check directly when already on the UI thread,
+                // otherwise it queues it.
+                DispatcherHelper.CheckBeginInvokeOnUI(() =>
                 {
-                    // The message may arrive off the UI thread, and the grid must be touched on
-                    // the dispatcher. The helper runs the reset directly when already on the UI
-                    // thread, otherwise it queues it.
-                    DispatcherHelper.CheckBeginInvokeOnUI(() =>
+                    // Reset the filter in the airports-grid when the variation changes
+                    if (message.NewFlight == null || message.NewFlight.Aircraft == null || message.NewFlight.Aircraft.Variation == null ||
+                        !xRadGridViewAirports.Items.Contains(message.NewFlight.Aircraft.Variation))
                     {
                         ResetAirportFilters();
-                    });
-                }
+                    }
+                });
             });
 
             Messenger.Default.Register<CustomFilterChangedMessage>(this, message =>
