@@ -246,8 +246,8 @@ namespace DorneZa.SimLauncherX.ViewModel
             interval = Properties.Settings.Default.FpsInterval;
             showFpsBands = Properties.Settings.Default.ShowFpsBands;
 
-            // The timer interval is fixed here from settings. Later Interval changes are saved to
-            // settings but are not applied to this timer.
+            // The timer interval comes from settings here. Later Interval changes are saved to
+            // settings and applied to this timer when a measurement starts.
             fpsTimer = new DispatcherTimer() { Interval = TimeSpan.FromMilliseconds(interval) };
             fpsTimer.Tick += FpsTimerTick;
             vasTimer.Tick += VasTimerTick;
@@ -1500,6 +1500,7 @@ namespace DorneZa.SimLauncherX.ViewModel
 
                     // Notify that measurement is running
                     Messenger.Default.Send(new FpsMeasurementRunningMessage(this, true));
+                    fpsTimer.Interval = TimeSpan.FromMilliseconds(interval);
                     fpsTimer.Start();
                     ToolTipVisibility = Visibility.Collapsed;
                 },
