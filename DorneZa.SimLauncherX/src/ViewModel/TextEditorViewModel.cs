@@ -370,6 +370,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                                         {
                                             formatProvider.Export(document, fileStream);
                                         }
+                                        IsDirty = false;
                                     }
                                     catch
                                     {
@@ -377,7 +378,6 @@ namespace DorneZa.SimLauncherX.ViewModel
                                         AlertDialog.Alert(string.Format("Unable to save {0}", fileName));
                                     }
                                 }
-                                IsDirty = false;
                             }
                         }
                     }));
@@ -484,6 +484,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                         {
                             if (!string.IsNullOrWhiteSpace(csfd.FileName))
                             {
+                                var currentFileFormat = fileFormat;
                                 switch (p)
                                 {
                                     case "Word":
@@ -510,23 +511,23 @@ namespace DorneZa.SimLauncherX.ViewModel
                                         switch (csfd.SelectedFileTypeIndex)
                                         {
                                             case 0:
-                                                fileFormat = DocumentFormats.OpenXml;
+                                                fileFormat = DocumentFormats.Txt;
                                                 break;
 
                                             case 1:
-                                                fileFormat = DocumentFormats.Pdf;
+                                                fileFormat = DocumentFormats.OpenXml;
                                                 break;
 
                                             case 2:
-                                                fileFormat = DocumentFormats.Html;
+                                                fileFormat = DocumentFormats.Pdf;
                                                 break;
 
                                             case 3:
-                                                fileFormat = DocumentFormats.Rtf;
+                                                fileFormat = DocumentFormats.Html;
                                                 break;
 
                                             case 4:
-                                                fileFormat = DocumentFormats.Txt;
+                                                fileFormat = DocumentFormats.Rtf;
                                                 break;
                                         }
                                         break;
@@ -534,7 +535,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                                 // Every format except PDF makes the chosen path the current file
                                 // and saves through SaveDocumentCommand, so the title and backup
                                 // rules apply there. A PDF is written here instead, and FileName
-                                // does not change.
+                                // and the format Save writes it in do not change.
                                 if (fileFormat != DocumentFormats.Pdf)
                                 {
                                     FileName = csfd.FileName;
@@ -542,6 +543,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                                 }
                                 else
                                 {
+                                    fileFormat = currentFileFormat;
                                     var formatProvider = new PdfFormatProvider();
                                     try
                                     {
