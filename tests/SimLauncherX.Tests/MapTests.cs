@@ -199,6 +199,82 @@ namespace SimLauncherX.Tests
             }
         }
 
+        // A radio stack that follows the simulator keeps its own values when the loaded flight moves, and finds its
+        // stations again when the simulator's avionics come back on with the same frequencies.
+        [Fact]
+        public void TheRadioStackFollowingTheSimulatorKeepsItsValuesAndFindsItsStationsAgainAfterTheAvionics()
+        {
+            typeof(Messenger).GetField("_isCleanupRegistered", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Messenger.Default, true);
+            SimLauncherDatabase.SetConnectionString("Data Source=" + Path.Combine(DatabaseTests.NewFolder(), "SimLauncherX.FSX.sdf"));
+            using (var db = new SimLauncherDatabase())
+            {
+                db.GetSchemaHandler().CreateDatabase();
+                db.Add(new Vor { IcaoId = "SPL", Frequency = 113.9, Latitude = 52.3, Longitude = 4.76 });
+                db.SaveChanges();
+                db.GetObjectScope().Database.Dispose();
+            }
+            DatabaseService.RecreateThreadContext();
+            EntryAssembly.Ensure();
+            var planned = new Aircraft();
+            planned.Systems = new AircraftSystemsStatus(planned.ParentFlight) { Nav1 = 110.5 };
+            var simulator = new Aircraft { Autopilot = new AircraftAutopilot() };
+            simulator.Systems = new AircraftSystemsStatus(simulator.ParentFlight);
+            simulator.Variation.AircraftType = new AircraftType();
+            simulator.FlightData.DateTimeLocation.Location = new GeoLocation(52.2, 4.8, 0);
+            var radioStack = new RadioStackViewModel(null, null, null);
+            try
+            {
+                Messenger.Default.Send(new FlightChangedMessage(null, planned.ParentFlight));
+                planned.FlightData.DateTimeLocation.Location = new GeoLocation(47.4, 8.5, 0);
+                Assert.False(radioStack.IsConnected);
+                Assert.Equal(0, radioStack.Nav1);
+
+                // What the simulator reports, as its poll hands it on.
+                Messenger.Default.Send(new UserAircraftDataChangedMessage(null, simulator));
+                radioStack.CircuitAvionicsOn = true;
+                radioStack.Nav1 = 113.9;
+                Assert.True(SpinWait.SpinUntil(() => radioStack.Vor1 is Vor vor && vor.IcaoId == "SPL", 5000));
+                radioStack.CircuitAvionicsOn = false;
+                Assert.Null(radioStack.Vor1);
+                radioStack.CircuitAvionicsOn = true;
+                Assert.True(SpinWait.SpinUntil(() => radioStack.Vor1 is Vor vor && vor.IcaoId == "SPL", 5000));
+            }
+            finally
+            {
+                Messenger.Default.Unregister(radioStack);
+            }
+        }
+
+        // With the GPS driving NAV 1, the HSI's glide slope needle shows the aircraft against a 3 degree path down to
+        // the next waypoint: 3000 ft up, 10 NM before it, is 2.8 degrees, a little below the path.
+        [Fact]
+        public void WithTheGpsDrivingNav1TheGlideSlopeNeedleFollowsTheAngleDownToTheNextWaypoint()
+        {
+            typeof(Messenger).GetField("_isCleanupRegistered", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(Messenger.Default, true);
+            EntryAssembly.Ensure();
+            var aircraft = new Aircraft { Autopilot = new AircraftAutopilot { GpsDrivesNav1 = true } };
+            aircraft.Systems = new AircraftSystemsStatus(aircraft.ParentFlight);
+            aircraft.FlightData.DateTimeLocation.Location = new GeoLocation(52, 5 - 10.0 / 60 / Math.Cos(52 * Math.PI / 180), 3000 / 3.2808399);
+            var plan = new FlightPlan { DepartureAirport = new Airport { IcaoId = "EHAM", Latitude = 52, Longitude = 4 } };
+            plan.DestinationAirport = new Airport { IcaoId = "EHDL", Latitude = 52, Longitude = 5 };
+            var flights = (FlightService)FormatterServices.GetUninitializedObject(typeof(FlightService));
+            typeof(FlightService).GetField("currentFlight", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(flights, aircraft.ParentFlight);
+            var plans = (FlightPlanService)FormatterServices.GetUninitializedObject(typeof(FlightPlanService));
+            typeof(FlightPlanService).GetField("currentFlightPlan", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(plans, plan);
+            var radioStack = new RadioStackViewModel(null, flights, plans);
+            try
+            {
+                Messenger.Default.Send(new GpsDrivesNav1ChangedMessage(null));
+                Assert.True(aircraft.Systems.HsiGsiNeedleValid);
+                // (3 - 2.8) / 0.7 * 119: about 30 of the needle's 119.
+                Assert.InRange(aircraft.Systems.HsiGsiNeedle, 25, 35);
+            }
+            finally
+            {
+                Messenger.Default.Unregister(radioStack);
+            }
+        }
+
         private static IList<object> Request(IMapItemsVirtualizationSource source, uint minZoom)
         {
             var args = new MapItemsRequestEventArgs(null, new Location(53, 4), new Location(51, 6), (int)minZoom, 20);

@@ -484,12 +484,13 @@ namespace DorneZa.SimLauncherX.ViewModel
                 }
 
                 // SetVorAsync is started and not awaited, so the lookup may finish after this
-                // setter returns and after later frequency changes.
+                // setter returns and after later frequency changes; the frequency is set first so
+                // that the lookup can tell.
                 RaisePropertyChanging(Nav1PropertyName);
 
                 // Find NAV1
-                SetVorAsync(v, 1);
                 nav1 = v;
+                SetVorAsync(v, 1);
                 if (!settingData)
                 {
                     SetRadioFrequencyAsync(RadioType.Nav1, nav1);
@@ -569,8 +570,8 @@ namespace DorneZa.SimLauncherX.ViewModel
                 RaisePropertyChanging(Nav2PropertyName);
 
                 // Find NAV2
-                SetVorAsync(v, 2);
                 nav2 = v;
+                SetVorAsync(v, 2);
                 if (!settingData)
                 {
                     SetRadioFrequencyAsync(RadioType.Nav2, nav2);
@@ -652,9 +653,9 @@ namespace DorneZa.SimLauncherX.ViewModel
                 RaisePropertyChanging(Adf1PropertyName);
 
                 // Find ADF1
+                adf1 = v;
                 SetNdbAsync(v, 1);
 
-                adf1 = v;
                 if (!settingData)
                 {
                     SetRadioFrequencyAsync(RadioType.Adf1, adf1);
@@ -711,9 +712,9 @@ namespace DorneZa.SimLauncherX.ViewModel
 
                 RaisePropertyChanging(Adf2PropertyName);
 
+                adf2 = v;
                 SetNdbAsync(v, 2);
 
-                adf2 = v;
                 if (!settingData)
                 {
                     SetRadioFrequencyAsync(RadioType.Adf2, adf2);
@@ -1322,12 +1323,9 @@ namespace DorneZa.SimLauncherX.ViewModel
                 }
                 else
                 {
-                    // Beacons are searched again only when the panel drives the flight. When
-                    // following the simulator, the NAV and ADF frequency setters do the search.
-                    if (radioStackControlsFlight)
-                    {
-                        SetNavAidsAsync();
-                    }
+                    // Beacons are searched again for the current frequencies, which the NAV and
+                    // ADF frequency setters skip while they stay unchanged.
+                    SetNavAidsAsync();
                 }
 
                 RaisePropertyChanged(CircuitAvionicsOnPropertyName);
@@ -3044,7 +3042,10 @@ namespace DorneZa.SimLauncherX.ViewModel
                 // The flag makes the NAV and ADF setters search for beacons again even when
                 // frequencies are unchanged; it must be cleared again afterwards.
                 flightLocationChanged = true;
-                SetFlightData();
+                if (radioStackControlsFlight)
+                {
+                    SetFlightData();
+                }
                 SetHsi();
                 flightLocationChanged = false;
             });
@@ -3315,13 +3316,22 @@ namespace DorneZa.SimLauncherX.ViewModel
                 return;
             }
 
+            // The lookups are not awaited by the frequency setters, so a station is only taken
+            // while its frequency is still the radio's one.
+            var vor = await GetVorAsync(frequency, l);
             if (vorNumber == 1)
             {
-                Vor1 = await GetVorAsync(frequency, l);
+                if (frequency == nav1)
+                {
+                    Vor1 = vor;
+                }
             }
             else
             {
-                Vor2 = await GetVorAsync(frequency, l);
+                if (frequency == nav2)
+                {
+                    Vor2 = vor;
+                }
             }
         }
 
@@ -3351,13 +3361,20 @@ namespace DorneZa.SimLauncherX.ViewModel
                 return;
             }
 
+            var ndb = await GetNdbAsync(frequency, l);
             if (ndbNumber == 1)
             {
-                Ndb1 = await GetNdbAsync(frequency, l);
+                if (frequency == adf1)
+                {
+                    Ndb1 = ndb;
+                }
             }
             else
             {
-                Ndb2 = await GetNdbAsync(frequency, l);
+                if (frequency == adf2)
+                {
+                    Ndb2 = ndb;
+                }
             }
         }
 
@@ -3454,7 +3471,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                     {
                         aircraft.Systems.HsiCdiNeedleValid = true;
                         // Distance to the destination in nautical miles (1852 m each). It picks
-                        // the CDI sensitivity and is also used as the run in the vertical angle.
+                        // the CDI sensitivity and, in feet, is also the run in the vertical angle.
                         var d = l.GetDistanceTo(flightPlan.DestinationAirport.Location) / Constants.NMILE_TO_METER;
                         // Full-scale CDI deflection in metres: 5 NM when farther than 30 NM out,
                         // 0.3 NM inside 2 NM, and 1 NM in between.
@@ -3481,7 +3498,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                         // Vertical guidance aims at the next waypoint's altitude on a 3 degree
                         // path. The deviation is limited to ±0.7 degrees and mapped to ±119, the
                         // same scale as the ILS glide slope.
-                        aircraft.Systems.HsiGsiNeedle = MathExt.Limit(3 - MathExt.ATan2D(l.AltitudeInFeet - flightPlan.Waypoints[xt.Item1 + 1].Altitude, d), -0.7, 0.7) * 119.0 / 0.7;
+                        aircraft.Systems.HsiGsiNeedle = MathExt.Limit(3 - MathExt.ATan2D(l.AltitudeInFeet - flightPlan.Waypoints[xt.Item1 + 1].Altitude, d * Constants.NMILE_TO_METER * 3.28084), -0.7, 0.7) * 119.0 / 0.7;
 
                         // Under GPS the indicator always shows the same direction flag.
                         aircraft.Systems.HsiToFrom = 1;
