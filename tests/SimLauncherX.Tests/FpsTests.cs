@@ -159,6 +159,21 @@ namespace SimLauncherX.Tests
             Assert.Equal(80, vm.FpsColorRecords[2].Percentage);
         }
 
+        // An interval chosen before a measurement is the one its samples are taken at.
+        [Fact]
+        public void AnIntervalChosenBeforeTheStartIsTheMeasurementsTimer()
+        {
+            var vm = NewViewModel();
+            var timer = new System.Windows.Threading.DispatcherTimer { Interval = TimeSpan.FromMilliseconds(interval) };
+            Set(vm, "fpsTimer", timer);
+            Set(vm, "simConnectService", FormatterServices.GetUninitializedObject(typeof(DorneZa.SimLauncherX.Model.Services.SimConnectService)));
+            Set(vm, "isConnected", true);
+            vm.Interval = interval * 2;
+            vm.StartCommand.Execute(null);
+            timer.Stop();
+            Assert.Equal(TimeSpan.FromMilliseconds(interval * 2), timer.Interval);
+        }
+
         // The local metrics of a process of this machine (the tests' own, kept busy): memory, CPU use from the second
         // sample on, no GPU (the hardware monitor finds none); Stop clears the memory figures.
         [Fact]
