@@ -234,6 +234,10 @@ namespace MivoVik.SimConnect
                     values["Com Transmit:1"] = name == "COM1_TRANSMIT_SELECT" ? 1 : 0;
                     values["Com Transmit:2"] = name == "COM2_TRANSMIT_SELECT" ? 1 : 0;
                 }
+                else if (name == "ZULU_MINUTES_SET")
+                {
+                    values["Zulu Time"] = Value("Zulu Time") + ((int)data - Math.Floor(Value("Zulu Time") / 60) % 60) * 60;
+                }
             }
         }
 

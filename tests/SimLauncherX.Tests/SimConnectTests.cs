@@ -10,6 +10,7 @@ using DorneZa.SimLauncherX.Messages;
 using DorneZa.SimLauncherX.Model;
 using DorneZa.SimLauncherX.Model.Common;
 using DorneZa.SimLauncherX.Model.Services;
+using DorneZa.SimLauncherX.ViewModel;
 using GalaSoft.MvvmLight.Messaging;
 using GalaSoft.MvvmLight.Threading;
 using DorneZa.Utilities;
@@ -141,6 +142,32 @@ namespace SimLauncherX.Tests
                 Assert.Equal(4.76, service.UserAircraft.FlightData.DateTimeLocation.Location.Longitude, 6);
                 Assert.Equal(150, service.UserAircraft.FlightData.DateTimeLocation.Location.Altitude, 3);
                 Assert.Equal(240, service.UserAircraft.FlightData.Heading, 3);
+            });
+        }
+
+        // With the simulator time frozen, each tick of the freeze sends the simulator's minute of that moment back.
+        [Fact]
+        public void FrozenSimulatorTimeGetsItsMinuteBackAtEachTick()
+        {
+            Connected((ui, service) =>
+            {
+                // The simulator's time is not the clock of this machine.
+                int frozen = (DateTime.UtcNow.Minute + 20) % 60;
+                service.TransmitEventAsync(EVENTS.ZULU_MINUTES_SET, (uint)frozen).Wait();
+                ui.PumpUntil(() => service.UserAircraft.FlightData.SimTime.Minute == frozen);
+                var time = new TimeViewModel(service, null) { FreezeSimulatorTime = true };
+                try
+                {
+                    service.TransmitEventAsync(EVENTS.ZULU_MINUTES_SET, (uint)(frozen + 10) % 60).Wait();
+                    ui.PumpUntil(() => service.UserAircraft.FlightData.SimTime.Minute != frozen);
+                    typeof(TimeViewModel).GetMethod("FreezeTimerTick", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(time, new object[] { null, EventArgs.Empty });
+                    ui.PumpUntil(() => service.UserAircraft.FlightData.SimTime.Minute == frozen);
+                }
+                finally
+                {
+                    time.FreezeSimulatorTime = false;
+                    Messenger.Default.Unregister(time);
+                }
             });
         }
 

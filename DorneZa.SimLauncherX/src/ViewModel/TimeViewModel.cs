@@ -158,7 +158,7 @@ namespace DorneZa.SimLauncherX.ViewModel
                 {
                     // Captured before the timer starts, so the first tick already has a time to
                     // send.
-                    freezeTime = simConnectService.UserAircraft.FlightData.DateTimeLocation.UtcDateTime;
+                    freezeTime = simConnectService.UserAircraft.FlightData.SimTime;
                     freezeTimer.Start();
                 }
                 else
